@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ClearMove : MonoBehaviour {
+    public UILabel label;
+	
+	// Update is called once per frame
+	void Update () {
+        // Read every frame, so the label always shows the current move count.
+        int move = Singleton<GameManager>.Instance.moveUsed;
+        label.text = move.ToString();
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CudlrObject : MonoBehaviour
+{
+    private void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}

@@ -1,0 +1,6 @@
+public class LeaderboardTemplate
+{
+	public string Key;
+	public string GoogleId;
+	public string GameCenterId;
+}
