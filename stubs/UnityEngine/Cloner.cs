@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position)
+        internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
@@ -38,7 +38,6 @@ namespace UnityEngine
                 parent.m_children.Add(clone.transform);
                 if (worldPositionStays) clone.transform.position = world;
             }
-            if (position.HasValue) clone.transform.position = position.Value;
             Engine.Refresh(clone);
             return original is Component ? (Object)map[original] : clone;
         }
@@ -76,7 +75,7 @@ namespace UnityEngine
         // Unity copies serialized fields only; the stand-ins (this assembly) keep all their state in fields.
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsNotSerialized || f.IsInitOnly) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) return false;
             if (f.DeclaringType.Assembly == s_engine) return true;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
         }

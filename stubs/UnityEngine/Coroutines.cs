@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's coroutine scheduler and yield instructions: Coroutine, YieldInstruction,
+// Stand-in for the Unity engine's coroutine scheduler, Invoke timers and yield instructions: Coroutine, YieldInstruction,
 // WaitForSeconds (scaled time), WaitForEndOfFrame, CustomYieldInstruction (keepWaiting). Anything else yielded that
 // has a bool isDone (WWW, AsyncOperation) is waited on until done; a yielded IEnumerator runs nested.
 using System;
@@ -117,29 +117,10 @@ namespace UnityEngine
             s_running.RemoveAll(c => c.m_done);
         }
 
-        internal static void Stop(MonoBehaviour owner, object routine)
-        {
-            foreach (Coroutine c in s_running)
-                if (c.m_owner == owner && (c == routine || c.m_root == routine)) c.m_done = true;
-        }
-
-        internal static void StopByName(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine c in s_running)
-                if (c.m_owner == owner && c.m_root.GetType().Name.Contains("<" + name + ">")) c.m_done = true;
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_running)
                 if ((object)c.m_owner == owner) c.m_done = true;
-        }
-
-        // Deactivating an object stops its coroutines, as in Unity.
-        internal static void StopInactive()
-        {
-            foreach (Coroutine c in s_running)
-                if (!c.Alive()) c.m_done = true;
         }
 
         internal static void Clear() { s_running.Clear(); }
@@ -147,24 +128,19 @@ namespace UnityEngine
 
     internal static class Invokes
     {
-        class Timer { public MonoBehaviour owner; public string method; public float at; public float repeat; public bool dead; }
+        class Timer { public MonoBehaviour owner; public string method; public float at; public bool dead; }
 
         static readonly List<Timer> s_timers = new List<Timer>();
 
-        internal static void Add(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Add(MonoBehaviour owner, string method, float time)
         {
-            s_timers.Add(new Timer { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            s_timers.Add(new Timer { owner = owner, method = method, at = Time.time + time });
         }
 
         internal static void Cancel(MonoBehaviour owner, string method)
         {
             foreach (Timer t in s_timers)
                 if ((object)t.owner == owner && (method == null || t.method == method)) t.dead = true;
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_timers.Exists(t => !t.dead && (object)t.owner == owner && t.method == method);
         }
 
         internal static void Run()
@@ -174,7 +150,7 @@ namespace UnityEngine
                 if (t.dead) continue;
                 if (t.owner == null) { t.dead = true; continue; }
                 if (Time.time < t.at) continue;
-                if (t.repeat > 0) t.at += t.repeat; else t.dead = true;
+                t.dead = true;
                 MethodInfo m = Messages.Find(t.owner.GetType(), t.method);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");
                 else Messages.Call(t.owner, m, null);

@@ -30,12 +30,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         public Transform transform { get { return m_transform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_activeSelf; } }
@@ -57,8 +51,6 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
-
         public Component AddComponent(Type type)
         {
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -70,7 +62,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (Component c in m_components)
                 if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
@@ -86,7 +78,7 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
+        internal T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             foreach (Component c in m_components)
@@ -94,43 +86,20 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
+        // Active objects first, depth first (an inactive object's part of a prefab template is searched too).
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !go.activeInHierarchy && !go.m_template) return;
-            list.AddRange(go.GetComponents<T>());
-            foreach (Transform child in go.transform.m_children.ToArray())
-                Collect(child.gameObject, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_transform; t != null; t = t.parent)
+            if (!activeInHierarchy && !m_template) return default(T);
+            T c = GetComponent<T>();
+            if (c != null) return c;
+            foreach (Transform child in m_transform.m_children.ToArray())
             {
-                T c = t.gameObject.GetComponent<T>();
+                c = child.gameObject.GetComponentInChildren<T>();
                 if (c != null) return c;
             }
             return default(T);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -199,14 +168,6 @@ namespace UnityEngine
         }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.AllActive())
-                if (go.tag == tag) list.Add(go);
-            return list.ToArray();
-        }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }

@@ -22,14 +22,9 @@ namespace UnityEngine
             s_frame.Clear();
         }
 
-        public static bool GetKeyDown(KeyCode key) { return s_frame.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_frame.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_frame.Contains(key); }
 
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
         public static int touchCount { get { return 0; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
     }
 }

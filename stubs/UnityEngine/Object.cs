@@ -31,23 +31,12 @@ namespace UnityEngine
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false); }
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
-            Object clone = Cloner.Clone(original, parent, instantiateInWorldSpace, null);
-            return clone;
+            return (T)Cloner.Clone(original, parent, worldPositionStays);
         }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Clone(original, null, false, position);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 
         public static void Destroy(Object obj)
         {

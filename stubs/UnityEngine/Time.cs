@@ -10,17 +10,15 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedTime { get { return time; } }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         public static float timeScale = 1f;
-        public static float maximumDeltaTime = 0.3333333f;
+        internal const float maximumDeltaTime = 0.3333333f;
         public static float realtimeSinceStartup { get { return (float)s_real.Elapsed.TotalSeconds; } }
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
@@ -28,7 +26,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
+            time = deltaTime = unscaledTime = 0;
             frameCount = 0;
             timeScale = 1f;
             s_real.Restart();

@@ -19,8 +19,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform p) { SetParent(p, true); }
-
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_parent) return;
@@ -41,7 +39,7 @@ namespace UnityEngine
 
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
 
-        public Transform root
+        internal Transform root
         {
             get
             {
@@ -71,7 +69,7 @@ namespace UnityEngine
 
         public Transform FindChild(string path) { return Find(path); }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
@@ -97,12 +95,11 @@ namespace UnityEngine
             }
         }
 
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-        public void Translate(Vector3 translation)
+        // Moves in world units along the (unrotated) axes.
+        public void Translate(float x, float y, float z)
         {
             Vector3 p = position;
-            position = new Vector3(p.x + translation.x, p.y + translation.y, p.z + translation.z);
+            position = new Vector3(p.x + x, p.y + y, p.z + z);
         }
 
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
