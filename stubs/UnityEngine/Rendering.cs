@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine's rendering holders: Shader, Material, Mesh, Renderer, MeshRenderer, MeshFilter,
+// SpriteRenderer and Camera. Nothing is drawn; they keep what is set on them.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            Shader s = new Shader();
+            s.name = name;
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        Shader m_shader;
+
+        public Material(Shader shader)
+        {
+            m_shader = shader;
+            if (shader != null)
+                name = shader.name;
+        }
+
+        public Shader shader { get { return m_shader; } set { m_shader = value; } }
+        public Texture mainTexture { get; set; }
+        public Color color = Color.white;
+    }
+
+    public sealed class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public Vector2[] uv = new Vector2[0];
+        public Color32[] colors32 = new Color32[0];
+        public int[] triangles = new int[0];
+
+        public void Clear()
+        {
+            vertices = new Vector3[0];
+            uv = new Vector2[0];
+            colors32 = new Color32[0];
+            triangles = new int[0];
+        }
+
+        public void SetVertices(List<Vector3> inVertices) { vertices = inVertices.ToArray(); }
+        public void SetColors(List<Color32> inColors) { colors32 = inColors.ToArray(); }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+
+    public class Renderer : Component
+    {
+        public Material sharedMaterial { get; set; }
+        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public bool enabled { get; set; } = true;
+        public int sortingOrder;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public bool flipX { get; set; }
+        public Color color = Color.white;
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public float orthographicSize = 1f;
+    }
+}
