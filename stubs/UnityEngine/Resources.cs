@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -43,11 +42,18 @@ namespace UnityEngine
             if (s_cache.TryGetValue(key, out asset) && asset) return asset;
             string found = FindPlaceholder(file);
             if (found == null || type.IsAbstract) return Missing(path, type);
-            asset = (Object)Activator.CreateInstance(type, true);
-            asset.name = Path.GetFileName(path);
-            MethodInfo loadImage = type.GetMethod("LoadImage", new[] { typeof(byte[]) });
-            if (loadImage != null && (found.EndsWith(".png") || found.EndsWith(".jpg")))
-                loadImage.Invoke(asset, new object[] { File.ReadAllBytes(found) });
+            string name = Path.GetFileName(path);
+            byte[] bytes = File.ReadAllBytes(found);
+            if (type == typeof(AudioClip)) asset = AudioClip.FromBytes(name, bytes);
+            else if (type == typeof(Sprite) || type.IsAssignableFrom(typeof(Texture2D)))
+            {
+                Texture2D tex = new Texture2D(1, 1);
+                tex.LoadImage(bytes);
+                tex.name = name;
+                asset = type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+            }
+            else asset = (Object)Activator.CreateInstance(type, true);
+            asset.name = name;
             s_cache[key] = asset;
             return asset;
         }
