@@ -78,7 +78,7 @@ namespace UnityEngine
             return null;
         }
 
-        internal T[] GetComponents<T>()
+        public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
             foreach (Component c in m_components)
@@ -98,6 +98,23 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default(T);
+        }
+
+        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            Collect(this, includeInactive, list);
+            return list.ToArray();
+        }
+
+        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+        {
+            if (!includeInactive && !go.activeInHierarchy && !go.m_template) return;
+            list.AddRange(go.GetComponents<T>());
+            foreach (Transform child in go.transform.m_children.ToArray())
+                Collect(child.gameObject, includeInactive, list);
         }
 
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
