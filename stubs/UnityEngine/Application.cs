@@ -15,7 +15,6 @@ namespace UnityEngine
         public static bool QuitRequested;
 
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
 
         static string Env(string name)
         {
@@ -71,10 +70,6 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return true; } }
         public static bool isPlaying { get { return true; } }
-
-        public static string version { get { return Env("UNITY_APP_VERSION") ?? "1.0.0"; } }
-        public static string identifier { get { return Env("UNITY_BUNDLE_IDENTIFIER") ?? "com.example.game"; } }
-        public static string bundleIdentifier { get { return identifier; } }
 
         public static void OpenURL(string url)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's AudioSource: plays nothing, but keeps its clip, loop and volume and is playing
+// Stand-in for the Unity engine's AudioSource: plays nothing, but keeps its clip and loop and is playing
 // for the clip's length (engine time) after Play, or until Stop/Pause.
 namespace UnityEngine
 {
@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public bool mute;
-        public float volume = 1f;
 
         bool m_playing;
         bool m_paused;
@@ -69,7 +67,5 @@ namespace UnityEngine
                 m_startTime += Time.time - m_pausedAt;
             }
         }
-
-        public void PlayOneShot(AudioClip oneShot) { }
     }
 }

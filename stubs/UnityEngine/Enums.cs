@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's small enums: RuntimePlatform, SystemLanguage, LogType, NetworkReachability, KeyCode, ScreenOrientation.
+// Stand-in for the Unity engine's small enums: RuntimePlatform, SystemLanguage, LogType, NetworkReachability, KeyCode.
 namespace UnityEngine
 {
     public enum RuntimePlatform
@@ -28,12 +28,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319
-    }
-
-    public enum ScreenOrientation
-    {
-        Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5
+        None = 0, Escape = 27
     }
 }

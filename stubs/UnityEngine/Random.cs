@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine's Random: Range (int max exclusive, float max inclusive), value and InitState over System.Random.
+// Stand-in for the Unity engine's Random: Range (int max exclusive, float max inclusive) over System.Random.
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_random = new System.Random();
-
-        public static void InitState(int seed) { s_random = new System.Random(seed); }
+        static readonly System.Random s_random = new System.Random();
 
         public static int Range(int min, int max)
         {
@@ -16,7 +14,5 @@ namespace UnityEngine
         {
             return min + (float)s_random.NextDouble() * (max - min);
         }
-
-        public static float value { get { return (float)s_random.NextDouble(); } }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 
         public Shader shader { get { return m_shader; } set { m_shader = value; } }
         public Texture mainTexture { get; set; }
-        public Color color = Color.white;
     }
 
     public sealed class Mesh : Object
@@ -56,7 +55,6 @@ namespace UnityEngine
         public Material sharedMaterial { get; set; }
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public bool enabled { get; set; } = true;
-        public int sortingOrder;
     }
 
     public class MeshRenderer : Renderer { }
@@ -71,11 +69,7 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public bool flipX { get; set; }
-        public Color color = Color.white;
     }
 
-    public sealed class Camera : Behaviour
-    {
-        public float orthographicSize = 1f;
-    }
+    public sealed class Camera : Behaviour { }
 }

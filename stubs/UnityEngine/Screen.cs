@@ -15,7 +15,6 @@ namespace UnityEngine
         public static int height { get { return Env("UNITY_SCREEN_HEIGHT", 1280); } }
         public static float dpi { get { return 320f; } }
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
     }
 
     public static class SleepTimeout

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Texture, Texture2D and TextureFormat: keeps an image's real bytes and size
+// Stand-in for the Unity engine's Texture and Texture2D: keeps an image's real bytes and size
 // (LoadImage reads the size from the PNG or JPEG header; EncodeToPNG gives the kept PNG or a real blank PNG of the size).
 using System;
 using System.IO;
@@ -6,11 +6,6 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5
-    }
-
     public class Texture : Object
     {
         internal int m_width;
@@ -29,8 +24,6 @@ namespace UnityEngine
             m_width = width;
             m_height = height;
         }
-
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
         // Takes PNG or JPEG bytes; the texture takes the image's size. Other bytes leave it unchanged and return false.
         public bool LoadImage(byte[] data)
