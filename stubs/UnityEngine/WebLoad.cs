@@ -60,7 +60,7 @@ namespace UnityEngine
             catch (Exception e)
             {
                 Exception inner = e.InnerException ?? e;
-                error = inner is TaskCanceledException ? "Request timeout" : "Cannot resolve destination host: " + inner.Message;
+                error = inner is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host: " + inner.Message;
                 bytes = new byte[0];
             }
             Finish();
