@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's JsonUtility: JSON with Unity's field rules (public or [SerializeField] fields, no properties,
 // nested [Serializable] types, arrays and lists; null strings, arrays and nested objects written as empty values), built on Newtonsoft.Json.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -70,7 +69,8 @@ namespace UnityEngine
                 return false;
             if (t.IsValueType && t.Namespace == "UnityEngine")
                 return true;
-            return t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace != "System" && !typeof(IDictionary).IsAssignableFrom(t);
+            // the .NET library's own [Serializable] types (Dictionary, DateTime, ...) are not written
+            return t.IsDefined(typeof(SerializableAttribute), false) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
         static bool IsElementType(Type t)
