@@ -19,9 +19,6 @@ namespace UnityEngine
     {
         byte[] m_png;
 
-        // for Resources.Load's placeholder assets, sized by LoadImage
-        Texture2D() : this(2, 2) { }
-
         public Texture2D(int width, int height)
         {
             m_width = width;
