@@ -1,18 +1,10 @@
-// Stand-in for the Unity engine's Screen and SleepTimeout: a fixed phone-sized screen (UNITY_SCREEN_WIDTH/HEIGHT) that keeps what is set.
-using System;
-
+// Stand-in for the Unity engine's Screen and SleepTimeout: a fixed phone-sized portrait screen that keeps what is set.
 namespace UnityEngine
 {
     public static class Screen
     {
-        static int Env(string name, int fallback)
-        {
-            int v;
-            return int.TryParse(Environment.GetEnvironmentVariable(name), out v) ? v : fallback;
-        }
-
-        public static int width { get { return Env("UNITY_SCREEN_WIDTH", 720); } }
-        public static int height { get { return Env("UNITY_SCREEN_HEIGHT", 1280); } }
+        public static int width { get { return 720; } }
+        public static int height { get { return 1280; } }
         public static float dpi { get { return 320f; } }
         public static int sleepTimeout = SleepTimeout.SystemSetting;
     }

@@ -19,7 +19,7 @@ namespace UnityEngine
             }
         }
 
-        public static string deviceModel { get { return Environment.GetEnvironmentVariable("UNITY_DEVICE_MODEL") ?? "Stand-in Phone"; } }
+        public static string deviceModel { get { return "Stand-in Phone"; } }
 
         public static string operatingSystem { get { return System.Runtime.InteropServices.RuntimeInformation.OSDescription; } }
     }
