@@ -1,0 +1,24 @@
+// Stand-in for NGUI's UIButton: runs its onClick list when clicked while enabled.
+using System.Collections.Generic;
+
+public class UIButton : UIButtonColor
+{
+	public static UIButton current;
+
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+	public bool mIsEnabled = true;
+
+	public bool isEnabled
+	{
+		get { return enabled && mIsEnabled; }
+		set { mIsEnabled = value; state = value ? State.Normal : State.Disabled; }
+	}
+
+	protected void OnClick()
+	{
+		if (current != null || !isEnabled) return;
+		current = this;
+		try { EventDelegate.Execute(onClick); }
+		finally { current = null; }
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for NGUI's UISpriteData: one sprite of an atlas.
+public class UISpriteData
+{
+	public string name = "Sprite";
+	public int width = 0;
+	public int height = 0;
+}
