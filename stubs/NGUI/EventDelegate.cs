@@ -44,8 +44,8 @@ public class EventDelegate
 	public EventDelegate(Callback call) { mCallback = call; }
 	public EventDelegate(UnityEngine.MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
-	public UnityEngine.MonoBehaviour target { get { return mTarget; } set { mTarget = value; mParameters = null; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; mParameters = null; } }
+	public UnityEngine.MonoBehaviour target { get { return mTarget; } set { mTarget = value; } }
+	public string methodName { get { return mMethodName; } set { mMethodName = value; } }
 	// Prefab files name the method as "method".
 	public string method { get { return mMethodName; } set { methodName = value; } }
 
