@@ -117,6 +117,7 @@ namespace UnityEngine
                 Collect(child.gameObject, includeInactive, list);
         }
 
+        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)

@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.IgnoreCase;
 
-        internal static GameObject Load(string json, string path)
+        internal static GameObject Load(string json, string path, Action<GameObject> built)
         {
             List<(Component, JObject)> fill = new List<(Component, JObject)>();
             GameObject root;
@@ -24,6 +24,7 @@ namespace UnityEngine
             Engine.s_buildingTemplate = true;
             try { root = Build(JObject.Parse(json), null, fill, path); }
             finally { Engine.s_buildingTemplate = was; }
+            built(root);    // kept before its fields are set, so prefabs that name each other load once
             foreach ((Component c, JObject o) in fill)
                 foreach (JProperty p in o.Properties())
                     if (p.Name != "type") Set(c, p.Name, p.Value, root, path);

@@ -80,9 +80,7 @@ namespace UnityEngine
             if (s_cache.TryGetValue(key, out cached) && cached) return (GameObject)cached;
             string file = Root + path + ".prefab.json";
             if (!File.Exists(file)) return null;
-            GameObject prefab = PrefabLoader.Load(File.ReadAllText(file), path);
-            s_cache[key] = prefab;
-            return prefab;
+            return PrefabLoader.Load(File.ReadAllText(file), path, go => s_cache[key] = go);
         }
     }
 }

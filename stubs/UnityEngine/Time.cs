@@ -10,6 +10,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
+        public static float unscaledDeltaTime { get; private set; }
         public static float fixedTime { get { return time; } }
         internal static int frameCount { get; private set; }
         public static float timeScale = 1f;
@@ -19,6 +20,7 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
+            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
@@ -26,7 +28,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = 0;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
             frameCount = 0;
             timeScale = 1f;
             s_real.Restart();
