@@ -110,6 +110,12 @@ namespace UnityEngine
                 foreach (object e in (IList)v) copy.Add(CopyValue(e, map));
                 return copy;
             }
+            if (v is IDictionary && t.IsGenericType)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(t);
+                foreach (DictionaryEntry e in (IDictionary)v) copy[CopyValue(e.Key, map)] = CopyValue(e.Value, map);
+                return copy;
+            }
             if (t.Assembly == typeof(object).Assembly || t.Namespace != null && t.Namespace.StartsWith("System")) return v;
             return CopyPlain(v, map);
         }

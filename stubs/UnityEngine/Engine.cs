@@ -99,6 +99,7 @@ namespace UnityEngine
             s_sceneName = "";
             Coroutines.Clear();
             Invokes.Clear();
+            Physics.Clear();
             Input.Clear();
             Resources.ClearCache();
             PlayerPrefs.Reload();

@@ -37,7 +37,8 @@ namespace UnityEngine
             go.m_activeSelf = (bool?)o["active"] ?? true;
             go.tag = (string)o["tag"] ?? go.tag;
             go.layer = (int?)o["layer"] ?? 0;
-            if (o["localPosition"] != null) go.transform.localPosition = (Vector3)Convert(o["localPosition"], typeof(Vector3), null, null, path);
+            JToken pos = o["localPosition"] ?? o["position"];
+            if (pos != null) go.transform.localPosition = (Vector3)Convert(pos, typeof(Vector3), null, null, path);
             if (o["localScale"] != null) go.transform.localScale = (Vector3)Convert(o["localScale"], typeof(Vector3), null, null, path);
             if (parent != null)
             {
