@@ -60,7 +60,6 @@ namespace UnityEngine
             Physics.Step();
             Coroutines.Run(false);
             Invokes.Run();
-            RunStarts();
             foreach (MonoBehaviour mb in s_behaviours.ToArray())
                 if (mb.m_live && mb.m_started && !mb.m_destroyed) Messages.Send(mb, "LateUpdate");
             Coroutines.Run(true);
