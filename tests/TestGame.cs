@@ -17,7 +17,6 @@ public static class TestGame
         string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        PlayerPrefs.Reload();
         if (!s_registered) Program.RegisterScenes();
         s_registered = true;
         Engine.LoadScene(scene);
