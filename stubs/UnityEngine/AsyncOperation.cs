@@ -10,6 +10,5 @@ namespace UnityEngine
         internal AsyncOperation(Func<bool> done) { m_done = done; }
 
         public bool isDone { get { return m_done(); } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

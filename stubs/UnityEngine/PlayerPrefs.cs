@@ -44,7 +44,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) { Set(key, new JValue(value)); }
         public static void SetInt(string key, int value) { Set(key, new JValue(value)); }
-        public static void SetFloat(string key, float value) { Set(key, new JValue(value)); }
 
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)
@@ -60,26 +59,7 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v.Type == JTokenType.Integer ? (int)v : defaultValue;
         }
 
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            JToken v;
-            return Values.TryGetValue(key, out v) && v.Type == JTokenType.Float ? (float)v : defaultValue;
-        }
-
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-                Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         public static void Save()
         {

@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Shader m_shader;
+        readonly Shader m_shader;
 
         public Material(Shader shader)
         {
@@ -25,7 +25,6 @@ namespace UnityEngine
                 name = shader.name;
         }
 
-        public Shader shader { get { return m_shader; } set { m_shader = value; } }
         public Texture mainTexture { get; set; }
     }
 
@@ -54,7 +53,6 @@ namespace UnityEngine
     {
         public Material sharedMaterial { get; set; }
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public bool enabled { get; set; } = true;
     }
 
     public class MeshRenderer : Renderer { }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Sprite: a named part of a texture.
+// Stand-in for the Unity engine's Sprite: a named part of a texture (its rect and pivot are kept).
 namespace UnityEngine
 {
     public sealed class Sprite : Object
@@ -8,8 +8,6 @@ namespace UnityEngine
         Vector2 m_pivot;
 
         public Texture2D texture { get { return m_texture; } }
-        public Rect rect { get { return m_rect; } }
-        public Vector2 pivot { get { return m_pivot; } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {

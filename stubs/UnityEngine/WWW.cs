@@ -15,19 +15,10 @@ namespace UnityEngine
             m_load = WebLoad.Start(url);
         }
 
-        public WWW(string url, byte[] postData)
-        {
-            m_url = url;
-            m_load = WebLoad.Start(url, postData);
-        }
-
         public override bool keepWaiting { get { return !isDone; } }
 
-        public string url { get { return m_url; } }
         public bool isDone { get { return m_load.done; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string error { get { return isDone ? m_load.error : null; } }
-        public byte[] bytes { get { return isDone ? m_load.bytes : new byte[0]; } }
         public string text { get { return isDone ? WebLoad.Text(m_load.bytes) : ""; } }
 
         public Texture2D texture
@@ -47,10 +38,8 @@ namespace UnityEngine
 
         public AudioClip GetAudioClip()
         {
-            return AudioClip.FromBytes(WebLoad.FileName(m_url), bytes);
+            return AudioClip.FromBytes(WebLoad.FileName(m_url), isDone ? m_load.bytes : null);
         }
-
-        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(); }
 
         public void Dispose() { }
 

@@ -19,13 +19,13 @@ namespace UnityEngine
         Action<WebLoad> m_onDone;
 
         // onDone runs once the answer is in, before done turns true.
-        public static WebLoad Start(string url, byte[] postData = null, Action<WebLoad> onDone = null)
+        public static WebLoad Start(string url, Action<WebLoad> onDone = null)
         {
             WebLoad load = new WebLoad();
             load.m_onDone = onDone;
             if (url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
             {
-                Task.Run(() => load.Fetch(url, postData));
+                Task.Run(() => load.Fetch(url));
                 return load;
             }
             try
@@ -45,13 +45,11 @@ namespace UnityEngine
             return load;
         }
 
-        async Task Fetch(string url, byte[] postData)
+        async Task Fetch(string url)
         {
             try
             {
-                HttpResponseMessage res = postData == null
-                    ? await s_client.GetAsync(url)
-                    : await s_client.PostAsync(url, new ByteArrayContent(postData));
+                HttpResponseMessage res = await s_client.GetAsync(url);
                 responseCode = (long)res.StatusCode;
                 bytes = await res.Content.ReadAsByteArrayAsync();
                 if (!res.IsSuccessStatusCode)
