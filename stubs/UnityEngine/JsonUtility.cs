@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's JsonUtility: JSON with Unity's field rules (public or [SerializeField] fields, no properties,
 // nested [Serializable] types, arrays and lists; null strings, arrays and nested objects written as empty values), built on Newtonsoft.Json.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -18,13 +17,11 @@ namespace UnityEngine
             MissingMemberHandling = MissingMemberHandling.Ignore,
         };
 
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null)
                 return "";
-            return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
+            return JsonConvert.SerializeObject(obj, Formatting.None, s_settings);
         }
 
         public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
@@ -36,20 +33,6 @@ namespace UnityEngine
             try
             {
                 return JsonConvert.DeserializeObject(json, type, s_settings);
-            }
-            catch (JsonException e)
-            {
-                throw new ArgumentException("JSON parse error: " + e.Message, e);
-            }
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrEmpty(json))
-                return;
-            try
-            {
-                JsonConvert.PopulateObject(json, objectToOverwrite, s_settings);
             }
             catch (JsonException e)
             {
@@ -70,7 +53,8 @@ namespace UnityEngine
                 return false;
             if (t.IsValueType && t.Namespace == "UnityEngine")
                 return true;
-            return t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace != "System" && !typeof(IDictionary).IsAssignableFrom(t);
+            // the .NET library's own [Serializable] types (Dictionary, DateTime, ...) are not written
+            return t.IsDefined(typeof(SerializableAttribute), false) && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
         static bool IsElementType(Type t)
