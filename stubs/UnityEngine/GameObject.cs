@@ -51,8 +51,11 @@ namespace UnityEngine
             Engine.Refresh(this);
         }
 
-        public Component AddComponent(Type type)
+        // Adds the components a [RequireComponent] names first, as Unity does.
+        internal Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             m_components.Add(c);

@@ -54,7 +54,8 @@ namespace UnityEngine
                         Debug.LogWarning(path + ": unknown component type '" + (string)c["type"] + "'");
                         continue;
                     }
-                    Component comp = t == typeof(Transform) ? go.transform : go.AddComponent(t);
+                    // One a [RequireComponent] already added is taken for its own entry.
+                    Component comp = go.m_components.Find(x => x.GetType() == t && !fill.Exists(f => f.Item1 == x)) ?? go.AddComponent(t);
                     fill.Add((comp, c));
                 }
             if (o["children"] is JArray children)
