@@ -14,6 +14,7 @@ public abstract class UITweener : MonoBehaviour
 	public float delay = 0f;
 	public float duration = 1f;
 	public int tweenGroup = 0;
+	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor = 0f;
@@ -26,7 +27,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		float delta = Time.deltaTime;
+		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		if (!mStarted)
 		{
 			mStarted = true;
