@@ -1,0 +1,387 @@
+// Stand-in for the game's server: a plain TCP line server on 127.0.0.1. It keeps accounts and their values in memory and
+// answers each request line "seq|TYPE|token|..." with "seq|TYPE|token|..." (or a SERVER_MSG_* type) from what was sent
+// before and from serverdata.json beside it. Tokens escape '\' as "\\", '|' as "\p", CR/LF as "\r"/"\n". seq 0 = push.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServer
+{
+    public class GameServer
+    {
+        class Account
+        {
+            public string Uid;
+            public Dictionary<string, string> Values = new Dictionary<string, string>();
+            public SortedDictionary<int, int> Items = new SortedDictionary<int, int>();
+            public List<string> Coupons = new List<string>();
+        }
+
+        class Client
+        {
+            public TcpClient Tcp;
+            public StreamWriter Writer;
+            public Account Login;
+        }
+
+        readonly object m_lock = new object();
+        readonly JsonObject m_data;
+        readonly Dictionary<string, Account> m_accounts = new Dictionary<string, Account>();
+        readonly HashSet<string> m_usedCoupons = new HashSet<string>();
+        readonly List<Client> m_clients = new List<Client>();
+        TcpListener m_listener;
+
+        public GameServer(string dataPath = null)
+        {
+            m_data = JsonNode.Parse(File.ReadAllText(dataPath ?? Path.Combine(AppContext.BaseDirectory, "serverdata.json"))).AsObject();
+        }
+
+        /// <summary>--port N, else ServerPort of Assets/Resources/ClientSettings/BuildSettings.json found upward from here, else 7001.</summary>
+        public static int ReadPort(string[] args)
+        {
+            int i = Array.IndexOf(args, "--port");
+            if (i >= 0 && i + 1 < args.Length) return int.Parse(args[i + 1]);
+            foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+                {
+                    string f = Path.Combine(d.FullName, "Assets", "Resources", "ClientSettings", "BuildSettings.json");
+                    if (File.Exists(f)) return (int)JsonNode.Parse(File.ReadAllText(f))["ServerPort"];
+                }
+            }
+            return 7001;
+        }
+
+        public void Start(int port)
+        {
+            m_listener = new TcpListener(IPAddress.Loopback, port);
+            m_listener.Start();
+            new Thread(AcceptLoop) { IsBackground = true }.Start(m_listener);
+        }
+
+        public void Stop()
+        {
+            m_listener?.Stop();
+            m_listener = null;
+            lock (m_lock)
+            {
+                foreach (Client c in m_clients) c.Tcp.Close();
+                m_clients.Clear();
+            }
+        }
+
+        /// <summary>Forget every account, login and used coupon.</summary>
+        public void Reset()
+        {
+            lock (m_lock)
+            {
+                m_accounts.Clear();
+                m_usedCoupons.Clear();
+                foreach (Client c in m_clients) c.Login = null;
+            }
+        }
+
+        /// <summary>Push SERVER_ALERT to every connected client.</summary>
+        public void Alert(string text)
+        {
+            lock (m_lock)
+            {
+                foreach (Client c in m_clients) Write(c, "0", new List<string> { "SERVER_ALERT", text });
+            }
+        }
+
+        /// <summary>Block an account until a time written yyyy-MM-dd-HH-mm; its logins answer SERVER_MSG_BLOCK_USER.</summary>
+        public bool Block(string uid, string until, string reason)
+        {
+            lock (m_lock)
+            {
+                if (!m_accounts.TryGetValue(uid, out Account acc)) return false;
+                acc.Values["block_until"] = until;
+                acc.Values["block_reason"] = reason;
+                return true;
+            }
+        }
+
+        void AcceptLoop(object listener)
+        {
+            try
+            {
+                while (true)
+                {
+                    TcpClient tcp = ((TcpListener)listener).AcceptTcpClient();
+                    Client c = new Client { Tcp = tcp, Writer = new StreamWriter(tcp.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" } };
+                    lock (m_lock) m_clients.Add(c);
+                    new Thread(ReadLoop) { IsBackground = true }.Start(c);
+                }
+            }
+            catch (Exception) { }
+        }
+
+        void ReadLoop(object o)
+        {
+            Client c = (Client)o;
+            try
+            {
+                StreamReader reader = new StreamReader(c.Tcp.GetStream(), new UTF8Encoding(false));
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    List<string> f = Split(line);
+                    lock (m_lock)
+                    {
+                        List<string> reply = f.Count < 2 || f[1] == "" ? R("SERVER_MSG_EMPTY_PACKET") : Answer(c, f[1], f.Skip(2).ToArray());
+                        Write(c, f[0], reply);
+                    }
+                }
+            }
+            catch (Exception) { }
+            lock (m_lock) m_clients.Remove(c);
+            c.Tcp.Close();
+        }
+
+        static void Write(Client c, string seq, List<string> reply)
+        {
+            try { c.Writer.WriteLine(seq + "|" + string.Join("|", reply.Select(Escape))); }
+            catch (Exception) { }
+        }
+
+        public static string Escape(string s)
+        {
+            return (s ?? "").Replace("\\", "\\\\").Replace("|", "\\p").Replace("\r", "\\r").Replace("\n", "\\n");
+        }
+
+        public static List<string> Split(string line)
+        {
+            List<string> fields = new List<string>();
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < line.Length; i++)
+            {
+                char ch = line[i];
+                if (ch == '|') { fields.Add(sb.ToString()); sb.Clear(); }
+                else if (ch == '\\' && i + 1 < line.Length)
+                {
+                    char e = line[++i];
+                    sb.Append(e == 'p' ? '|' : e == 'n' ? '\n' : e == 'r' ? '\r' : e);
+                }
+                else sb.Append(ch);
+            }
+            fields.Add(sb.ToString());
+            return fields;
+        }
+
+        static List<string> R(string type, params string[] tokens)
+        {
+            List<string> r = new List<string> { type };
+            r.AddRange(tokens);
+            return r;
+        }
+
+        static string Get(Account acc, string key)
+        {
+            return acc.Values.TryGetValue(key, out string v) ? v : "";
+        }
+
+        static int Int(Account acc, string key)
+        {
+            int.TryParse(Get(acc, key), out int v);
+            return v;
+        }
+
+        Account NewAccount()
+        {
+            Account acc = new Account { Uid = Guid.NewGuid().ToString("N").Substring(0, 24) };
+            foreach (KeyValuePair<string, JsonNode> kv in m_data["start"].AsObject()) acc.Values[kv.Key] = (string)kv.Value;
+            m_accounts[acc.Uid] = acc;
+            return acc;
+        }
+
+        Account Find(string key, string value)
+        {
+            return m_accounts.Values.FirstOrDefault(a => value != "" && Get(a, key) == value);
+        }
+
+        List<string> Answer(Client c, string type, string[] a)
+        {
+            Func<int, string> A = i => i < a.Length ? a[i] : "";
+            Account acc;
+            switch (type)
+            {
+                case "PUBLIC_VALUE":
+                    JsonArray pub = m_data["public"][A(0)] as JsonArray;
+                    return pub == null ? R("SERVER_MSG_REQ_INVALID_VAL") : R(type, pub.Select(n => (string)n).ToArray());
+                case "QUICK_JOIN":
+                    return R(type, NewAccount().Uid);
+                case "QUICK_LOGIN":
+                    m_accounts.TryGetValue(A(0), out acc);
+                    return LoginReply(c, acc, type, true);
+                case "LOGIN":
+                    m_accounts.TryGetValue(A(0), out acc);
+                    return LoginReply(c, acc, type, acc == null || Get(acc, "password") == A(1));
+                case "LOGIN_LOSTPASS":
+                    m_accounts.TryGetValue(A(0), out acc);
+                    return LoginReply(c, acc, type, acc == null || Get(acc, "answer") == A(1));
+                case "SOCIAL_LOGIN":
+                    acc = m_accounts.Values.FirstOrDefault(x => Get(x, "social_type") == A(0) && A(1) != "" && Get(x, "social_id") == A(1));
+                    return LoginReply(c, acc, type, true);
+                case "FIND_ID":
+                    acc = Find("id", A(0));
+                    return acc == null ? R("SERVER_MSG_NOT_FOUND_ID") : R(type, acc.Uid, Get(acc, "question"));
+                case "JOIN":
+                    if (A(0) == "") return R("SERVER_MSG_REQ_INVALID_VAL");
+                    if (Find("id", A(0)) != null) return R("SERVER_MSG_ALREADY_USE_VAL");
+                    acc = NewAccount();
+                    acc.Values["id"] = A(0);
+                    acc.Values["password"] = A(1);
+                    acc.Values["question"] = A(2);
+                    acc.Values["answer"] = A(3);
+                    return R(type, acc.Uid);
+            }
+
+            acc = c.Login;
+            if (acc == null || !m_accounts.ContainsKey(acc.Uid)) return R("SERVER_MSG_LOGIN_FIRST");
+            switch (type)
+            {
+                case "LOGOUT":
+                    c.Login = null;
+                    return R(type);
+                case "KILL_ME":
+                    Console.WriteLine("[KILL_ME] " + acc.Uid + ": " + A(0));
+                    m_accounts.Remove(acc.Uid);
+                    c.Login = null;
+                    return R(type, "ok");
+                case "VALUE_GET":
+                    return A(0) == "password" || A(0) == "answer" ? R("SERVER_MSG_REQ_INVALID_VAL") : R(type, Get(acc, A(0)));
+                case "VALUE_SET":
+                    if (A(0) == "" || A(0) == "id") return R("SERVER_MSG_REQ_INVALID_VAL");
+                    acc.Values[A(0)] = A(1);
+                    return R(type);
+                case "VALUE_ADD":
+                    {
+                        if (!int.TryParse(A(1), out int delta) || (Get(acc, A(0)) != "" && !int.TryParse(Get(acc, A(0)), out _)))
+                            return R("SERVER_MSG_REQ_INVALID_VAL");
+                        int now = Int(acc, A(0)) + delta;
+                        if (now < 0) return R("SERVER_MSG_FAIL");
+                        acc.Values[A(0)] = now.ToString();
+                        return R(type, now.ToString());
+                    }
+                case "SOCIAL_LINK":
+                    {
+                        Account other = m_accounts.Values.FirstOrDefault(x => Get(x, "social_type") == A(0) && Get(x, "social_id") == A(1));
+                        if (A(1) == "") return R("SERVER_MSG_REQ_INVALID_VAL");
+                        if (other != null && other != acc) return R("SERVER_MSG_ALREADY_USE_VAL");
+                        acc.Values["social_type"] = A(0);
+                        acc.Values["social_id"] = A(1);
+                        return R(type, "ok");
+                    }
+                case "MAIL_ADMIN":
+                    Console.WriteLine("[MAIL_ADMIN] " + acc.Uid + " [" + A(2) + "] " + A(0) + ": " + A(1));
+                    return R(type, "ok");
+                case "INVEN_MONEY":
+                    return R(type, Money(acc));
+                case "INVEN_DB":
+                    return R(type, "ok", m_data["price_db"].ToJsonString());
+                case "INVEN_NOW":
+                    return R(type, "ok", Inven(acc));
+                case "PAKAGE_DB":
+                    return R(type, "db", m_data["package_db"].ToJsonString());
+                case "INVEN_BUY":
+                case "INVEN_SELL":
+                case "INVEN_USE":
+                    return Inven_Change(acc, type, A(0));
+                case "COUPON":
+                    return R(type, Coupon(acc, A(0)));
+                case "PAY_LOG":
+                    Console.WriteLine("[PAY_LOG] " + acc.Uid + " " + A(0) + " " + A(1) + " " + A(5));
+                    return R(type, "ok");
+                case "PAY_AD_LOG":
+                    return R(type);
+            }
+            return R("SERVER_MSG_TYPE_NOT_FOUND");
+        }
+
+        List<string> LoginReply(Client c, Account acc, string type, bool passOk)
+        {
+            if (acc == null) return R("SERVER_MSG_NOT_FOUND_ID");
+            if (!passOk) return R("SERVER_MSG_PASSWORD_WRONG");
+            if (DateTime.TryParseExact(Get(acc, "block_until"), "yyyy-MM-dd-HH-mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime until)
+                && until > DateTime.Now)
+                return R("SERVER_MSG_BLOCK_USER", Get(acc, "block_until"), Get(acc, "block_reason"));
+            // 하루 첫 로그인마다 연속 출석 +1
+            string today = DateTime.Now.ToString("yyyyMMdd");
+            if (Get(acc, "last_day") != today)
+            {
+                acc.Values["last_day"] = today;
+                acc.Values["login_combo"] = (Int(acc, "login_combo") + 1).ToString();
+            }
+            c.Login = acc;
+            return R(type, acc.Uid, Get(acc, "id"), Get(acc, "social_type"), Get(acc, "social_id"), Get(acc, "nick"),
+                Get(acc, "gold"), Get(acc, "heart"), Get(acc, "heart_max"), Get(acc, "heart_sec"), Get(acc, "heart2"), Get(acc, "heart2_max"),
+                Get(acc, "new_mail"));
+        }
+
+        static string[] Money(Account acc)
+        {
+            return new[] { "gold", "heart", "heart_max", "heart_sec", "heart2", "heart2_max", "heart2_sec" }.Select(k => Get(acc, k)).ToArray();
+        }
+
+        static string Inven(Account acc)
+        {
+            JsonArray list = new JsonArray();
+            foreach (KeyValuePair<int, int> kv in acc.Items) list.Add(new JsonObject { ["id"] = kv.Key, ["count"] = kv.Value });
+            return new JsonObject { ["max"] = Int(acc, "inven_max"), ["item_list"] = list }.ToJsonString();
+        }
+
+        List<string> Inven_Change(Account acc, string type, string arg)
+        {
+            string[] p = arg.Split(':');
+            if (p.Length != 2 || !int.TryParse(p[0], out int id) || !int.TryParse(p[1], out int n) || n <= 0)
+                return R("SERVER_MSG_REQ_INVALID_VAL");
+            JsonNode entry = m_data["price_db"].AsArray().FirstOrDefault(e => (int)e["id"] == id || (type == "INVEN_BUY" && (int)e["uid"] == id));
+            acc.Items.TryGetValue(entry == null ? id : (int)entry["id"], out int have);
+            string[] cur = { "gem", "gold", "heart" };
+            if (type == "INVEN_BUY")
+            {
+                if (entry == null || !(bool)entry["is_buy"]) return R(type, "item");
+                foreach (string k in cur)
+                    if (Int(acc, k) < (int)entry["buy_" + k] * n) return R(type, k);
+                if (have == 0 && acc.Items.Count >= Int(acc, "inven_max")) return R(type, "space");
+                foreach (string k in cur) acc.Values[k] = (Int(acc, k) - (int)entry["buy_" + k] * n).ToString();
+                acc.Items[(int)entry["id"]] = have + n;
+            }
+            else
+            {
+                if (have < n || (type == "INVEN_SELL" && (entry == null || !(bool)entry["is_sell"]))) return R(type, "fail");
+                if (type == "INVEN_SELL")
+                    foreach (string k in cur) acc.Values[k] = (Int(acc, k) + (int)entry["sell_" + k] * n).ToString();
+                if (have == n) acc.Items.Remove(id);
+                else acc.Items[id] = have - n;
+            }
+            List<string> r = R(type, "ok", Inven(acc));
+            r.AddRange(Money(acc));
+            return r;
+        }
+
+        string[] Coupon(Account acc, string code)
+        {
+            JsonNode cp = m_data["coupons"][code];
+            if (cp == null) return new[] { "fake" };
+            if (DateTime.ParseExact((string)cp["until"], "yyyy-MM-dd", CultureInfo.InvariantCulture).AddDays(1) <= DateTime.Now) return new[] { "dateover" };
+            if (acc.Coupons.Contains(code) || ((bool)cp["single"] && m_usedCoupons.Contains(code))) return new[] { "used" };
+            string same = acc.Coupons.FirstOrDefault(u => (string)m_data["coupons"][u]["kind"] == (string)cp["kind"]);
+            if (same != null)
+                return (string)cp["kind"] == "pre" ? new[] { "already_pre", (string)m_data["coupons"][same]["name"] } : new[] { "already_etc" };
+            acc.Coupons.Add(code);
+            m_usedCoupons.Add(code);
+            // 보상은 메일함으로
+            acc.Values["new_mail"] = (Int(acc, "new_mail") + 1).ToString();
+            return new[] { "success" };
+        }
+    }
+}
