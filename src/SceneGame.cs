@@ -63,8 +63,8 @@ public class SceneGame : MonoBehaviour, MonoBehaviour_Event
         // The new total comes from the last displayed count. Before the first refresh that is -1,
         // which would save 9.
         _data.Add("gem", (INVEN_GEM + 10).ToString());
-        // Only the save is shown here; the shared Net_ST.I.INVEN_GEM is not changed, so the label
-        // keeps the old count.
+        // OFF_Save of "gem" also sets the shared Net_ST.I.INVEN_GEM, so the label shows the new
+        // count on the next Update.
         StartCoroutine(Net_ST.I.OFF_Save(_data, () =>
         {
             string _msg = "[SET]";

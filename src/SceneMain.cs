@@ -599,7 +599,7 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 	
 	IEnumerator Call_NickFind()
 	{
-		if(Net_ST.I.Get_State() == Net_ST.CONNECT_STATE.INVALIDATE)	yield break;
+		if(Net_ST.I.Get_State() == SOCKET_STATE.INVALIDATE)	yield break;
 		Net_ST.QueueObj _result = new Net_ST.QueueObj();
 		Net_ST.I.Call_PrivateValGet(this, "nick");
 		yield return StartCoroutine(Net_ST.I.Receive_Coroutine(this, _result));
@@ -763,7 +763,7 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 	public void Show_Shop()
 	{
 		// The shop stays closed when the connection state is INVALIDATE.
-		if(m_UI_SATATE != UI_STATE.READY_TOUCH || Net_ST.I.Get_State() == Net_ST.CONNECT_STATE.INVALIDATE)	return;
+		if(m_UI_SATATE != UI_STATE.READY_TOUCH || Net_ST.I.Get_State() == SOCKET_STATE.INVALIDATE)	return;
 		GameObject	_go	= Make_Popup(m_PopupShop, false);
 		_go.GetComponent<ScriptPopupShopLite>().Link_Label(m_Gem);
 	}
@@ -861,7 +861,7 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 	
 	public void Show_Ranking()
 	{
-		if(m_UI_SATATE != UI_STATE.READY_TOUCH || Net_ST.I.Get_State() == Net_ST.CONNECT_STATE.INVALIDATE)	return;
+		if(m_UI_SATATE != UI_STATE.READY_TOUCH || Net_ST.I.Get_State() == SOCKET_STATE.INVALIDATE)	return;
 		// Rankings need a nickname, so a player without one is asked for it first.
 		if(string.IsNullOrEmpty(STD.I.m_myNick))
 		{

@@ -235,7 +235,7 @@ public class ScriptPopupOption : MonoBehaviour, MonoBehaviour_Event
 			Net_ST.I.Call_SocialLink(this, _s_type, _s_id, false);
 			yield return StartCoroutine(Net_ST.I.Receive_Coroutine(this, _result));
 
-			if (_result.IsError != Net_ST.QueueObj.ErrorType.Non)
+			if (_result.IsError != Net_Util.ERROR_TYPE.NONE)
 			{
 				switch (_result.m_netType)
 				{

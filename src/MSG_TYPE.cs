@@ -1,0 +1,60 @@
+///----------
+/// 서버 메시지 형식 (요청과 응답이 같은 이름을 쓴다, 에러 응답은 SERVER_MSG_*)
+///----------
+public enum MSG_TYPE
+{
+    NONE,
+    // 클라이언트 내부
+    SERVER_NOTFOUND,        // 서버 접속 실패 / 끊김
+    // 서버 푸쉬
+    SERVER_ALERT,
+    // 계정
+    QUICK_JOIN,
+    QUICK_LOGIN,
+    JOIN,
+    LOGIN,
+    LOGIN_LOSTPASS,
+    SOCIAL_LOGIN,
+    SOCIAL_LINK,
+    LOGOUT,
+    FIND_ID,
+    KILL_ME,
+    // 값
+    PUBLIC_VALUE,
+    VALUE_GET,
+    VALUE_SET,
+    VALUE_ADD,
+    // 인벤
+    INVEN_MONEY,
+    INVEN_DB,
+    INVEN_NOW,
+    INVEN_BUY,
+    INVEN_SELL,
+    INVEN_USE,
+    PAKAGE_DB,
+    PAKAGE_BUY,
+    // 기타
+    COUPON,
+    MAIL_ADMIN,
+    PAY_LOG,
+    PAY_AD_LOG,
+    // 서버 에러
+    SERVER_MSG_BAD_CHUNK,
+    SERVER_MSG_TYPE_NOT_FOUND,
+    SERVER_MSG_EMPTY_PACKET,
+    SERVER_MSG_SERVER_BUSY,
+    SERVER_MSG_DUPLICATE_LOGIN,
+    SERVER_MSG_BLOCK_USER,
+    SERVER_MSG_FAIL,
+    SERVER_MSG_LOGIN_FIRST,
+    SERVER_MSG_REQ_INVALID_VAL,
+    SERVER_MSG_NOT_FOUND_ID,
+    SERVER_MSG_LOG_OUT_FIRST,
+    SERVER_MSG_ALREADY_USE_VAL,
+    SERVER_MSG_NO_PUSH_ID,
+    SERVER_MSG_NO_OS_TYPE,
+    SERVER_MSG_PASSWORD_WRONG,
+    SERVER_MSG_NO_TASK_PERMISSION,
+    SERVER_MSG_SOCIAL_TOKENS_EXPIRE,
+    SERVER_MSG_DB_MAINTENANCE,
+}
