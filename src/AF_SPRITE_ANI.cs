@@ -676,7 +676,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
     /// <param name="_mb">출력 대상 컴포넌트</param>
     public void GetList_Render(MonoBehaviour _mb)
     {
-        GetList_Render(_mb, m_nowAnimation.FPS * m_dt);
+        GetList_Render(_mb, m_nowAnimation == null ? 0f : m_nowAnimation.FPS * m_dt);
     }
 
     /// <summary>

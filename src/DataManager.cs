@@ -60,12 +60,11 @@ public class DataManager : Singleton<DataManager>, MonoBehaviour_Event
     /// </summary>
     public void SaveAllData()
     {
+        if (!epLoaded) return;
         // All four keys are written in one call, so any change to progress, characters, quests or
         // gems saves everything.
         Dictionary<string, string> _data = new Dictionary<string, string>();
         _data.Add("mission_daily", JsonUtility.ToJson(dailyData));
-        // If epData is still null, the key is saved with the empty JSON that JsonUtility gives for
-        // null.
         _data.Add("EpisodeData", JsonUtility.ToJson(epData));
         _data.Add("CharacterData", JsonUtility.ToJson(characterData));
         _data.Add("gem", Net_ST.I.INVEN_GEM.ToString());
@@ -155,6 +154,7 @@ public class DataManager : Singleton<DataManager>, MonoBehaviour_Event
 
             // Set last, so isEpisodeDataLoaded means all four parts are ready.
             epLoaded = true;
+            SaveAllData();
         }));
     }
 
@@ -226,6 +226,7 @@ public class DataManager : Singleton<DataManager>, MonoBehaviour_Event
             Debug.LogWarning(debugString);
 
             epLoaded = true;
+            SaveAllData();
         }));
     }
 

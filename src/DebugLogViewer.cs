@@ -57,7 +57,7 @@ public class DebugLogViewer : MonoBehaviour
 
         if (_stringBuilder.Length >= MaxLength)
         {
-            _stringBuilder.Remove(MaxLength - 1, _stringBuilder.Length - MaxLength);
+            _stringBuilder.Remove(MaxLength, _stringBuilder.Length - MaxLength);
         }
 
         if (gameObject.activeInHierarchy)

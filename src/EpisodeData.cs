@@ -79,7 +79,7 @@ public class EpisodeData
             if (data[ep - 1].star[st] < 0)
                 data[ep - 1].star[st] = 0;
         }
-        data[ep - 1].star[st - 1] = star;
+        if (star > prev_star) data[ep - 1].star[st - 1] = star;
     }
 
     /**

@@ -21,7 +21,7 @@ public class ScriptPopupLeaveAccount : MonoBehaviour, MonoBehaviour_Event
         switch (_type)
         {
             case "ok_프로그램리셋":
-                UnityEngine.SceneManagement.SceneManager.LoadScene("CI");
+                UnityEngine.SceneManagement.SceneManager.LoadScene("CiScene");
                 Close();
                 break;
         }
