@@ -14,7 +14,9 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
             // Unity's == treats a destroyed object as null, so a destroyed one is found or made again.
             if (instance == null)
             {
-                instance = FindObjectOfType<T>();
+                // 씬에 놓인 것은 형식 이름의 오브젝트로 찾는다.
+                GameObject _obj = GameObject.Find(typeof(T).Name);
+                instance = (_obj != null) ? _obj.GetComponent<T>() : null;
                 if (instance == null)
                 {
                     instance = new GameObject(typeof(T).Name).AddComponent<T>();
