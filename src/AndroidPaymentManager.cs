@@ -405,7 +405,7 @@ public class AndroidPaymentManager : IPaymentManager
 
         yield return G.Pay.StartCoroutine(Net_ST.I.Receive_Coroutine(G.Pay, netResult));
 
-        if (netResult.IsError != NET_ERROR_TYPE.NONE)
+        if (netResult.IsError != Net_Util.ERROR_TYPE.NONE)
         {
             // A non-consumable that fails the check is dropped from the local inventory, so
             // CheckPurchased returns false for it.

@@ -224,7 +224,7 @@ public class IosPaymentManager : IPaymentManager
 
         yield return G.Pay.StartCoroutine(Net_ST.I.Receive_Coroutine(G.Pay, netResult));
 
-        if (netResult.IsError != NET_ERROR_TYPE.NONE)
+        if (netResult.IsError != Net_Util.ERROR_TYPE.NONE)
         {
             if (resultAction != null)
             {

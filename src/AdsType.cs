@@ -1,0 +1,8 @@
+public enum AdsType
+{
+    Banner,
+    Native,
+    Interstitial,
+    RewardVideo,
+    AdChoices
+}

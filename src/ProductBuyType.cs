@@ -1,0 +1,5 @@
+public enum ProductBuyType
+{
+    Consumable,
+    NonConsumable
+}

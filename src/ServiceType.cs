@@ -1,0 +1,6 @@
+public enum ServiceType
+{
+    Facebook,
+    Google,
+    GameCenter
+}
