@@ -526,9 +526,6 @@ public class Net_ST
         {
             case SystemLanguage.Korean: return "ko";
             case SystemLanguage.Japanese: return "ja";
-            case SystemLanguage.Chinese:
-            case SystemLanguage.ChineseSimplified:
-            case SystemLanguage.ChineseTraditional: return "zh";
             default: return "en";
         }
     }
