@@ -229,10 +229,10 @@ public class AndroidPaymentManager : IPaymentManager
 
     public string[] GetPurchasedKeys()
     {
-        // Returns Google SKUs, not product Keys, for every configured product that has a purchase
-        // in the inventory.
+        // Returns the product Keys of every configured product that has a purchase in the
+        // inventory.
         return G.GameSettings.InAppProducts.Where(p => AndroidInAppPurchaseManager.Client.Inventory.Purchases.Any(p2 => p2.SKU == p.GoogleSku))
-            .Select(p => p.GoogleSku).ToArray();
+            .Select(p => p.Key).ToArray();
     }
 
     public string GetLocalizedPrice(string productKey)

@@ -97,6 +97,7 @@ public class ScriptPopupLogin : MonoBehaviour, MonoBehaviour_Event
                 Net_ST.I.SAVETEXT("SAVED_ID", (is_save ? m_id : string.Empty));
                 Net_ST.I.SAVETEXT("SAVED_PASS", (is_save ? m_pass : string.Empty));
                 m_title.Login_Sucess(_msg);
+                m_UI_SATATE = UI_STATE.READY_TOUCH;
                 Close();
                 break;
 

@@ -99,16 +99,20 @@ public class ScriptPopupPWchange : MonoBehaviour, MonoBehaviour_Event
 				m_label_question.text = _msg.NextToken();
 				m_group_answer.SetActive(true);
 				m_button_id.SetActive(false);
+				m_UI_SATATE = UI_STATE.READY_TOUCH;
 			break;
 			case MSG_TYPE.LOGIN_LOSTPASS:
 				STM.I.PopupOk(this, this.transform, "안내", "본인확인이 되었습니다. \r\n변경하실 패스워드를 입력해주세요", "CallBack", "ok_본인확인");
 				m_myData = _msg;
+				m_UI_SATATE = UI_STATE.READY_TOUCH;
 			break;
 			case MSG_TYPE.SERVER_MSG_NOT_FOUND_ID:
 				STM.I.PopupOk(this, this.transform, "안내", "해당 아이디를 찾을 수 없습니다.", "CallBack", "ok_없는아이디");
+				m_UI_SATATE = UI_STATE.READY_TOUCH;
 			break;
 			case MSG_TYPE.VALUE_SET:
 				STM.I.PopupOk(this, this.transform, "안내", "패스워드 변경 성공\r\n메인메뉴로 이동합니다.", "CallBack", "ok_변경성공");
+				m_UI_SATATE = UI_STATE.READY_TOUCH;
 			break;
 			default:
 				STM.I.Default_Event(this, this.transform, _msg_type, _msg);
@@ -179,12 +183,6 @@ public class ScriptPopupPWchange : MonoBehaviour, MonoBehaviour_Event
 	{
 		if (m_UI_SATATE != UI_STATE.READY_TOUCH)
 			return;
-
-		GameObject _login = Object.Instantiate(m_popupLogin) as GameObject;
-		_login.SetActive(true);
-		_login.transform.parent = this.transform.parent;
-		_login.transform.localScale = this.transform.localScale;
-		_login.GetComponent<ScriptPopupLogin>().m_title = m_title;
 
 		Close();
 	}

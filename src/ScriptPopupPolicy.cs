@@ -83,6 +83,14 @@ public class ScriptPopupPolicy : MonoBehaviour, MonoBehaviour_Event
 			return;
 
 		m_Callback_return = m_Callback_return_ok;
+		if (m_title != null)
+		{
+			GameObject _create = Instantiate(m_popupCreateID) as GameObject;
+			_create.SetActive(true);
+			_create.transform.parent = transform.parent;
+			_create.transform.localScale = transform.localScale;
+			_create.GetComponent<ScriptPopupCreateID>().m_title = m_title;
+		}
 		Close();
 	}
 

@@ -134,8 +134,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
 
                     default:
                         GameObject gameObject = STM.I.PopupOk(this, base.transform, "패키지상품 정보 오류",
-                            "패키지 정보 수신을 \r\n 실패했습니다.", "CallBack", "ok_패키지실패", null, null, 0, 0, 0, 0, 0, 0,
-                            false);
+                            "패키지 정보 수신을 \r\n 실패했습니다.", "CallBack", "ok_패키지실패");
                         gameObject.layer = 5;
                         break;
                 }
@@ -149,7 +148,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                 if (_msg.NextToken() != "ok")
                 {
                     STM.I.PopupOk(this, base.transform, "인벤 정보 오류", "인벤토리 정보 수신을 \r\n 실패했습니다.",
-                        "CallBack", "ok_인벤실패", null, null, 0, 0, 0, 0, 0, 0, false);
+                        "CallBack", "ok_인벤실패");
                 }
 
                 this.m_UI_SATATE = ScriptPopupShopLite.UI_STATE.READY_TOUCH;
@@ -161,7 +160,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                 else
                 {
                     STM.I.PopupOk(this, base.transform, "인벤 정보 오류", "인벤토리 정보 수신을 \r\n 실패했습니다.", "CallBack",
-                        "ok_인벤실패", null, null, 0, 0, 0, 0, 0, 0, false);
+                        "ok_인벤실패");
                 }
 
                 this.m_UI_SATATE = ScriptPopupShopLite.UI_STATE.READY_TOUCH;
@@ -171,7 +170,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                 if (a != "ok")
                 {
                     STM.I.PopupOk(this, base.transform, "아이템 구입 실패", a + "로 아이템 구입을 \r\n 실패했습니다.", "CallBack",
-                        "ok_구입실패", null, null, 0, 0, 0, 0, 0, 0, false);
+                        "ok_구입실패");
                 }
 
                 this.m_UI_SATATE = ScriptPopupShopLite.UI_STATE.READY_TOUCH;
@@ -449,7 +448,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
         this.m_Buy_Target = _obj;
         STM.I.PopupYesNo(this, base.transform, "상품 구매",
             _obj.transform.FindChild("Sprite_정보백판").FindChild("Label_아이템이름").GetComponent<UILabel>().text + " 상품을\n구매 하시겠습니까?",
-            "CallBack", "ok_아이템구입", null, null, 0, 0, 0, 0, 0, 0, false);
+            "CallBack", "ok_아이템구입");
     }
 
     public void ShopDetail_Cash_Remove_AD()
