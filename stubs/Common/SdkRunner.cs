@@ -44,6 +44,9 @@ namespace StandIns
     internal class SdkRunner : MonoBehaviour
     {
         private static SdkRunner _instance;
+
+        /// <summary>Raised when the engine is reset (the runner destroyed): the SDKs forget their in-memory state, as on a new app start.</summary>
+        internal static event Action DeviceReset;
         private readonly List<KeyValuePair<float, Action>> _queue = new List<KeyValuePair<float, Action>>();
 
         /// <summary>Runs action on a later frame (not the current one), once at least delay seconds have passed.</summary>
@@ -76,6 +79,8 @@ namespace StandIns
             if (_instance == this)
             {
                 _instance = null;
+                if (DeviceReset != null)
+                    DeviceReset();
             }
         }
     }

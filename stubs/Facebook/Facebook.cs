@@ -73,6 +73,15 @@ namespace Facebook.Unity
 
     public static class FB
     {
+        static FB()
+        {
+            SdkRunner.DeviceReset += () =>
+            {
+                IsInitialized = false;
+                AccessToken.CurrentAccessToken = null;
+            };
+        }
+
         public static bool IsInitialized { get; private set; }
 
         public static bool IsLoggedIn

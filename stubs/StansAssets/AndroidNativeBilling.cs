@@ -87,6 +87,11 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
     private bool _isConnected;
     private int _orderCount;
 
+    static AndroidInAppPurchaseManager()
+    {
+        SdkRunner.DeviceReset += PaidSkus.Clear;
+    }
+
     public static event Action<BillingResult> ActionProductPurchased;
     public static event Action<BillingResult> ActionProductConsumed;
     public static event Action<BillingResult> ActionBillingSetupFinished;

@@ -19,6 +19,11 @@ public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNot
     private static readonly List<LocalNotificationTemplate> Pending = new List<LocalNotificationTemplate>();
     private static int _lastId;
 
+    static AndroidNotificationManager()
+    {
+        StandIns.SdkRunner.DeviceReset += Pending.Clear;
+    }
+
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {
         var notification = new LocalNotificationTemplate { id = ++_lastId, title = title, message = message, fireDate = DateTime.Now.AddSeconds(seconds) };

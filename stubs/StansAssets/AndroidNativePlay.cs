@@ -50,6 +50,11 @@ public class GooglePlayConnection : SA.Common.Pattern.Singleton<GooglePlayConnec
 
     public static GPConnectionState State { get; private set; }
 
+    static GooglePlayConnection()
+    {
+        SdkRunner.DeviceReset += () => State = GPConnectionState.STATE_DISCONNECTED;
+    }
+
     public void Connect()
     {
         SdkRunner.Post(() =>

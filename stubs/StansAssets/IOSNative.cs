@@ -35,6 +35,17 @@ public static class GameCenterManager
     private static readonly Dictionary<string, float> Achievements = new Dictionary<string, float>();
     private static readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
 
+    static GameCenterManager()
+    {
+        SdkRunner.DeviceReset += () =>
+        {
+            IsPlayerAuthenticated = false;
+            Player = null;
+            Achievements.Clear();
+            Scores.Clear();
+        };
+    }
+
     public static event Action<SA.Common.Models.Result> OnAuthFinished;
 
     public static bool IsPlayerAuthenticated { get; private set; }

@@ -12,6 +12,15 @@ namespace TapjoyUnity
         private const string CurrencyName = "Jewel";
         private static int _balance;
 
+        static Tapjoy()
+        {
+            SdkRunner.DeviceReset += () =>
+            {
+                IsConnected = false;
+                _balance = 0;
+            };
+        }
+
         public static event Action OnConnectSuccess;
         public static event Action<string, int> OnGetCurrencyBalanceResponse;
         public static event Action<string> OnGetCurrencyBalanceResponseFailure;
