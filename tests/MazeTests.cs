@@ -1,0 +1,268 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The maze game through game_scene as the host builds it: GameManager, the maze classes and their UI.
+public class MazeTests
+{
+    static GameManager Mgr { get { return Singleton<GameManager>.Instance; } }
+    static PlayerControl Player { get { return GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerControl>(); } }
+    static int Gem { get { return Net_ST.I.INVEN_GEM; } }
+
+    // Enters game_scene on a fresh device: the loading step reads the data, then the first play starts.
+    static void Enter()
+    {
+        TestGame.Start("game_scene");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
+    }
+
+    // Walks the shortest way to the finish with the direction buttons, once the countdown is over.
+    static void Solve()
+    {
+        Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted));
+        MazeLoader loader = Singleton<MazeLoader>.Instance;
+        while (Mgr.gameStarted)
+        {
+            MazeBlockBehavior b = Player.CurrentBlock;
+            var dist = loader.DistanceToFinish();
+            if (b.TopBlock && !b.wallTop && dist[b.TopBlock] < dist[b]) TestGame.Click("UI Root/Game/Up");
+            else if (b.BottomBlock && !b.wallBottom && dist[b.BottomBlock] < dist[b]) TestGame.Click("UI Root/Game/Down");
+            else if (b.LeftBlock && !b.wallLeft && dist[b.LeftBlock] < dist[b]) TestGame.Click("UI Root/Game/Left");
+            else if (b.RightBlock && !b.wallRight && dist[b.RightBlock] < dist[b]) TestGame.Click("UI Root/Game/Right");
+            TestGame.Frames(1);
+        }
+    }
+
+    static void ClearFirstPlay()
+    {
+        Enter();
+        Solve();
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+    }
+
+    [Fact]
+    public void EnteringGameSceneRunsTheFirstPlayWithTheTutorial()
+    {
+        Enter();
+        Assert.Equal("1-1", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+        Assert.Same(Singleton<MazeLoader>.Instance.StartBlock, Player.CurrentBlock);
+        Assert.NotNull(GameObject.Find("UI Root/Map/FingerGuider"));
+        Assert.Null(GameObject.Find("UI Root/Episode"));
+        Assert.Equal(1, PlayerPrefs.GetInt("ad_game_scene_load"));
+    }
+
+    [Fact]
+    public void StagePlayCountsMovesBlocksWallsAndTimesUntilTheShopPauses()
+    {
+        Enter();
+        TestGame.Frames(50);
+        Assert.Equal("3", GameObject.Find("UI Root/Countdown").GetComponent<UILabel>().text);
+        Assert.False(Mgr.gameStarted);
+        Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted));
+        // The start block of maze 1 has its top wall (border) and an open right side.
+        MazeBlockBehavior start = Player.CurrentBlock;
+        TestGame.Click("UI Root/Game/Up");
+        Assert.Same(start, Player.CurrentBlock);
+        Assert.Equal(0, Mgr.moveUsed);
+        Assert.NotNull(GameObject.Find("UI Root/Map/WrongGuider"));
+        TestGame.Click("UI Root/Game/Right");
+        Assert.Same(start.RightBlock, Player.CurrentBlock);
+        Assert.Equal(1, Mgr.moveUsed);
+        TestGame.Frames(1);
+        Assert.Equal("1", GameObject.Find("UI Root/Game/Moves").GetComponent<UILabel>().text);
+
+        float t = Mgr.timeElapsed;
+        TestGame.Frames(50);
+        Assert.Equal(t + 1f, Mgr.timeElapsed, 2);
+        TestGame.Click("UI Root/Game/Shop");
+        Assert.True(Mgr.shopPause);
+        t = Mgr.timeElapsed;
+        TestGame.Frames(50);
+        Assert.Equal(t, Mgr.timeElapsed);
+    }
+
+    [Fact]
+    public void BombOpensTheWallsOfItsBlock()
+    {
+        Enter();
+        Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted));
+        MazeBlockBehavior start = Player.CurrentBlock;
+        Assert.True(start.wallBottom);
+        TestGame.Click("UI Root/Game/Bomb");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Map/Bombs/Bomb(Clone)") == null));
+        Assert.False(start.wallBottom);
+        Assert.False(start.BottomBlock.wallTop);
+        Assert.False(start.bottom.gameObject.activeSelf);
+        TestGame.Click("UI Root/Game/Down");
+        Assert.Same(start.BottomBlock, Player.CurrentBlock);
+    }
+
+    [Fact]
+    public void BigMazePansBeforeTheCountdown()
+    {
+        Enter();
+        Mgr.StartStage(1, 3);
+        Assert.True(Mgr.gameCamera.isBigMap);
+        Assert.True(Mgr.isPaused);
+        Assert.NotNull(GameObject.Find("UI Root/BigCam"));
+        Assert.Null(GameObject.Find("UI Root/Camera"));
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Countdown") != null));
+        Assert.False(Mgr.isPaused);
+        Assert.NotNull(GameObject.Find("UI Root/Camera"));
+        Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted));
+    }
+
+    [Fact]
+    public void FinishChainsToTheNextMazeThenClearsSavesAndPaysTheBonus()
+    {
+        ClearFirstPlay();
+        int gem = Gem;
+        TestGame.Click("UI Root/Result/Next");
+        Assert.Equal("1-2", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+        Solve();
+        // Stage 2 has a second maze: it starts at once, keeping time and moves.
+        int moves = Mgr.moveUsed;
+        TestGame.Frames(1);
+        Assert.Null(GameObject.Find("UI Root/Result"));
+        Assert.True(moves > 0);
+        Assert.Equal(moves, Mgr.moveUsed);
+        Solve();
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+
+        Assert.NotNull(GameObject.Find("UI Root/Result/Stars/Star3"));
+        Assert.Equal(Mgr.moveUsed.ToString(), GameObject.Find("UI Root/Result/Moves").GetComponent<UILabel>().text);
+        Assert.StartsWith(" " + (int)Mgr.timeElapsed + "'", GameObject.Find("UI Root/Result/Time").GetComponent<UILabel>().text);
+        Assert.Equal("+2", GameObject.Find("UI Root/Result/Bonus").GetComponent<UILabel>().text);
+        Assert.Equal(gem + 2, Gem);
+        EpisodeData saved = JsonUtility.FromJson<EpisodeData>(Net_ST.I.LOADTEXT("OFF_EpisodeData", ""));
+        Assert.Equal(3, saved.data[0].star[1]);
+        Assert.Equal(0, saved.data[0].star[2]);
+    }
+
+    [Fact]
+    public void DailyRunFromTheDifficultyButtonsPaysItsRewardAndCoolsDown()
+    {
+        ClearFirstPlay();
+        TestGame.Click("UI Root/Result/Home");
+        TestGame.Click("UI Root/Episode/Daily");
+        int gem = Gem;
+        TestGame.Click("UI Root/Daily/Normal");
+        Assert.Equal("Daily", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+        Assert.True(Mgr.dailyManager.isDaily);
+        Solve();
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        Assert.False(Mgr.dailyManager.isDaily);
+        Assert.Equal(gem + 8, Gem);
+        DailyQuestData daily = Singleton<DataManager>.Instance.dailyData;
+        Assert.Equal(3, daily.starGet[1]);
+        Assert.False(daily.CanQuestPlay(1));
+        Assert.True(daily.CanQuestPlay(0));
+
+        // Cooling down: the button starts nothing.
+        TestGame.Click("UI Root/Result/Home");
+        TestGame.Click("UI Root/Episode/Daily");
+        TestGame.Click("UI Root/Daily/Normal");
+        Assert.Null(GameObject.Find("UI Root/Game"));
+    }
+
+    [Fact]
+    public void StarLabelAndPlusTenButton()
+    {
+        Enter();
+        UILabel label = GameObject.Find("UI Root/Gem").GetComponent<UILabel>();
+        Assert.Equal(Gem.ToString(), label.text);
+        int gem = Gem;
+        TestGame.Click("UI Root/AddGem");
+        TestGame.Frames(1);
+        Assert.Equal((gem + 10).ToString(), label.text);
+        Assert.Equal((gem + 10).ToString(), Net_ST.I.LOADTEXT("OFF_gem", ""));
+    }
+
+    [Fact]
+    public void CharacterPopupBuysWithEnoughStarsAndOffersTheShopWhenShort()
+    {
+        Enter();
+        while (Gem < CharacterSelectUI.PRICE || Gem >= 2 * CharacterSelectUI.PRICE)
+        {
+            if (Gem < CharacterSelectUI.PRICE) TestGame.Click("UI Root/AddGem");
+            else Singleton<WealthManager>.Instance.SpendGem(10);
+            TestGame.Frames(1);
+        }
+        int gem = Gem;
+        GameObject popup = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/PopupCharacter"), GameObject.Find("UI Root/Popup").transform, false);
+        popup.SetActive(true);
+        TestGame.Frames(1);
+        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Next");
+        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Choose");
+        Assert.True(Singleton<DataManager>.Instance.characterData.own[1]);
+        Assert.Equal(gem - CharacterSelectUI.PRICE, Gem);
+        Assert.Equal(1, PlayerPrefs.GetInt("CharacterNumber"));
+        Assert.Equal("Character 1 Selected", popup.GetComponent<CharacterSelectUI>().characterLabel.text);
+
+        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Next");
+        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Choose");
+        Assert.False(Singleton<DataManager>.Instance.characterData.own[2]);
+        Assert.True(Mgr.shopPause);
+        Assert.Equal(gem - CharacterSelectUI.PRICE, Gem);
+    }
+
+    [Fact]
+    public void MusicFollowsTheOptionSwitch()
+    {
+        Enter();
+        AudioSource audio = GameObject.Find("BGM").GetComponent<AudioSource>();
+        Assert.Equal("b01_normal", audio.clip.name);
+        STD.I.OPTION_BGM = false;
+        TestGame.Frames(1);
+        Assert.False(audio.enabled);
+        STD.I.OPTION_BGM = true;
+        TestGame.Frames(1);
+        Assert.True(audio.enabled);
+    }
+
+    [Fact]
+    public void EveryTenthGameSceneLoadCountsBackToZero()
+    {
+        Enter();
+        for (int i = 2; i <= 10; i++)
+        {
+            Engine.LoadScene("game_scene");
+            TestGame.Frames(2);
+            Assert.Equal(i % 10, PlayerPrefs.GetInt("ad_game_scene_load"));
+        }
+    }
+
+    [Fact]
+    public void ClearStageUnlocksTheNextStageAndKeepsTheBestStar()
+    {
+        Enter();
+        EpisodeData data = Singleton<DataManager>.Instance.episodeData;
+        int bonus;
+        Assert.Equal(-1, data.data[0].star[1]);
+        Assert.Equal(2, data.ClearStage(1, 1, 2, out bonus));
+        Assert.Equal(2, bonus);
+        Assert.Equal(0, data.data[0].star[1]);
+        Assert.Equal(0, data.ClearStage(1, 1, 1, out bonus));
+        Assert.Equal(0, bonus);
+        Assert.Equal(2, data.data[0].star[0]);
+        Assert.Equal(1, data.ClearStage(1, 1, 3, out bonus));
+        Assert.Equal(0, bonus);
+        Assert.Equal(3, data.data[0].star[0]);
+    }
+
+    [Fact]
+    public void DailyQuestCooldownGrowsWithTheQuest()
+    {
+        Enter();
+        DailyQuestData daily = Singleton<DataManager>.Instance.dailyData;
+        Assert.True(daily.CanQuestPlay(3));
+        daily.clearTime[0] = DateTime.Now.AddHours(-3);
+        daily.clearTime[1] = DateTime.Now.AddHours(-3);
+        Assert.True(daily.CanQuestPlay(0));
+        Assert.False(daily.CanQuestPlay(1));
+        int h, m, s;
+        daily.GetTimeDiff(1, out h, out m, out s);
+        Assert.Equal(0, h);
+        Assert.True(m >= 59);
+    }
+}
