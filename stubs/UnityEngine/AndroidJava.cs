@@ -60,7 +60,7 @@ namespace UnityEngine
                 {
                     var target = GameObject.Find(objectName);
                     if (target != null)
-                        target.SendMessage(method, referrer);
+                        target.SendMessage(method, referrer, SendMessageOptions.RequireReceiver);
                 });
                 return;
             }
