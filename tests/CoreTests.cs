@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The start and its ground: settings, managers, tables, saved options, events, the logo animation, data slips.
+public class CoreTests
+{
+    // A new process: the game's statics start over, the saved files stay.
+    static void Restart()
+    {
+        Engine.Reset();
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    static DataManager LoadedData()
+    {
+        TestGame.Start("CiScene");
+        Net_ST.I.INVEN_GEM = 0;
+        DataManager data = Singleton<DataManager>.Instance;
+        data.ReadAllData();
+        Assert.True(TestGame.WaitUntil(() => data.isEpisodeDataLoaded));
+        TestGame.Frames(2);
+        return data;
+    }
+
+    [Fact]
+    public void GInitBuildsTheSevenManagersFromTheShippedSettings()
+    {
+        TestGame.Start("CiScene");
+        Restart();
+        G.Init();
+        foreach (string name in new[] { "_ApplicationObject", "_ResourceManger", "_PaymentManager", "_PlatformManager",
+                                        "_AdManager", "_TapjoyManager", "_AndroidNativeObject" })
+            Assert.NotNull(GameObject.Find(name));
+        Assert.Equal("127.0.0.1", G.BuildSettings.ServerUrl_LIVE);
+        Assert.Equal("arm_item_5500", G.GameSettings.InAppProductTable[GameSettings.puchase_item_ids[2]].GoogleSku);
+        Assert.Equal("leaderboard_player_score", G.GameSettings.LeaderboardTable["leaderboard_player_score"].Key);
+        // A debug build is the test build: the log overlay and the remote console come along.
+        Assert.NotNull(GameObject.Find("_LogCanvas").GetComponent<DebugLogViewer>());
+        Assert.NotNull(GameObject.Find("_CudlrServer").GetComponent<CudlrObject>());
+    }
+
+    [Fact]
+    public void TransAndTableFindRowReadTheShippedTables()
+    {
+        TestGame.Start("CiScene");
+        Assert.Equal(7, STM.I.Table_FindRow("lang", 0, "별이 부족합니다.\n상점으로 이동하시겠습니까?"));
+        Assert.Equal(3, STM.I.Table_FindRow("item", 0, "101"));
+        Assert.Equal(-1, STM.I.Table_FindRow("item", 0, "999"));
+        Net_ST.I.m_LANG = "en";
+        STM.I.Lang_X = -1;
+        Assert.Equal("Not enough stars.\r\nGo to the shop?", STM.I.Trans("별이 부족합니다.\r\n상점으로 이동하시겠습니까?"));
+        Assert.Equal("알림", STM.I.Trans("알림"));
+        Net_ST.I.m_LANG = "ko";
+        STM.I.Lang_X = -1;
+        Assert.Equal("별 구매", STM.I.Trans("별 구매"));
+    }
+
+    [Fact]
+    public void StdOptionsAreKeptAcrossARestart()
+    {
+        TestGame.Start("CiScene");
+        Restart();
+        STD.I.OPTION_BGM = false;
+        STD.I.MAINMENU_POLICY = true;
+        Restart();
+        Assert.False(STD.I.OPTION_BGM);
+        Assert.True(STD.I.OPTION_FX);
+        Assert.True(STD.I.MAINMENU_POLICY);
+    }
+
+    [Fact]
+    public void ReachabilityChangeReachesTheListeners()
+    {
+        TestGame.Start("CiScene");
+        Restart();
+        G.Init();
+        List<NetworkReachability> seen = new List<NetworkReachability>();
+        Action<OnInternetReachabilityChanged> listener = e => seen.Add(e.State);
+        G.EventSystem.RegisterListener(listener);
+        try
+        {
+            Environment.SetEnvironmentVariable("UNITY_INTERNET", "none");
+            TestGame.Frames(2);
+            G.EventSystem.UnregisterListener(listener);
+            Environment.SetEnvironmentVariable("UNITY_INTERNET", null);
+            TestGame.Frames(2);
+        }
+        finally { Environment.SetEnvironmentVariable("UNITY_INTERNET", null); }
+        Assert.Equal(new[] { NetworkReachability.NotReachable }, seen);
+        Assert.Throws<InvalidOperationException>(() => G.EventSystem.UnregisterListener(listener));
+    }
+
+    [Fact]
+    public void LogoPlaysOncePausesAndCiSceneMovesOn()
+    {
+        Environment.SetEnvironmentVariable("UNITY_INTERNET", "none");
+        try
+        {
+            TestGame.Start("CiScene");
+            SceneCi ci = GameObject.Find("SceneCi").GetComponent<SceneCi>();
+            TestGame.Frames(90);
+            Assert.False(ci.m_ani_ci.m_isPause);
+            Assert.Equal(SceneCi.UI_STATE.CREATED, ci.m_UI_SATATE);
+            TestGame.Frames(12);
+            // Paused once: the version shows and the animation loops from then on.
+            Assert.Equal("1", ci.m_VerText.text);
+            Assert.True(ci.m_ani_ci.m_isLoop);
+            Assert.NotEqual(SceneCi.UI_STATE.CREATED, ci.m_UI_SATATE);
+            // Offline: no version check, the policy is skipped for a non-Korean device, the main scene follows.
+            TestGame.Frames(3);
+            Assert.Null(GameObject.Find("SceneCi"));
+        }
+        finally { Environment.SetEnvironmentVariable("UNITY_INTERNET", null); }
+    }
+
+    // Issue 9.5: a worse clear keeps the better star count.
+    [Fact]
+    public void ClearingAgainWithFewerStarsKeepsTheBest()
+    {
+        DataManager data = LoadedData();
+        data.GameClearWithoutRefresh(1, 1, 3);
+        data.GameClearWithoutRefresh(1, 1, 1);
+        Assert.Equal(3, data.episodeData.data[0].star[0]);
+        Assert.Equal(0, data.episodeData.data[0].star[1]);
+    }
+
+    // Issue 9.7: a first run stores the 50 starting stars, not the count from before the load.
+    [Fact]
+    public void FirstRunStoresTheStartingStars()
+    {
+        DataManager data = LoadedData();
+        Dictionary<string, string> saved = new Dictionary<string, string> { { "gem", "" }, { "EpisodeData", "" } };
+        bool done = false;
+        data.StartCoroutine(Net_ST.I.OFF_Load(saved, () => done = true));
+        Assert.True(TestGame.WaitUntil(() => done));
+        Assert.Equal("50", saved["gem"]);
+        Assert.Contains("\"opened\":true", saved["EpisodeData"]);
+    }
+}
