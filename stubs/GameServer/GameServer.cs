@@ -313,12 +313,12 @@ namespace GameServer
             if (DateTime.TryParseExact(Get(acc, "block_until"), "yyyy-MM-dd-HH-mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime until)
                 && until > DateTime.Now)
                 return R("SERVER_MSG_BLOCK_USER", Get(acc, "block_until"), Get(acc, "block_reason"));
-            // 하루 첫 로그인마다 연속 출석 +1
+            // 하루 첫 로그인마다 출석 +1 (login_goods 의 날 수를 넘으면 1 부터)
             string today = DateTime.Now.ToString("yyyyMMdd");
             if (Get(acc, "last_day") != today)
             {
                 acc.Values["last_day"] = today;
-                acc.Values["login_combo"] = (Int(acc, "login_combo") + 1).ToString();
+                acc.Values["login_combo"] = (Int(acc, "login_combo") % int.Parse((string)m_data["public"]["login_goods"][1]) + 1).ToString();
             }
             c.Login = acc;
             return R(type, acc.Uid, Get(acc, "id"), Get(acc, "social_type"), Get(acc, "social_id"), Get(acc, "nick"),
