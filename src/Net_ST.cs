@@ -293,6 +293,7 @@ public class Net_ST
             _result.m_netType = MSG_TYPE.SERVER_NOTFOUND;
             _result.m_msg_receive = new MSG_paser(string.Empty);
             _result.IsError = Net_Util.ERROR_TYPE.DISCONNECT;
+            _result.m_isDone = true;
             yield break;
         }
         m_dic_last.Remove(_caller);
