@@ -45,7 +45,8 @@ namespace StandIns
     {
         private static SdkRunner _instance;
 
-        /// <summary>Raised when the engine is reset (the runner destroyed): the SDKs forget their in-memory state, as on a new app start.</summary>
+        /// <summary>Raised when the engine is reset (the runner destroyed): the SDKs forget their in-memory state and
+        /// listeners, as on a new app start.</summary>
         internal static event Action DeviceReset;
         private readonly List<KeyValuePair<float, Action>> _queue = new List<KeyValuePair<float, Action>>();
 

@@ -155,6 +155,11 @@ namespace GoogleMobileAds.Api
     {
         private static RewardBasedVideoAd _instance;
 
+        static RewardBasedVideoAd()
+        {
+            SdkRunner.DeviceReset += () => _instance = null;
+        }
+
         public static RewardBasedVideoAd Instance
         {
             get { return _instance ?? (_instance = new RewardBasedVideoAd()); }

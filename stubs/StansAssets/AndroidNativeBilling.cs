@@ -89,7 +89,14 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
 
     static AndroidInAppPurchaseManager()
     {
-        SdkRunner.DeviceReset += PaidSkus.Clear;
+        SdkRunner.DeviceReset += () =>
+        {
+            PaidSkus.Clear();
+            ActionProductPurchased = null;
+            ActionProductConsumed = null;
+            ActionBillingSetupFinished = null;
+            ActionRetrieveProducsFinished = null;
+        };
     }
 
     public static event Action<BillingResult> ActionProductPurchased;

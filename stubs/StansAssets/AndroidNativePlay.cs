@@ -52,7 +52,12 @@ public class GooglePlayConnection : SA.Common.Pattern.Singleton<GooglePlayConnec
 
     static GooglePlayConnection()
     {
-        SdkRunner.DeviceReset += () => State = GPConnectionState.STATE_DISCONNECTED;
+        SdkRunner.DeviceReset += () =>
+        {
+            State = GPConnectionState.STATE_DISCONNECTED;
+            ActionConnectionResultReceived = null;
+            ActionPlayerDisconnected = null;
+        };
     }
 
     public void Connect()
@@ -81,6 +86,16 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
     public static event Action<List<string>> ActionAvailableDeviceAccountsLoaded;
     public static event Action<string> ActionOAuthTokenLoaded;
     public static event Action<GooglePlayResult> ActionAchievementsLoaded;
+
+    static GooglePlayManager()
+    {
+        SdkRunner.DeviceReset += () =>
+        {
+            ActionAvailableDeviceAccountsLoaded = null;
+            ActionOAuthTokenLoaded = null;
+            ActionAchievementsLoaded = null;
+        };
+    }
 
     private GooglePlayerTemplate _player;
     private readonly Dictionary<string, GPAchievement> _achievements = new Dictionary<string, GPAchievement>();

@@ -43,6 +43,7 @@ public static class GameCenterManager
             Player = null;
             Achievements.Clear();
             Scores.Clear();
+            OnAuthFinished = null;
         };
     }
 
@@ -183,6 +184,17 @@ namespace SA.IOSNative.StoreKit
         public static event Action<SA.Common.Models.Result> OnStoreKitInitComplete;
         public static event Action<PurchaseResult> OnTransactionComplete;
         public static event Action<RestoreResult> OnRestoreComplete;
+
+        static PaymentManager()
+        {
+            SdkRunner.DeviceReset += () =>
+            {
+                PaidProducts.Clear();
+                OnStoreKitInitComplete = null;
+                OnTransactionComplete = null;
+                OnRestoreComplete = null;
+            };
+        }
 
         public bool IsInAppPurchasesEnabled
         {

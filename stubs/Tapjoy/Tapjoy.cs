@@ -18,6 +18,12 @@ namespace TapjoyUnity
             {
                 IsConnected = false;
                 _balance = 0;
+                OnConnectSuccess = null;
+                OnGetCurrencyBalanceResponse = null;
+                OnGetCurrencyBalanceResponseFailure = null;
+                OnEarnedCurrency = null;
+                OnSpendCurrencyResponse = null;
+                OnSpendCurrencyResponseFailure = null;
             };
         }
 
@@ -93,6 +99,11 @@ namespace TapjoyUnity
         private bool _isContentReady;
 
         public static event Action<TJPlacement> OnContentDismiss;
+
+        static TJPlacement()
+        {
+            SdkRunner.DeviceReset += () => OnContentDismiss = null;
+        }
 
         private TJPlacement(string name)
         {
