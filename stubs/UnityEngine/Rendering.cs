@@ -16,7 +16,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Shader m_shader;
+        readonly Shader m_shader;
 
         public Material(Shader shader)
         {
@@ -25,9 +25,7 @@ namespace UnityEngine
                 name = shader.name;
         }
 
-        public Shader shader { get { return m_shader; } set { m_shader = value; } }
         public Texture mainTexture { get; set; }
-        public Color color = Color.white;
     }
 
     public sealed class Mesh : Object
@@ -55,8 +53,6 @@ namespace UnityEngine
     {
         public Material sharedMaterial { get; set; }
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public bool enabled { get; set; } = true;
-        public int sortingOrder;
     }
 
     public class MeshRenderer : Renderer { }
@@ -71,11 +67,7 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public bool flipX { get; set; }
-        public Color color = Color.white;
     }
 
-    public sealed class Camera : Behaviour
-    {
-        public float orthographicSize = 1f;
-    }
+    public sealed class Camera : Behaviour { }
 }
