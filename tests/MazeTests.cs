@@ -101,6 +101,7 @@ public class MazeTests
     public void BigMazePansBeforeTheCountdown()
     {
         Enter();
+        Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted && GameObject.Find("UI Root/Countdown") == null));
         Mgr.StartStage(1, 3);
         Assert.True(Mgr.gameCamera.isBigMap);
         Assert.True(Mgr.isPaused);
@@ -128,6 +129,7 @@ public class MazeTests
         Assert.Equal(moves, Mgr.moveUsed);
         Solve();
         Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        TestGame.Frames(1);
 
         Assert.NotNull(GameObject.Find("UI Root/Result/Stars/Star3"));
         Assert.Equal(Mgr.moveUsed.ToString(), GameObject.Find("UI Root/Result/Moves").GetComponent<UILabel>().text);
