@@ -139,6 +139,8 @@ public class MazeTests
         EpisodeData saved = JsonUtility.FromJson<EpisodeData>(Net_ST.I.LOADTEXT("OFF_EpisodeData", ""));
         Assert.Equal(3, saved.data[0].star[1]);
         Assert.Equal(0, saved.data[0].star[2]);
+        // Two starred stages; not signed in, the score waits to be submitted.
+        Assert.Equal("leaderboard_player_score,2", Net_ST.I.LOADTEXT("LeaderboardSaveMapKey", ""));
     }
 
     [Fact]
@@ -200,6 +202,7 @@ public class MazeTests
         Assert.Equal(gem - CharacterSelectUI.PRICE, Gem);
         Assert.Equal(1, PlayerPrefs.GetInt("CharacterNumber"));
         Assert.Equal("Character 1 Selected", popup.GetComponent<CharacterSelectUI>().characterLabel.text);
+        Assert.False(Singleton<DataManager>.Instance.characterData.BuyCharacter(1, CharacterSelectUI.PRICE));
 
         TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Next");
         TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Choose");
