@@ -226,7 +226,7 @@ public class MazeTests
     }
 
     [Fact]
-    public void EveryTenthGameSceneLoadCountsBackToZero()
+    public void EveryTenthGameSceneLoadShowsAnInterstitial()
     {
         Enter();
         for (int i = 2; i <= 10; i++)
@@ -234,7 +234,9 @@ public class MazeTests
             Engine.LoadScene("game_scene");
             TestGame.Frames(2);
             Assert.Equal(i % 10, PlayerPrefs.GetInt("ad_game_scene_load"));
+            if (i == 9) Assert.True(string.IsNullOrEmpty(G.Ads.InterstitialAd.Place));
         }
+        Assert.True(TestGame.WaitUntil(() => G.Ads.InterstitialAd.Place == "전면광고 테스트"));
     }
 
     [Fact]
