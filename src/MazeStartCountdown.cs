@@ -9,13 +9,18 @@ public class MazeStartCountdown : MonoBehaviour
 {
     public UILabel count;
 
+    /// <summary>
+    /// A newer Init makes an older countdown (still hiding itself) stop.
+    /// </summary>
+    int run = 0;
+
     public void Init()
     {
         gameObject.SetActive(true);
-        StartCoroutine(Count());
+        StartCoroutine(Count(++run));
     }
 
-    IEnumerator Count()
+    IEnumerator Count(int id)
     {
         for (int i = 3; i > 0; i--)
         {
@@ -26,6 +31,7 @@ public class MazeStartCountdown : MonoBehaviour
         Singleton<GameManager>.Instance.gameStarted = true;
 
         yield return new WaitForSeconds(0.5f);
-        gameObject.SetActive(false);
+        if (id == run)
+            gameObject.SetActive(false);
     }
 }
