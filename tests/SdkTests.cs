@@ -1,0 +1,300 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Sign-in, achievements, billing, ads, Tapjoy, notifications and the Android calls through MainTestScene's buttons as
+// the host builds the scene (the SDK stand-ins answer); each result is read from the native dialog the scene prints.
+public class SdkTests : IDisposable
+{
+    readonly StringWriter m_out = new StringWriter();
+    readonly TextWriter m_console = Console.Out;
+    int m_from;
+
+    public SdkTests()
+    {
+        Console.SetOut(TextWriter.Synchronized(m_out));
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(m_console);
+        foreach (string v in new[] { "UNITY_TAPJOY_OFFER", "UNITY_INSTALLED_PACKAGES", "UNITY_INSTALL_REFERRER" })
+            Environment.SetEnvironmentVariable(v, null);
+        StandIns.SdkSettings.NoFill = false;
+    }
+
+    // A new app start on a fresh device: G builds its managers again when the scene enables.
+    static void Open()
+    {
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        TestGame.Start("MainTestScene");
+        Assert.True(TestGame.WaitUntil(() => G.Pay.IsLoaded()));
+    }
+
+    static void Click(string button)
+    {
+        TestGame.Click("UI Root/Buttons/" + button + "Button");
+    }
+
+    static string Label(string path)
+    {
+        return GameObject.Find("UI Root/" + path).GetComponent<UILabel>().text;
+    }
+
+    // Waits until the dialog (or other printed line) comes after the ones already seen.
+    void Shows(string text, float seconds = 10)
+    {
+        int at = -1;
+        bool shown = TestGame.WaitUntil(() => (at = m_out.ToString().IndexOf(text, m_from, StringComparison.Ordinal)) >= 0, seconds);
+        Assert.True(shown, "not shown: " + text + "\n" + m_out.ToString().Substring(m_from));
+        m_from = at + text.Length;
+    }
+
+    [Fact]
+    public void FacebookAndGoogleSignInAndOutChangeTheButtonLabels()
+    {
+        Open();
+        Click("FacebookLogin");
+        Shows("[Dialog] 페이스북 로그인: 성공");
+        Assert.Equal("페북 로그아웃", Label("Buttons/FacebookLoginButton/Label"));
+        Click("FacebookLogin");
+        Assert.Equal("페북 로그인", Label("Buttons/FacebookLoginButton/Label"));
+        Assert.False(G.Platform.IsAuth(ServiceType.Facebook));
+
+        Click("GoogleLogin");
+        Shows("[Dialog] 구글 로그인: 성공");
+        Assert.Equal("구글 로그아웃", Label("Buttons/GoogleLoginButton/Label"));
+        string id = G.Platform.GetId(ServiceType.Google);
+        Click("GoogleLogin");
+        Assert.Equal("구글 로그인", Label("Buttons/GoogleLoginButton/Label"));
+        Assert.False(G.Platform.IsAuth(ServiceType.Google));
+        Click("GoogleLogin");
+        Shows("[Dialog] 구글 로그인: 성공");
+        Assert.Equal(id, G.Platform.GetId(ServiceType.Google));
+    }
+
+    [Fact]
+    public void ProfilePanelShowsTheSignedInPlayer()
+    {
+        Open();
+        Click("ShowGoogleInfo");
+        Shows("[Dialog] 구글 정보보기: 구글 로그인 필요");
+        Click("GoogleLogin");
+        Shows("구글 로그인: 성공");
+        Click("ShowGoogleInfo");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/SocialInfoPanel") != null));
+        Assert.Equal(G.Platform.GetId(ServiceType.Google), Label("SocialInfoPanel/Id"));
+        Assert.NotNull(GameObject.Find("UI Root/SocialInfoPanel/Profile").GetComponent<UITexture>().mainTexture);
+        Click("HideSocialInfo");
+        Assert.Null(GameObject.Find("UI Root/SocialInfoPanel"));
+
+        Click("FacebookInvite");
+        Shows("[Dialog] 페이스북 친구초대: 페이스북 로그인 필요");
+        Click("FacebookLogin");
+        Shows("페이스북 로그인: 성공");
+        Click("FacebookInvite");
+        Shows("[Dialog] 페이스북 초대수: 0명");
+        Click("ShowFacebookInfo");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/SocialInfoPanel") != null));
+        Assert.Equal(G.Platform.GetId(ServiceType.Facebook), Label("SocialInfoPanel/Id"));
+    }
+
+    [Fact]
+    public void AchievementsAndScoresQueuedWhileSignedOutAreSentAfterGoogleSignIn()
+    {
+        Open();
+        GameSupportBase game = G.Platform.Game;
+        game.AddAchievementValue("Achievement1_Step10000", 1000);
+        game.SetAchievementReveal("Achievement2_Hiding");
+        game.AddAchievementValue("Achievement3_Normal", 1);
+        game.SetAchievementUnlock("Achievement4_Normal");
+        game.SetAchievementComplete("Achievement5_Normal");
+        Click("TestAchievement");
+        Shows("[Dialog] 업적테스트:");
+        Click("TestLeaderBoardScore");
+        Assert.Equal(6, Net_ST.I.LOADTEXT("AchievementSaveListKey", "").Split('^').Length);
+        Assert.StartsWith("Achievement1_Step10000,Add,1000^Achievement2_Hiding,Reveal,0^Achievement3_Normal,Add,1^Achievement4_Normal,Unlock,0^Achievement5_Normal,Complete,0^",
+            Net_ST.I.LOADTEXT("AchievementSaveListKey", ""));
+        Assert.Equal("LeaderboardId,50000", Net_ST.I.LOADTEXT("LeaderboardSaveMapKey", ""));
+
+        Click("GoogleLogin");
+        Shows("구글 로그인: 성공");
+        Assert.Equal("", Net_ST.I.LOADTEXT("AchievementSaveListKey", "x"));
+        Assert.Equal("", Net_ST.I.LOADTEXT("LeaderboardSaveMapKey", "x"));
+        GameSettings s = G.GameSettings;
+        Assert.True(GooglePlayManager.Instance.GetAchievement(s.AchievementTable["Achievement1_Step10000"].GoogleId).CurrentSteps >= 1000);
+        Assert.True(GooglePlayManager.Instance.GetAchievement(s.AchievementTable["Achievement2_Hiding"].GoogleId).IsRevealed);
+        Assert.True(GooglePlayManager.Instance.GetAchievement(s.AchievementTable["Achievement4_Normal"].GoogleId).IsUnlocked);
+
+        Click("TestLeaderBoardScore");
+        Click("ShowLeaderBoard");
+        Shows("[GooglePlay] leaderboard UI " + s.LeaderboardTable["LeaderboardId"].GoogleId + ": best 50000");
+    }
+
+    [Fact]
+    public void UnpaidPurchasesFailAndNothingIsOwnedOrRestored()
+    {
+        Open();
+        Click("ConsumablePurchase");
+        Shows("[Dialog]  결제: 실패");
+        Click("NotConsumablePurchase");
+        Shows("[Dialog]  결제: 실패");
+        Click("CheckPurchase");
+        Shows("[Dialog] 결제 체크: 구매되지 않음");
+        Click("PurchaseRestore");
+        Shows("[Dialog] 결제 복구: 복구할게 없음");
+        Click("PurchaseInit");
+        Shows("[Dialog] 결제 초기화: 초기화 전의 상태: True");
+    }
+
+    [Fact]
+    public void PaidPurchasesAreVerifiedByTheServerAndTheNonConsumableIsOwned()
+    {
+        TestServer.Start();
+        Open();
+        Net_ST.I.Connect(false, G.Pay);
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.IsConnect()));
+        bool joined = false;
+        G.Pay.StartCoroutine(Join(() => joined = true));
+        Assert.True(TestGame.WaitUntil(() => joined));
+
+        AndroidInAppPurchaseManager.MarkPaid(G.GameSettings.InAppProductTable["InAppProductConsumableTest"].GoogleSku);
+        Click("ConsumablePurchase");
+        Shows("consumable_test 결제: 성공");
+        Click("CheckPurchase");
+        Shows("구매되지 않음");
+        AndroidInAppPurchaseManager.MarkPaid(G.GameSettings.InAppProductTable["InAppProductNonConsumableTest"].GoogleSku);
+        Click("NotConsumablePurchase");
+        Shows("[PAY_LOG]");
+        Shows("remove_ads 결제: 성공");
+        Click("CheckPurchase");
+        Shows("[Dialog] 결제 체크: 구매됨");
+        Click("PurchaseRestore");
+        Shows("[Dialog] 결제 복구: 복구 성공: InAppProductNonConsumableTest");
+    }
+
+    static IEnumerator Join(Action done)
+    {
+        yield return G.Pay.StartCoroutine(Net_ST.I.QUICK_JOIN());
+        yield return G.Pay.StartCoroutine(Net_ST.I.QUICK_LOGIN());
+        done();
+    }
+
+    [Fact]
+    public void InterstitialAndRewardVideoOpenRewardAndCloseOrHaveNoFill()
+    {
+        StandIns.SdkSettings.NoFill = true;
+        Open();
+        int filled = 0, unfilled = 0, rewarded = 0;
+        G.EventSystem.RegisterListener<OnShowAd>(e => { if (e.IsFilled) filled++; else unfilled++; });
+        G.EventSystem.RegisterListener<OnRewardAd>(e => rewarded++);
+        Click("RewardVideoAd");
+        Shows("[Dialog] 리워드 동영상 광고: 실패");
+        Click("InterstitialAd");
+        Assert.True(TestGame.WaitUntil(() => unfilled == 2));
+
+        StandIns.SdkSettings.NoFill = false;
+        Click("InterstitialAd");
+        Assert.True(TestGame.WaitUntil(() => filled == 1));
+        Assert.True(TestGame.WaitUntil(() => G.Ads.InterstitialAd.State == CustomInterstitialAd.AdState.Loaded));
+        Click("RewardVideoAd");
+        Shows("[Dialog] 리워드 동영상 광고: 성공");
+        Assert.Equal(2, filled);
+        Assert.Equal(1, rewarded);
+    }
+
+    [Fact]
+    public void FacebookNativeBannerAndCoverAreShownClickedAndHidden()
+    {
+        Open();
+        Click("ShowFacebookBanner");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/FbNativeAdBanner/View") != null));
+        Assert.False(string.IsNullOrEmpty(Label("FbNativeAdBanner/View/Title")));
+        Click("ShowFacebookCover");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/FbNativeAdCover/View") != null));
+        Assert.NotNull(GameObject.Find("UI Root/FbNativeAdCover/View/Cover").GetComponent<UITexture>().mainTexture);
+        TestGame.Click("UI Root/FbNativeAdCover/View/ActionButton");
+        Shows("[Dialog] 광고 클릭됨: Type: Native, Place: 페북 커버광고 테스트");
+        Click("HideFacebook");
+        Assert.Null(GameObject.Find("UI Root/FbNativeAdBanner"));
+        Assert.Null(GameObject.Find("UI Root/FbNativeAdCover"));
+    }
+
+    [Fact]
+    public void TapjoyOfferwallEarningsAreSpentAndReported()
+    {
+        Environment.SetEnvironmentVariable("UNITY_TAPJOY_OFFER", "30");
+        Open();
+        Click("Tapjoy");
+        Shows("[Dialog] 탭조이 차감: 30Jewel");
+        Click("TapjoyCheck");
+        Shows("[Tapjoy] spent 0 Jewel");
+    }
+
+    [Fact]
+    public void NotificationsAreScheduledAndCancelled()
+    {
+        Open();
+        Click("LocalNotification");
+        Shows("[Dialog] 로컬 푸시: 7초뒤 푸시 예약됨");
+        Click("LocalNotification");
+        Assert.Equal(2, NotificationManager.GetAllLocalNotificationIds().Count());
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MainTestScene");
+        TestGame.Frames(3);
+        Click("CancelRecentLocalNotification");
+        Shows("[Dialog] 로컬 푸시: 최근 로컬푸시 취소됨");
+        Assert.Single(NotificationManager.GetAllLocalNotificationIds());
+        Click("CancelAllLocalNotification");
+        Shows("[Dialog] 로컬 푸시: 전부 취소됨");
+        Assert.Empty(NotificationManager.GetAllLocalNotificationIds());
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MainTestScene");
+        TestGame.Frames(3);
+        Click("CancelRecentLocalNotification");
+        Shows("[Dialog] 로컬 푸시: 예약된 로컬푸시가 없습니다.");
+    }
+
+    [Fact]
+    public void SaturdayRemindersAreScheduledFourWeeksAheadAt1230()
+    {
+        Open();
+        STD.I.OPTION_NOTI = true;
+        var dates = Singleton<AndroidNotificationManager>.Instance.LoadPendingNotifications(false).Select(p => p.fireDate).ToList();
+        Assert.Equal(4, dates.Count);
+        Assert.All(dates, d => Assert.True(d.DayOfWeek == DayOfWeek.Saturday && Math.Abs((d - d.Date.AddHours(12.5)).TotalSeconds) < 2));
+        Assert.Equal(21, (dates[3] - dates[0]).TotalDays, 0);
+        STD.I.OPTION_NOTI = false;
+        Assert.Empty(NotificationManager.GetAllLocalNotificationIds());
+    }
+
+    [Fact]
+    public void AndroidCallsAnswerFromTheDeviceSettings()
+    {
+        Environment.SetEnvironmentVariable("UNITY_INSTALLED_PACKAGES", "com.other,com.sampledev.pps_g");
+        Open();
+        Click("CheckAppInstalled");
+        Shows("[Dialog] 아빠와 징검다리: 설치됨");
+        Environment.SetEnvironmentVariable("UNITY_INSTALLED_PACKAGES", "com.other");
+        Click("CheckAppInstalled");
+        Shows("[Dialog] 아빠와 징검다리: 설치되지 않음");
+        Click("Share");
+        Shows("[Share] 공유하기: 공유하기 테스트");
+        Click("ShowInstallReferrerString");
+        Shows("[Dialog] 리퍼러: 없음");
+        Environment.SetEnvironmentVariable("UNITY_INSTALL_REFERRER", "utm_source=test");
+        Click("ShowInstallReferrerString");
+        Shows("[Dialog] 리퍼러: utm_source=test");
+    }
+
+    [Fact]
+    public void LocalFileSaveFailsOfflineAndAMissingFileDoesNotLoad()
+    {
+        Open();
+        Click("LoadLocal");
+        Shows("[Dialog] 로드: 파일 로드 실패");
+        Click("SaveLocal");
+        Shows("[Dialog] 저장: 다운로드 실패", 70);
+    }
+}
