@@ -1,4 +1,5 @@
-// Stand-in for NGUI's UIPopupList: a choice among items; a new value runs onChange.
+// Stand-in for NGUI's UIPopupList: a choice among items; a new value runs onChange. With no drop-down to
+// show, a click picks the next item (after the last, the first).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +14,11 @@ public class UIPopupList : MonoBehaviour
 	protected void Start()
 	{
 		if (mSelectedItem == null && items.Count > 0) value = items[0];
+	}
+
+	protected void OnClick()
+	{
+		if (items.Count > 0) value = items[(items.IndexOf(mSelectedItem) + 1) % items.Count];
 	}
 
 	public string value
