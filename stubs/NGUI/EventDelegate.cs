@@ -13,11 +13,6 @@ public class EventDelegate
 	{
 		public UnityEngine.Object obj;
 		public string field;
-		public Type expectedType = typeof(void);
-
-		public Parameter() { }
-		public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
-
 		// The bound value: field (or property) `field` of `obj`, or `obj` itself when no field is named.
 		public object value
 		{
@@ -49,8 +44,6 @@ public class EventDelegate
 	// Prefab files name the method as "method".
 	public string method { get { return mMethodName; } set { methodName = value; } }
 
-	public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
-
 	MethodInfo FindMethod()
 	{
 		if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return null;
@@ -71,10 +64,8 @@ public class EventDelegate
 			if (mParameters == null)
 			{
 				MethodInfo mi = FindMethod();
-				ParameterInfo[] infos = mi != null ? mi.GetParameters() : new ParameterInfo[0];
-				mParameters = new Parameter[infos.Length];
-				for (int i = 0; i < infos.Length; ++i)
-					mParameters[i] = new Parameter { expectedType = infos[i].ParameterType };
+				mParameters = new Parameter[mi != null ? mi.GetParameters().Length : 0];
+				for (int i = 0; i < mParameters.Length; ++i) mParameters[i] = new Parameter();
 			}
 			return mParameters;
 		}
@@ -120,12 +111,6 @@ public class EventDelegate
 		if (other == null) return false;
 		if (mCallback != null || other.mCallback != null) return mCallback == other.mCallback;
 		return mTarget == other.mTarget && mMethodName == other.mMethodName;
-	}
-
-	public override string ToString()
-	{
-		if (mCallback != null) return mCallback.Method.Name;
-		return mTarget != null ? mTarget.GetType().Name + "/" + mMethodName : "[delegate]";
 	}
 
 	// Runs every delegate of the list; one-shot ones leave it once run.

@@ -7,11 +7,4 @@ public class UIAtlas : MonoBehaviour
 	public List<UISpriteData> mSprites = new List<UISpriteData>();
 
 	public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value; } }
-
-	public UISpriteData GetSprite(string name)
-	{
-		foreach (UISpriteData s in mSprites)
-			if (s.name == name) return s;
-		return null;
-	}
 }

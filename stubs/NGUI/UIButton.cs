@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 public class UIButton : UIButtonColor
 {
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public bool mIsEnabled = true;
 
@@ -16,9 +14,6 @@ public class UIButton : UIButtonColor
 
 	protected void OnClick()
 	{
-		if (current != null || !isEnabled) return;
-		current = this;
-		try { EventDelegate.Execute(onClick); }
-		finally { current = null; }
+		if (isEnabled) EventDelegate.Execute(onClick);
 	}
 }

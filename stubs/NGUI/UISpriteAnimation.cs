@@ -16,7 +16,6 @@ public class UISpriteAnimation : MonoBehaviour
 	bool mActive = true;
 
 	public bool isPlaying { get { return mActive; } }
-	public int frames { get { return mSpriteNames.Count; } }
 
 	protected void Start() { RebuildSpriteList(); }
 
@@ -46,9 +45,6 @@ public class UISpriteAnimation : MonoBehaviour
 			if (string.IsNullOrEmpty(namePrefix) || s.name.StartsWith(namePrefix)) mSpriteNames.Add(s.name);
 		mSpriteNames.Sort(System.StringComparer.Ordinal);
 	}
-
-	public void Play() { mActive = true; }
-	public void Pause() { mActive = false; }
 
 	public void ResetToBeginning()
 	{

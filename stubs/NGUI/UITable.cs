@@ -1,30 +1,11 @@
 // Stand-in for NGUI's UITable: Reposition lays the active children out in rows of `columns` cells
-// (0 = one row), each column as wide and each row as tall as its largest child, top-left first.
+// (0 = one row), each column as wide and each row as tall as its largest child, from the top left down.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public enum Direction { Down, Up }
-	public enum Sorting { None, Alphabetic }
-
 	public int columns = 0;
-	public Direction direction = Direction.Down;
-	public Sorting sorting = Sorting.None;
-	public bool hideInactive = true;
-	public Vector2 padding = Vector2.zero;
-
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		for (int i = 0; i < transform.childCount; ++i)
-		{
-			Transform t = transform.GetChild(i);
-			if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-		}
-		if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		return list;
-	}
 
 	// A child's size: its own widget's, else the largest widget below it.
 	static Vector2 SizeOf(Transform t)
@@ -42,7 +23,9 @@ public class UITable : MonoBehaviour
 
 	public void Reposition()
 	{
-		List<Transform> children = GetChildList();
+		List<Transform> children = new List<Transform>();
+		for (int i = 0; i < transform.childCount; ++i)
+			if (transform.GetChild(i).gameObject.activeSelf) children.Add(transform.GetChild(i));
 		int cols = columns > 0 ? columns : Mathf.Max(1, children.Count);
 		int rows = (children.Count + cols - 1) / cols;
 		float[] colWidth = new float[cols];
@@ -60,11 +43,10 @@ public class UITable : MonoBehaviour
 			for (int c = 0; c < cols && r * cols + c < children.Count; ++c)
 			{
 				Transform t = children[r * cols + c];
-				Vector3 pos = t.localPosition;
-				t.localPosition = new Vector3(x + padding.x, direction == Direction.Down ? -y - padding.y : y + padding.y, pos.z);
-				x += colWidth[c] + padding.x * 2f;
+				t.localPosition = new Vector3(x, -y, t.localPosition.z);
+				x += colWidth[c];
 			}
-			y += rowHeight[r] + padding.y * 2f;
+			y += rowHeight[r];
 		}
 	}
 }

@@ -1,29 +1,20 @@
 // Stand-in for NGUI's UITweener: the base of tweens. An enabled tween moves its factor from 0 to 1
-// (or back) over `duration` seconds after `delay`, one step each frame, samples its value, and when a
-// one-way run ends disables itself and runs onFinished.
+// (or back) over `duration` seconds, one step each frame, samples its value, and at the end disables
+// itself and runs onFinished.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
-
 	public static UITweener current;
 
-	public Style style = Style.Once;
-	public float delay = 0f;
 	public float duration = 1f;
-	public int tweenGroup = 0;
 	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor = 0f;
 	float mDirection = 1f;
 	bool mStarted = false;
-	float mDelayLeft = 0f;
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
-	public bool isForward { get { return mDirection > 0f; } }
 
 	protected void Update()
 	{
@@ -31,30 +22,11 @@ public abstract class UITweener : MonoBehaviour
 		if (!mStarted)
 		{
 			mStarted = true;
-			mDelayLeft = delay;
 			Sample(mFactor, false);
-		}
-		if (mDelayLeft > 0f)
-		{
-			mDelayLeft -= delta;
-			if (mDelayLeft > 0f) return;
-			delta = -mDelayLeft;
-			mDelayLeft = 0f;
 		}
 		mFactor += duration > 0f ? mDirection * delta / duration : mDirection;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-			else if (mFactor < 0f) mFactor += Mathf.Ceil(-mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mDirection = -mDirection; }
-			else if (mFactor < 0f) { mFactor = -mFactor; mFactor -= Mathf.Floor(mFactor); mDirection = -mDirection; }
-		}
-
-		if (style == Style.Once && (mFactor >= 1f && mDirection > 0f || mFactor <= 0f && mDirection < 0f))
+		if (mFactor >= 1f && mDirection > 0f || mFactor <= 0f && mDirection < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
@@ -72,7 +44,6 @@ public abstract class UITweener : MonoBehaviour
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 
 	public void Play(bool is_forward)
 	{
@@ -83,8 +54,6 @@ public abstract class UITweener : MonoBehaviour
 			enabled = true;
 		}
 	}
-
-	public void Toggle() { Play(!isForward); }
 
 	// Puts the tween back at the start of the way it plays (0 forward, 1 in reverse).
 	public void ResetToBeginning()

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget: a drawn element keeping its colour, alpha, pixel size and draw depth.
+// Stand-in for NGUI's UIWidget: a drawn element keeping its colour, alpha and pixel size.
 using UnityEngine;
 
 public class UIWidget : UIRect
@@ -6,13 +6,11 @@ public class UIWidget : UIRect
 	public Color color = Color.white;
 	public int mWidth = 100;
 	public int mHeight = 100;
-	public int mDepth = 0;
 	protected bool mChanged = true;
 
 	public override float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
 	public int width { get { return mWidth; } set { mWidth = value < 2 ? 2 : value; mChanged = true; } }
 	public int height { get { return mHeight; } set { mHeight = value < 2 ? 2 : value; mChanged = true; } }
-	public int depth { get { return mDepth; } set { mDepth = value; mChanged = true; } }
 
 	// Asks for the widget to be drawn again.
 	public void MarkAsChanged() { mChanged = true; }
