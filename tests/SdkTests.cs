@@ -289,6 +289,38 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
+    public void MainSceneFreeBoxShareAndAchievementsGoThroughTheSdksAndAdsAreLogged()
+    {
+        TestServer.Start();
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        TestGame.Start("CiScene");
+        SceneMain main = null;
+        // The start popups (banner, recommendations, attendance) are closed as a player would.
+        Assert.True(TestGame.WaitUntil(() =>
+        {
+            GameObject root = GameObject.Find("UI Root");
+            main = root == null ? null : root.GetComponent<SceneMain>();
+            if (main == null) return false;
+            Transform popups = main.m_PopupParent.transform;
+            for (int i = 0; i < popups.childCount; i++)
+                foreach (string b in new[] { "Btn_Close", "Btn_No", "Btn_Ok" })
+                    if (popups.GetChild(i).Find(b) != null) popups.GetChild(i).Find(b).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return main.m_UI_SATATE == SceneMain.UI_STATE.READY_TOUCH;
+        }, 30));
+        int gem = Net_ST.I.INVEN_GEM, heart2 = Net_ST.I.INVEN_HEART2;
+        TestGame.Click("UI Root/Buttons/Show_Gacha");
+        Shows("[PAY_AD_LOG] ");
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GEM == gem + 30));
+        Assert.Equal(heart2 - 1, Net_ST.I.INVEN_HEART2);
+        Assert.Contains("movie_s 동영상 광고 - 무료상자 1", m_out.ToString());
+        Shows("movie_e 동영상 광고 - 무료상자 1");
+        TestGame.Click("UI Root/Buttons/Show_Message");
+        Shows("[Share] ");
+        TestGame.Click("UI Root/Buttons/Show_Achievement");
+        Shows("[GooglePlay] achievements UI");
+    }
+
+    [Fact]
     public void LocalFileSaveFailsOfflineAndAMissingFileDoesNotLoad()
     {
         Open();

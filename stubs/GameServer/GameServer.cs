@@ -301,6 +301,7 @@ namespace GameServer
                     Console.WriteLine("[PAY_LOG] " + acc.Uid + " " + A(0) + " " + A(1) + " " + A(5));
                     return R(type, "ok");
                 case "PAY_AD_LOG":
+                    Console.WriteLine("[PAY_AD_LOG] " + acc.Uid + " " + A(0) + " " + A(1) + " " + A(2));
                     return R(type);
             }
             return R("SERVER_MSG_TYPE_NOT_FOUND");
