@@ -168,9 +168,9 @@ public class NetTests
         Net_ST.QueueObj result = Run(p, Net_ST.I.QUICK_LOGIN);
         Assert.Equal(MSG_TYPE.SERVER_MSG_BLOCK_USER, result.m_netType);
         GameObject parent = new GameObject("PopupParent");
+        parent.AddComponent<UIPanel>();
         STM.I.Default_Event(p, parent.transform, result.m_netType, result.m_msg_receive);
-        Assert.Equal(1, parent.transform.childCount);
-        Assert.Equal("", result.m_msg_receive.NextToken());
+        Assert.Contains(parent.GetComponentsInChildren<UILabel>(true), l => l.text.Contains("사유 : cheating"));
     }
 
     [Fact]
