@@ -53,6 +53,19 @@ public class NetTests
     }
 
     [Fact]
+    public void CiScene_Checks_Version_Then_Joins_As_Guest()
+    {
+        TestServer.Start();
+        Net_ST.I.INVEN_GOLD = 0;
+        STD.I.m_server_app_ver = 0;
+        TestGame.Start("CiScene");
+        // 로그인 응답이 재화를 채운다
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.LOADTEXT("LOGIN_UID", "").Length == 24 && Net_ST.I.INVEN_GOLD == 1000));
+        Assert.Equal(1, STD.I.m_server_app_ver);
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("SceneCi") == null));
+    }
+
+    [Fact]
     public void PublicValue_Version()
     {
         Probe p = Connect();
