@@ -244,13 +244,15 @@ namespace GameServer
                     return R(type, acc.Uid);
             }
 
+            if (type == "LOGOUT")
+            {
+                c.Login = null;
+                return R(type);
+            }
             acc = c.Login;
             if (acc == null || !m_accounts.ContainsKey(acc.Uid)) return R("SERVER_MSG_LOGIN_FIRST");
             switch (type)
             {
-                case "LOGOUT":
-                    c.Login = null;
-                    return R(type);
                 case "KILL_ME":
                     Console.WriteLine("[KILL_ME] " + acc.Uid + ": " + A(0));
                     m_accounts.Remove(acc.Uid);
