@@ -140,4 +140,57 @@ public class CoreTests
         Assert.Equal("50", saved["gem"]);
         Assert.Contains("\"opened\":true", saved["EpisodeData"]);
     }
+
+    static GameObject Popup(string path)
+    {
+        GameObject popup = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path));
+        popup.SetActive(true);
+        return popup;
+    }
+
+    static void Click(GameObject popup, string child)
+    {
+        popup.transform.Find(child).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+    }
+
+    [Fact]
+    public void TutorialPagesStepForwardAndBackWithTheRightArrows()
+    {
+        TestGame.Start("CiScene");
+        ScriptPopupTutorial tutorial = Popup("Prefabs/Ui_Popup/PopupTutorial").GetComponent<ScriptPopupTutorial>();
+        TestGame.Frames(2);
+        Assert.Equal("1/5", tutorial.m_page_info.text);
+        Assert.False(tutorial.m_buttonL.activeSelf);
+        for (int i = 0; i < 4; i++) Click(tutorial.gameObject, "Btn_R");
+        Assert.Equal("5/5", tutorial.m_page_info.text);
+        Assert.Equal("tutorial_05", tutorial.m_info_ani.GetAnimationName());
+        Assert.False(tutorial.m_buttonR.activeSelf);
+        Assert.True(tutorial.m_buttonL.activeSelf);
+        Click(tutorial.gameObject, "Btn_L");
+        Assert.Equal("4/5", tutorial.m_page_info.text);
+        Assert.Equal(50004, tutorial.m_info_ani.GetAnimationID());
+        Assert.True(tutorial.m_buttonR.activeSelf);
+    }
+
+    [Fact]
+    public void AttendanceMarkerStampsThenLoopsOnTheNextDay()
+    {
+        TestServer.Start();
+        TestGame.Start("CiScene");
+        // The logo, the version check and the quick join and login, then the main scene.
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/SceneCi") == null));
+        Assert.Equal(1, STD.I.m_server_app_ver);
+        ScriptPopupAttendance attendance = Popup("Prefabs/Ui_Popup/PopupAttendance").GetComponent<ScriptPopupAttendance>();
+        AF_SPRITE_ANI marker = attendance.m_check.GetComponent<AF_SPRITE_ANI>();
+        Assert.True(TestGame.WaitUntil(() => attendance.m_check.activeSelf));
+        Assert.Equal(40002, marker.GetAnimationID());
+        Assert.True(TestGame.WaitUntil(() => marker.GetAnimationID() == 40003));
+        TestGame.Frames(150);
+        Assert.False(marker.m_isPause);
+        Assert.Equal(40003, marker.GetAnimationID());
+        // First login: day 0 is checked, the marker sits on day 1.
+        Transform days = attendance.m_panel.transform;
+        Assert.True(days.Find("Sprite day0/Sprite check").gameObject.activeSelf);
+        Assert.Equal(days.Find("Sprite day1").position, attendance.m_check.transform.position);
+    }
 }
