@@ -101,6 +101,7 @@ public class MazeTests
     public void BigMazePansBeforeTheCountdown()
     {
         Enter();
+        Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted && GameObject.Find("UI Root/Countdown") == null));
         Mgr.StartStage(1, 3);
         Assert.True(Mgr.gameCamera.isBigMap);
         Assert.True(Mgr.isPaused);
@@ -128,6 +129,7 @@ public class MazeTests
         Assert.Equal(moves, Mgr.moveUsed);
         Solve();
         Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        TestGame.Frames(1);
 
         Assert.NotNull(GameObject.Find("UI Root/Result/Stars/Star3"));
         Assert.Equal(Mgr.moveUsed.ToString(), GameObject.Find("UI Root/Result/Moves").GetComponent<UILabel>().text);
@@ -137,6 +139,8 @@ public class MazeTests
         EpisodeData saved = JsonUtility.FromJson<EpisodeData>(Net_ST.I.LOADTEXT("OFF_EpisodeData", ""));
         Assert.Equal(3, saved.data[0].star[1]);
         Assert.Equal(0, saved.data[0].star[2]);
+        // Two starred stages; not signed in, the score waits to be submitted.
+        Assert.Equal("leaderboard_player_score,2", Net_ST.I.LOADTEXT("LeaderboardSaveMapKey", ""));
     }
 
     [Fact]
@@ -198,6 +202,7 @@ public class MazeTests
         Assert.Equal(gem - CharacterSelectUI.PRICE, Gem);
         Assert.Equal(1, PlayerPrefs.GetInt("CharacterNumber"));
         Assert.Equal("Character 1 Selected", popup.GetComponent<CharacterSelectUI>().characterLabel.text);
+        Assert.False(Singleton<DataManager>.Instance.characterData.BuyCharacter(1, CharacterSelectUI.PRICE));
 
         TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Next");
         TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Choose");
@@ -221,7 +226,7 @@ public class MazeTests
     }
 
     [Fact]
-    public void EveryTenthGameSceneLoadCountsBackToZero()
+    public void EveryTenthGameSceneLoadShowsAnInterstitial()
     {
         Enter();
         for (int i = 2; i <= 10; i++)
@@ -229,7 +234,9 @@ public class MazeTests
             Engine.LoadScene("game_scene");
             TestGame.Frames(2);
             Assert.Equal(i % 10, PlayerPrefs.GetInt("ad_game_scene_load"));
+            if (i == 9) Assert.True(string.IsNullOrEmpty(G.Ads.InterstitialAd.Place));
         }
+        Assert.True(TestGame.WaitUntil(() => G.Ads.InterstitialAd.Place == "전면광고 테스트"));
     }
 
     [Fact]
