@@ -193,4 +193,22 @@ public class CoreTests
         Assert.True(days.Find("Sprite day0/Sprite check").gameObject.activeSelf);
         Assert.Equal(days.Find("Sprite day1").position, attendance.m_check.transform.position);
     }
+
+    [Fact]
+    public void MoneyWidgetBoxFollowsTheFreeBoxHearts()
+    {
+        TestGame.Start("MainScene");
+        AF_SPRITE_ANI box = GameObject.Find("UI Root/Money/Box").GetComponent<AF_SPRITE_ANI>();
+        Net_ST.I.INVEN_HEART2 = 2;
+        TestGame.Frames(2);
+        Assert.Equal(40009, box.GetAnimationID());
+        Assert.True(box.GetComponent<BoxCollider>().enabled);
+        Net_ST.I.INVEN_HEART2 = 0;
+        TestGame.Frames(2);
+        Assert.Equal(40010, box.GetAnimationID());
+        Assert.False(box.GetComponent<BoxCollider>().enabled);
+        Net_ST.I.INVEN_HEART2 = 1;
+        TestGame.Frames(2);
+        Assert.Equal(40009, box.GetAnimationID());
+    }
 }
