@@ -39,7 +39,9 @@ public class CoreTests
         Assert.Equal("arm_item_5500", G.GameSettings.InAppProductTable[GameSettings.puchase_item_ids[2]].GoogleSku);
         Assert.Equal("leaderboard_player_score", G.GameSettings.LeaderboardTable["leaderboard_player_score"].Key);
         // A debug build is the test build: the log overlay and the remote console come along.
-        Assert.NotNull(GameObject.Find("_LogCanvas").GetComponent<DebugLogViewer>());
+        DebugLogViewer log = GameObject.Find("_LogCanvas").GetComponent<DebugLogViewer>();
+        Debug.Log("newest line");
+        Assert.StartsWith("newest line\n", log.TextLabel.text);
         Assert.NotNull(GameObject.Find("_CudlrServer").GetComponent<CudlrObject>());
     }
 
