@@ -213,4 +213,15 @@ public class CoreTests
         TestGame.Frames(2);
         Assert.Equal(40009, box.GetAnimationID());
     }
+
+    // SceneMain.UnlockAll's console command.
+    [Fact]
+    public void UnlockAllClearsEveryStageAndSavesIt()
+    {
+        DataManager data = LoadedData();
+        GameObjectCommands.Clear(null);
+        Assert.All(data.episodeData.data, e => Assert.True(e.Cleared()));
+        TestGame.Frames(1);
+        Assert.True(JsonUtility.FromJson<EpisodeData>(Net_ST.I.LOADTEXT("OFF_EpisodeData", "")).data[19].Cleared());
+    }
 }
