@@ -2,8 +2,9 @@ using UnityEngine;
 
 // MainScene as Unity's scene file holds it: the NGUI root with SceneMain (its popup prefabs from Resources, the popup
 // parent tagged PopupParent, the mail badge, the sliding top message, the nickname label, the gem icon and the Facebook
-// cover-ad holder), DataManagerRunner, the money widget, the small-banner list, the scrolling notice, the title music
-// and the back-key helper; one button per SceneMain handler ("UI Root/Buttons/Show_Shop" runs Show_Shop).
+// cover-ad holder), DataManagerRunner, the money widget, the small-banner list, the scrolling notice and the back-key
+// helper; the title music beside it (a root object, kept across scenes by BGMContinue); one button per SceneMain
+// handler ("UI Root/Buttons/Show_Shop" runs Show_Shop).
 public static class MainSceneBuilder
 {
     static readonly string[] s_handlers =
@@ -92,7 +93,7 @@ public static class MainSceneBuilder
         top.m_Scroll_label = Child(notice, "Label");
         top.m_Scroll_label.AddComponent<UILabel>();
 
-        GameObject bgm = Child(root, "BGM");
+        GameObject bgm = new GameObject("BGM");
         AudioSource audio = bgm.AddComponent<AudioSource>();
         BGMContinue continuer = bgm.AddComponent<BGMContinue>();
         continuer.audio = audio;

@@ -125,6 +125,8 @@ public class ScriptPopupOk : MonoBehaviour
 		if (m_sprite_shadow.GetComponent<UISprite>().alpha < 0.1f)
 		{
 			m_UI_SATATE = UI_STATE.CLOSED;
+			// 뒤이어 실행되는 콜백이 새 팝업을 띄울 수 있도록 부모에서 먼저 뺀다
+			transform.parent = null;
 			Destroy(gameObject);
 		}
 	}

@@ -289,17 +289,20 @@ public class PopupTests
         Click(shop, "ScrollView/Table/Item_힌트");
         Ok("힌트", "Btn_Yes");
         Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 900));
+        Click(shop, "Tab 1");
+        TestGame.Frames(1);
+        Assert.Equal("1", Text(shop, "ScrollView/Table/Item_힌트/Sprite_보유백판/Label_개수"));
+        Net_ST.I.Call_InvenBuy(Main, "102:3");          // spends the other 900 gold
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 0));
         Click(shop, "ScrollView/Table/Item_시간 정지");
         Ok(null, "Btn_Yes");
-        Click(shop, "Tab 1");
-        Assert.Equal("1", Text(shop, "ScrollView/Table/Item_힌트/Sprite_보유백판/Label_개수"));
+        Ok("gold로 아이템 구입");
         Click(shop, "ScrollView/Table/Item_pack_starter");
         GameObject detail = Open("PopupShopDetail");
         Assert.Equal("50%", Text(detail, "Label_Percent"));
         Assert.Equal("100", Text(detail, "Price/Label_금액"));
         Click(detail, "Btn_Close");
         Gone("PopupShopDetail");
-        Ok("아이템 구입 실패");   // 시간 정지: 300 gold, 200 left after the hint -> "gold"
     }
 
     [Fact]
@@ -421,7 +424,7 @@ public class PopupTests
         Show("Show_Attendence");
         GameObject att = Open("PopupAttendance");
         Assert.True(TestGame.WaitUntil(() => att.transform.Find("Check").gameObject.activeSelf));
-        Assert.Equal("x2", Text(att, "Panel/Sprite day3/Label count"));
+        Assert.Equal("x2", Text(att, "Panel/Sprite day2/Label count"));
         Assert.True(att.transform.Find("Panel/Sprite day0/Sprite check").gameObject.activeSelf);
         Assert.Equal(1, STD.I.m_attendanceCount);
         Click(att, "Btn_Close");
