@@ -55,10 +55,17 @@ public class PopupTests
         Gone("PopupOk");
     }
 
-    // A fresh start of the app: engine, save folder and the saved-state store (STD) as a new process has them.
+    // A new process: the game's statics (G, STD) start over.
+    static void Fresh()
+    {
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    // A fresh start of the app on a new device (new save folder).
     static void Boot(string scene)
     {
-        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Fresh();
         TestGame.Start(scene);
     }
 
@@ -69,7 +76,7 @@ public class PopupTests
         Engine.Reset();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
         PlayerPrefs.Reload();
-        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Fresh();
         Engine.LoadScene("MainScene");
         Engine.Tick(0.02f);
     }
@@ -431,9 +438,9 @@ public class PopupTests
         Gone("PopupAttendance");
     }
 
-    // Sign-up through login's create button and the terms popup (issue 5 item 3), then login with the new ID.
+    // Sign-up through login's create button and the terms popup (issue 5 item 3): ID check, mismatched passwords, join.
     [Fact]
-    public void SignUp_ThenLogin_WrongPassword_UnknownId()
+    public void SignUp_FromLoginThroughTerms()
     {
         Ready();
         Show("Show_Login");
@@ -444,6 +451,9 @@ public class PopupTests
         TestGame.Frames(1);
         Click(policy, "Btn_Ok");
         GameObject create = Open("PopupCreateID");
+        Type(create, "Input_ID", "bob");
+        Click(create, "Btn_Check");
+        Ok("4글자");
         Type(create, "Input_ID", "bob1");
         Click(create, "Btn_Check");
         Ok("사용 가능한 아이디");
@@ -457,19 +467,29 @@ public class PopupTests
         Ok("회원가입 성공");
         GameObject login = Open("PopupLogin");
         Assert.Equal("bob1", login.transform.Find("Input_ID").GetComponent<UIInput>().value);
-        Type(login, "Input_Pass", "wrong");
-        Click(login, "Btn_Login");
-        Ok("패스워드 틀렸음");
-        Type(login, "Input_Pass", "pass1");
-        Click(login, "Btn_Login");
-        Gone("PopupLogin");                       // slip 1: the login popup closes after a good login
-        Assert.Equal("pass1", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+    }
 
+    // Login with ID and password: unknown ID, wrong password, then a good login closes the popup (slip 1) and saves the ID.
+    [Fact]
+    public void Login_UnknownWrongThenGood()
+    {
+        Ready();
+        Net_ST.I.Call_Join(Main, "dave", Net_ST.I.GetHash("pw12").ToString(), "Q1", "x", "google", "");
+        TestGame.Frames(20);
         Show("Show_Login");
-        login = Open("PopupLogin");
+        GameObject login = Open("PopupLogin");
         Type(login, "Input_ID", "nobody");
         Click(login, "Btn_Login");
         Ok("아이디를 찾을 수 없습니다");
+        Type(login, "Input_ID", "dave");
+        Type(login, "Input_Pass", "wrong");
+        Click(login, "Btn_Login");
+        Ok("패스워드 틀렸음");
+        Type(login, "Input_Pass", "pw12");
+        Click(login, "Btn_Login");
+        Gone("PopupLogin");
+        Assert.Equal("dave", Net_ST.I.LOADTEXT("SAVED_ID", ""));
+        Assert.Equal("pw12", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
     }
 
     // Password reset: question, answer, new password, logged in; one login popup at most (slip 2).
