@@ -13,7 +13,7 @@ namespace AudienceNetwork
 
     public static class AdSettings
     {
-        public static readonly List<string> TestDevices = new List<string>();
+        private static readonly List<string> TestDevices = new List<string>();
 
         public static void AddTestDevice(string deviceIdHash)
         {

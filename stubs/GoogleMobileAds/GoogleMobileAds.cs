@@ -14,8 +14,8 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public int Width;
-        public int Height;
+        internal readonly int Width;
+        internal readonly int Height;
 
         public AdSize(int width, int height)
         {
@@ -42,8 +42,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type;
-        public double Amount;
     }
 
     /// <summary>What the ad types share: loading and the load events.</summary>
@@ -90,9 +88,9 @@ namespace GoogleMobileAds.Api
 
     public class BannerView : AdBase
     {
-        public AdSize Size;
-        public AdPosition Position;
-        public bool IsShown;
+        private readonly AdSize Size;
+        private readonly AdPosition Position;
+        private bool IsShown;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
@@ -188,7 +186,7 @@ namespace GoogleMobileAds.Api
                 {
                     Debug.Log("[AdMob] reward video " + AdUnitId + " rewarded");
                     if (OnAdRewarded != null)
-                        OnAdRewarded(this, new Reward { Type = "reward", Amount = 1 });
+                        OnAdRewarded(this, new Reward());
                     SdkRunner.Post(() =>
                     {
                         Debug.Log("[AdMob] reward video " + AdUnitId + " closed");

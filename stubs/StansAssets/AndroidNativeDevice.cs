@@ -9,9 +9,9 @@ using UnityEngine;
 public class LocalNotificationTemplate
 {
     public int id;
-    public string title;
-    public string message;
     public DateTime fireDate;
+    internal string title;
+    internal string message;
 }
 
 public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNotificationManager>

@@ -36,7 +36,6 @@ public class GooglePlayerTemplate
 
 public class GPAchievement
 {
-    public string Id;
     public int CurrentSteps;
     public int TotalSteps = 1;
     public bool IsRevealed;
@@ -113,7 +112,7 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
             }
             return _player ?? new GooglePlayerTemplate();
         }
-        set { _player = value; }
+        internal set { _player = value; }
     }
 
     public string currentAccount
@@ -147,7 +146,7 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
         GPAchievement achievement;
         if (!_achievements.TryGetValue(achievementId, out achievement))
         {
-            achievement = new GPAchievement { Id = achievementId };
+            achievement = new GPAchievement();
             _achievements.Add(achievementId, achievement);
         }
         return achievement;

@@ -12,8 +12,8 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public readonly string ClassName;
-        public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+        private readonly string ClassName;
+        private readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
         public AndroidJavaObject(string className, params object[] args)
         {
