@@ -321,12 +321,15 @@ public class SdkTests : IDisposable
     }
 
     [Fact]
-    public void LocalFileSaveFailsOfflineAndAMissingFileDoesNotLoad()
+    public void LocalFileSaveFailsOfflineAMissingFileDoesNotLoadAndTheSceneGoesBackToMain()
     {
         Open();
         Click("LoadLocal");
         Shows("[Dialog] 로드: 파일 로드 실패");
         Click("SaveLocal");
         Shows("[Dialog] 저장: 다운로드 실패", 70);
+        Click("LoadMainScene");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root") != null && GameObject.Find("UI Root").GetComponent<SceneMain>() != null));
+        Assert.Null(GameObject.Find("UI Root/Buttons/LoadMainSceneButton"));
     }
 }
