@@ -55,7 +55,7 @@ public class MazeTests
     public void StagePlayCountsMovesBlocksWallsAndTimesUntilTheShopPauses()
     {
         Enter();
-        TestGame.Frames(50);
+        TestGame.Frames(25);
         Assert.Equal("3", GameObject.Find("UI Root/Countdown").GetComponent<UILabel>().text);
         Assert.False(Mgr.gameStarted);
         Assert.True(TestGame.WaitUntil(() => Mgr.gameStarted));
