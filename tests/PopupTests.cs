@@ -55,10 +55,17 @@ public class PopupTests
         Gone("PopupOk");
     }
 
-    // A fresh start of the app: engine, save folder and the saved-state store (STD) as a new process has them.
+    // A new process: the game's statics (G, STD) start over.
+    static void Fresh()
+    {
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    // A fresh start of the app on a new device (new save folder).
     static void Boot(string scene)
     {
-        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Fresh();
         TestGame.Start(scene);
     }
 
@@ -69,7 +76,7 @@ public class PopupTests
         Engine.Reset();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
         PlayerPrefs.Reload();
-        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Fresh();
         Engine.LoadScene("MainScene");
         Engine.Tick(0.02f);
     }
@@ -289,17 +296,20 @@ public class PopupTests
         Click(shop, "ScrollView/Table/Item_힌트");
         Ok("힌트", "Btn_Yes");
         Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 900));
+        Click(shop, "Tab 1");
+        TestGame.Frames(1);
+        Assert.Equal("1", Text(shop, "ScrollView/Table/Item_힌트/Sprite_보유백판/Label_개수"));
+        Net_ST.I.Call_InvenBuy(Main, "102:3");          // spends the other 900 gold
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 0));
         Click(shop, "ScrollView/Table/Item_시간 정지");
         Ok(null, "Btn_Yes");
-        Click(shop, "Tab 1");
-        Assert.Equal("1", Text(shop, "ScrollView/Table/Item_힌트/Sprite_보유백판/Label_개수"));
+        Ok("gold로 아이템 구입");
         Click(shop, "ScrollView/Table/Item_pack_starter");
         GameObject detail = Open("PopupShopDetail");
         Assert.Equal("50%", Text(detail, "Label_Percent"));
         Assert.Equal("100", Text(detail, "Price/Label_금액"));
         Click(detail, "Btn_Close");
         Gone("PopupShopDetail");
-        Ok("아이템 구입 실패");   // 시간 정지: 300 gold, 200 left after the hint -> "gold"
     }
 
     [Fact]
@@ -421,16 +431,16 @@ public class PopupTests
         Show("Show_Attendence");
         GameObject att = Open("PopupAttendance");
         Assert.True(TestGame.WaitUntil(() => att.transform.Find("Check").gameObject.activeSelf));
-        Assert.Equal("x2", Text(att, "Panel/Sprite day3/Label count"));
+        Assert.Equal("x2", Text(att, "Panel/Sprite day2/Label count"));
         Assert.True(att.transform.Find("Panel/Sprite day0/Sprite check").gameObject.activeSelf);
         Assert.Equal(1, STD.I.m_attendanceCount);
         Click(att, "Btn_Close");
         Gone("PopupAttendance");
     }
 
-    // Sign-up through login's create button and the terms popup (issue 5 item 3), then login with the new ID.
+    // Sign-up through login's create button and the terms popup (issue 5 item 3): ID check, mismatched passwords, join.
     [Fact]
-    public void SignUp_ThenLogin_WrongPassword_UnknownId()
+    public void SignUp_FromLoginThroughTerms()
     {
         Ready();
         Show("Show_Login");
@@ -441,6 +451,9 @@ public class PopupTests
         TestGame.Frames(1);
         Click(policy, "Btn_Ok");
         GameObject create = Open("PopupCreateID");
+        Type(create, "Input_ID", "bob");
+        Click(create, "Btn_Check");
+        Ok("4글자");
         Type(create, "Input_ID", "bob1");
         Click(create, "Btn_Check");
         Ok("사용 가능한 아이디");
@@ -454,19 +467,29 @@ public class PopupTests
         Ok("회원가입 성공");
         GameObject login = Open("PopupLogin");
         Assert.Equal("bob1", login.transform.Find("Input_ID").GetComponent<UIInput>().value);
-        Type(login, "Input_Pass", "wrong");
-        Click(login, "Btn_Login");
-        Ok("패스워드 틀렸음");
-        Type(login, "Input_Pass", "pass1");
-        Click(login, "Btn_Login");
-        Gone("PopupLogin");                       // slip 1: the login popup closes after a good login
-        Assert.Equal("pass1", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+    }
 
+    // Login with ID and password: unknown ID, wrong password, then a good login closes the popup (slip 1) and saves the ID.
+    [Fact]
+    public void Login_UnknownWrongThenGood()
+    {
+        Ready();
+        Net_ST.I.Call_Join(Main, "dave", Net_ST.I.GetHash("pw12").ToString(), "Q1", "x", "google", "");
+        TestGame.Frames(20);
         Show("Show_Login");
-        login = Open("PopupLogin");
+        GameObject login = Open("PopupLogin");
         Type(login, "Input_ID", "nobody");
         Click(login, "Btn_Login");
         Ok("아이디를 찾을 수 없습니다");
+        Type(login, "Input_ID", "dave");
+        Type(login, "Input_Pass", "wrong");
+        Click(login, "Btn_Login");
+        Ok("패스워드 틀렸음");
+        Type(login, "Input_Pass", "pw12");
+        Click(login, "Btn_Login");
+        Gone("PopupLogin");
+        Assert.Equal("dave", Net_ST.I.LOADTEXT("SAVED_ID", ""));
+        Assert.Equal("pw12", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
     }
 
     // Password reset: question, answer, new password, logged in; one login popup at most (slip 2).
