@@ -37,7 +37,8 @@ namespace UnityEngine
             go.m_activeSelf = (bool?)o["active"] ?? true;
             go.tag = (string)o["tag"] ?? go.tag;
             go.layer = (int?)o["layer"] ?? 0;
-            if (o["localPosition"] != null) go.transform.localPosition = (Vector3)Convert(o["localPosition"], typeof(Vector3), null, null, path);
+            JToken pos = o["localPosition"] ?? o["position"];
+            if (pos != null) go.transform.localPosition = (Vector3)Convert(pos, typeof(Vector3), null, null, path);
             if (o["localScale"] != null) go.transform.localScale = (Vector3)Convert(o["localScale"], typeof(Vector3), null, null, path);
             if (parent != null)
             {
@@ -53,7 +54,8 @@ namespace UnityEngine
                         Debug.LogWarning(path + ": unknown component type '" + (string)c["type"] + "'");
                         continue;
                     }
-                    Component comp = t == typeof(Transform) ? go.transform : go.AddComponent(t);
+                    // One a [RequireComponent] already added is taken for its own entry.
+                    Component comp = go.m_components.Find(x => x.GetType() == t && !fill.Exists(f => f.Item1 == x)) ?? go.AddComponent(t);
                     fill.Add((comp, c));
                 }
             if (o["children"] is JArray children)
