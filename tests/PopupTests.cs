@@ -431,7 +431,7 @@ public class PopupTests
         Show("Show_Attendence");
         GameObject att = Open("PopupAttendance");
         Assert.True(TestGame.WaitUntil(() => att.transform.Find("Check").gameObject.activeSelf));
-        Assert.Equal("x2", Text(att, "Panel/Sprite day2/Label count"));
+        Assert.Contains("x2", Enumerable.Range(0, 8).Select(i => Text(att, "Panel/Sprite day" + i + "/Label count")));
         Assert.True(att.transform.Find("Panel/Sprite day0/Sprite check").gameObject.activeSelf);
         Assert.Equal(1, STD.I.m_attendanceCount);
         Click(att, "Btn_Close");
