@@ -410,6 +410,25 @@ public class PopupTests
         Assert.True(option.transform.Find("Group_SFX/On").gameObject.activeSelf);
     }
 
+    // Facebook link with an id another account already holds: load that account instead (back to CiScene).
+    [Fact]
+    public void Options_FacebookIdAlreadyUsed_LoadsThatAccount()
+    {
+        Ready();
+        Show("Show_Option");
+        Click(Open("PopupOption"), "Btn_Social");
+        Ok("연결 성공");
+        string fb = Net_ST.I.LOADTEXT("SOCIAL_ID", "");
+        Net_ST.I.ACCOUNT_Init();                  // this device starts over as a new guest
+        Restart();
+        ToReady();
+        Show("Show_Option");
+        Click(Open("PopupOption"), "Btn_Social");
+        Ok("사용중인 소셜아이디", "Btn_Yes");
+        Assert.True(TestGame.WaitUntil(InCiScene));
+        Assert.Equal(fb, Net_ST.I.LOADTEXT("SOCIAL_ID", ""));
+    }
+
     [Fact]
     public void Options_Language_RestartsInThatLanguage()
     {
