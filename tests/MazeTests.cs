@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -182,33 +184,68 @@ public class MazeTests
         Assert.Equal((gem + 10).ToString(), Net_ST.I.LOADTEXT("OFF_gem", ""));
     }
 
+    // The title scene (with the server) up to where its menu buttons answer.
+    static SceneMain ToTitle()
+    {
+        TestServer.Start();
+        // A new process: the saved-state store starts empty.
+        typeof(STD).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        TestGame.Start("MainScene");
+        Tap("PopupBigBanner", "Btn_Close");
+        Tap("PopupExit", "Btn_Yes");
+        SceneMain main = GameObject.Find("UI Root").GetComponent<SceneMain>();
+        Assert.True(TestGame.WaitUntil(() => main.m_UI_SATATE == SceneMain.UI_STATE.READY_TOUCH && main.m_PopupParent.transform.childCount == 0));
+        return main;
+    }
+
+    // Clicks a button of a title popup once the popup takes touches.
+    static void Tap(string popup, string button)
+    {
+        string path = "UI Root/PopupParent/" + popup + "(Clone)";
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponents<MonoBehaviour>()
+            .Any(m => m.GetType().GetField("m_UI_SATATE") != null && m.GetType().GetField("m_UI_SATATE").GetValue(m).ToString() == "READY_TOUCH")));
+        TestGame.Click(path + "/" + button);
+    }
+
+    [Fact]
+    public void TutorialButtonOfTheTitleRunsTheFirstPlay()
+    {
+        ToTitle().Show_Tutorial();
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
+        Assert.Equal("1-1", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void DailyPopupOfTheTitleStartsTheDailyRun()
+    {
+        ToTitle().Show_Daily();
+        TestGame.Click("UI Root/PopupParent/PopupDailyQuest(Clone)/Hard");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
+        Assert.Equal("Daily", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+        Assert.Equal(DIFFICULTY.HARD, Mgr.dailyManager.difficulty);
+    }
+
     [Fact]
     public void CharacterPopupBuysWithEnoughStarsAndOffersTheShopWhenShort()
     {
-        Enter();
-        while (Gem < CharacterSelectUI.PRICE || Gem >= 2 * CharacterSelectUI.PRICE)
-        {
-            if (Gem < CharacterSelectUI.PRICE) TestGame.Click("UI Root/AddGem");
-            else Singleton<WealthManager>.Instance.SpendGem(10);
-            TestGame.Frames(1);
-        }
-        int gem = Gem;
-        GameObject popup = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/PopupCharacter"), GameObject.Find("UI Root/Popup").transform, false);
-        popup.SetActive(true);
-        TestGame.Frames(1);
-        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Next");
-        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Choose");
+        ToTitle().Show_Character();
+        string popup = "UI Root/PopupParent/PopupCharacter(Clone)/";
+        Net_ST.I.INVEN_GEM = CharacterSelectUI.PRICE + 10;
+        TestGame.Click(popup + "Next");
+        TestGame.Click(popup + "Choose");
         Assert.True(Singleton<DataManager>.Instance.characterData.own[1]);
-        Assert.Equal(gem - CharacterSelectUI.PRICE, Gem);
+        Assert.Equal(10, Gem);
         Assert.Equal(1, PlayerPrefs.GetInt("CharacterNumber"));
-        Assert.Equal("Character 1 Selected", popup.GetComponent<CharacterSelectUI>().characterLabel.text);
+        Assert.Equal("Character 1 Selected", GameObject.Find(popup + "Label").GetComponent<UILabel>().text);
         Assert.False(Singleton<DataManager>.Instance.characterData.BuyCharacter(1, CharacterSelectUI.PRICE));
 
-        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Next");
-        TestGame.Click("UI Root/Popup/PopupCharacter(Clone)/Choose");
+        TestGame.Click(popup + "Next");
+        TestGame.Click(popup + "Choose");
         Assert.False(Singleton<DataManager>.Instance.characterData.own[2]);
+        Assert.Equal(10, Gem);
+        Tap("PopupOk", "Btn_Yes");
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/PopupParent/PopupShopLite(Clone)") != null));
         Assert.True(Mgr.shopPause);
-        Assert.Equal(gem - CharacterSelectUI.PRICE, Gem);
     }
 
     [Fact]
