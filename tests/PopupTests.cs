@@ -358,6 +358,13 @@ public class PopupTests
         Click(detail, "Btn_Sell");
         Gone("PopupInvenDetail");
         Assert.True(TestGame.WaitUntil(() => Text(bag, "ScrollView/Table/Item_힌트/Label_갯수") == "1"));
+        Click(bag, "ScrollView/Table/Item_힌트");
+        detail = Open("PopupInvenDetail");
+        Click(detail, "Btn_Sell");
+        Click(detail, "Btn_Sell");
+        Gone("PopupInvenDetail");
+        Assert.True(TestGame.WaitUntil(() => Text(bag, "Gage/label_공간_수치") == "0/20"));
+        Assert.Equal(1000 - 300 + 50 * 3, Net_ST.I.INVEN_GOLD);
     }
 
     [Fact]
