@@ -1,10 +1,10 @@
 using UnityEngine;
 
 // MainScene as Unity's scene file holds it: the NGUI root with SceneMain (its popup prefabs from Resources, the popup
-// parent tagged PopupParent, the mail badge, the sliding top message, the nickname label, the gem icon and the Facebook
-// cover-ad holder), DataManagerRunner, the money widget, the small-banner list, the scrolling notice and the back-key
-// helper; the title music beside it (a root object, kept across scenes by BGMContinue); one button per SceneMain
-// handler ("UI Root/Buttons/Show_Shop" runs Show_Shop).
+// area "panel_팝업영역" tagged PopupParent, the mail badge, the sliding top message, the nickname label, the gem icon and
+// the Facebook cover-ad holder), DataManagerRunner, the money widget, the small-banner list, the scrolling notice and
+// the back-key helper; the title music beside it (a root object, kept across scenes by BGMContinue); one button per
+// SceneMain handler ("UI Root/Buttons/Show_Shop" runs Show_Shop).
 public static class MainSceneBuilder
 {
     static readonly string[] s_handlers =
@@ -25,7 +25,7 @@ public static class MainSceneBuilder
         SceneMain main = root.AddComponent<SceneMain>();
         root.AddComponent<DataManagerRunner>().main = main;
 
-        main.m_PopupParent = Child(root, "PopupParent");
+        main.m_PopupParent = Child(root, "panel_팝업영역");
         main.m_PopupParent.tag = "PopupParent";
         main.m_PopupParent.AddComponent<UIPanel>().depth = 10;
         main.m_PopupLogin = Popup("PopupLogin");

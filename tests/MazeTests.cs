@@ -201,7 +201,7 @@ public class MazeTests
     // Clicks a button of a title popup once the popup takes touches.
     static void Tap(string popup, string button)
     {
-        string path = "UI Root/PopupParent/" + popup + "(Clone)";
+        string path = "UI Root/panel_팝업영역/" + popup + "(Clone)";
         Assert.True(TestGame.WaitUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponents<MonoBehaviour>()
             .Any(m => m.GetType().GetField("m_UI_SATATE") != null && m.GetType().GetField("m_UI_SATATE").GetValue(m).ToString() == "READY_TOUCH")));
         TestGame.Click(path + "/" + button);
@@ -219,7 +219,7 @@ public class MazeTests
     public void DailyPopupOfTheTitleStartsTheDailyRun()
     {
         ToTitle().Show_Daily();
-        TestGame.Click("UI Root/PopupParent/PopupDailyQuest(Clone)/Hard");
+        TestGame.Click("UI Root/panel_팝업영역/PopupDailyQuest(Clone)/Hard");
         Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
         Assert.Equal("Daily", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
         Assert.Equal(DIFFICULTY.HARD, Mgr.dailyManager.difficulty);
@@ -229,7 +229,7 @@ public class MazeTests
     public void CharacterPopupBuysWithEnoughStarsAndOffersTheShopWhenShort()
     {
         ToTitle().Show_Character();
-        string popup = "UI Root/PopupParent/PopupCharacter(Clone)/";
+        string popup = "UI Root/panel_팝업영역/PopupCharacter(Clone)/";
         Net_ST.I.INVEN_GEM = CharacterSelectUI.PRICE + 10;
         TestGame.Click(popup + "Next");
         TestGame.Click(popup + "Choose");
@@ -244,7 +244,7 @@ public class MazeTests
         Assert.False(Singleton<DataManager>.Instance.characterData.own[2]);
         Assert.Equal(10, Gem);
         Tap("PopupOk", "Btn_Yes");
-        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/PopupParent/PopupShopLite(Clone)") != null));
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/panel_팝업영역/PopupShopLite(Clone)") != null));
         Assert.True(Mgr.shopPause);
     }
 

@@ -310,6 +310,8 @@ public class PopupTests
         Assert.Equal("100", Text(detail, "Price/Label_금액"));
         Click(detail, "Btn_Close");
         Gone("PopupShopDetail");
+        Click(shop, "Btn_Close");
+        Gone("PopupShopLite");
     }
 
     [Fact]
@@ -565,5 +567,7 @@ public class PopupTests
         Assert.Equal(new[] { "InAppProductNonConsumableTest" }, G.Pay.GetPurchasedKeys());
         Click(shop, "Btn_Restore");
         Ok("광고 제거 RESTORE");
+        Click(shop, "Btn_Close");
+        Gone("PopupShopLite");
     }
 }
