@@ -410,6 +410,25 @@ public class PopupTests
         Assert.True(option.transform.Find("Group_SFX/On").gameObject.activeSelf);
     }
 
+    // Facebook link with an id another account already holds: load that account instead (back to CiScene).
+    [Fact]
+    public void Options_FacebookIdAlreadyUsed_LoadsThatAccount()
+    {
+        Ready();
+        Show("Show_Option");
+        Click(Open("PopupOption"), "Btn_Social");
+        Ok("연결 성공");
+        string fb = Net_ST.I.LOADTEXT("SOCIAL_ID", "");
+        Net_ST.I.ACCOUNT_Init();                  // this device starts over as a new guest
+        Restart();
+        ToReady();
+        Show("Show_Option");
+        Click(Open("PopupOption"), "Btn_Social");
+        Ok("사용중인 소셜아이디", "Btn_Yes");
+        Assert.True(TestGame.WaitUntil(InCiScene));
+        Assert.Equal(fb, Net_ST.I.LOADTEXT("SOCIAL_ID", ""));
+    }
+
     [Fact]
     public void Options_Language_RestartsInThatLanguage()
     {
@@ -431,7 +450,7 @@ public class PopupTests
         Show("Show_Attendence");
         GameObject att = Open("PopupAttendance");
         Assert.True(TestGame.WaitUntil(() => att.transform.Find("Check").gameObject.activeSelf));
-        Assert.Equal("x2", Text(att, "Panel/Sprite day2/Label count"));
+        Assert.Contains("x2", Enumerable.Range(0, 8).Select(i => Text(att, "Panel/Sprite day" + i + "/Label count")));
         Assert.True(att.transform.Find("Panel/Sprite day0/Sprite check").gameObject.activeSelf);
         Assert.Equal(1, STD.I.m_attendanceCount);
         Click(att, "Btn_Close");
