@@ -310,6 +310,8 @@ public class PopupTests
         Assert.Equal("100", Text(detail, "Price/Label_금액"));
         Click(detail, "Btn_Close");
         Gone("PopupShopDetail");
+        Click(shop, "Btn_Close");
+        Gone("PopupShopLite");
     }
 
     [Fact]
@@ -358,6 +360,13 @@ public class PopupTests
         Click(detail, "Btn_Sell");
         Gone("PopupInvenDetail");
         Assert.True(TestGame.WaitUntil(() => Text(bag, "ScrollView/Table/Item_힌트/Label_갯수") == "1"));
+        Click(bag, "ScrollView/Table/Item_힌트");
+        detail = Open("PopupInvenDetail");
+        Click(detail, "Btn_Sell");
+        Click(detail, "Btn_Sell");
+        Gone("PopupInvenDetail");
+        Assert.True(TestGame.WaitUntil(() => Text(bag, "Gage/label_공간_수치") == "0/20"));
+        Assert.Equal(1000 - 300 + 50 * 3, Net_ST.I.INVEN_GOLD);
     }
 
     [Fact]
@@ -558,5 +567,7 @@ public class PopupTests
         Assert.Equal(new[] { "InAppProductNonConsumableTest" }, G.Pay.GetPurchasedKeys());
         Click(shop, "Btn_Restore");
         Ok("광고 제거 RESTORE");
+        Click(shop, "Btn_Close");
+        Gone("PopupShopLite");
     }
 }
