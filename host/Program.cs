@@ -75,7 +75,10 @@ public static class Program
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
             case "type":
-                string[] pt = arg.Split(new[] { ' ' }, 2);
+                // the path may hold spaces ("UI Root/..."): the longest start of the line naming an object
+                int cut = arg.Length;
+                while (cut > 0 && GameObject.Find(arg.Substring(0, cut)) == null) cut = arg.LastIndexOf(' ', cut - 1);
+                string[] pt = cut > 0 ? new[] { arg.Substring(0, cut), arg.Substring(Math.Min(cut + 1, arg.Length)) } : new[] { arg };
                 GameObject field = GameObject.Find(pt[0]);
                 Component input = field == null ? null : field.GetComponent("UIInput");
                 if (input == null) Console.WriteLine("type: no UIInput at '" + pt[0] + "'");

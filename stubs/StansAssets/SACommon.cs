@@ -4,7 +4,8 @@ using UnityEngine;
 
 namespace SA.Common.Pattern
 {
-    /// <summary>A MonoBehaviour kept on its own DontDestroyOnLoad GameObject, made on first use.</summary>
+    /// <summary>A MonoBehaviour kept on its own DontDestroyOnLoad GameObject named for its type: the one already in the
+    /// scene (found by that name, as the game's own Singleton&lt;T&gt; also finds it), else made on first use.</summary>
     public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T _instance;
@@ -13,6 +14,11 @@ namespace SA.Common.Pattern
         {
             get
             {
+                if (_instance == null)
+                {
+                    var found = GameObject.Find(typeof(T).Name);
+                    _instance = found != null ? found.GetComponent<T>() : null;
+                }
                 if (_instance == null)
                 {
                     var go = new GameObject(typeof(T).Name);
