@@ -74,6 +74,9 @@ public static class Program
             case "key":
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
+            case "touch":
+                Engine.Touch(int.Parse(arg));
+                break;
             case "type":
                 // the path may hold spaces ("UI Root/..."): the longest start of the line naming an object
                 int cut = arg.Length;
@@ -93,7 +96,7 @@ public static class Program
             case "quit":
                 return false;
             default:
-                Console.WriteLine("commands: frames N, wait SECONDS, click PATH, key KEY, type PATH TEXT, dump, scene NAME, quit");
+                Console.WriteLine("commands: frames N, wait SECONDS, click PATH, key KEY, touch FINGERS, type PATH TEXT, dump, scene NAME, quit");
                 break;
         }
         return true;
@@ -104,7 +107,7 @@ public static class Program
     {
         if (!go.activeInHierarchy) return;
         string line = new string(' ', depth * 2) + Path(go.transform);
-        foreach (var (type, member) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value") })
+        foreach (var (type, member) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("Text", "text") })
         {
             Component c = go.GetComponent(type);
             PropertyInfo p = c == null ? null : c.GetType().GetProperty(member);

@@ -36,6 +36,9 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.s_queued.Add(key); }
 
+        /// <summary>Fingers on the screen during the next frame (Input.touchCount), none after it.</summary>
+        public static void Touch(int fingers) { Input.s_touchQueued = fingers; }
+
         public static void Tick()
         {
             double now = s_clock.Elapsed.TotalSeconds;
