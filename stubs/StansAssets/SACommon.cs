@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace SA.Common.Pattern
 {
-    /// <summary>A MonoBehaviour kept on its own DontDestroyOnLoad GameObject, made on first use.</summary>
+    /// <summary>A MonoBehaviour kept on its own DontDestroyOnLoad GameObject: the one already there, else made on first use.</summary>
     public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T _instance;
@@ -13,6 +13,8 @@ namespace SA.Common.Pattern
         {
             get
             {
+                if (_instance == null && GameObject.Find(typeof(T).Name) != null)
+                    _instance = GameObject.Find(typeof(T).Name).GetComponent<T>();
                 if (_instance == null)
                 {
                     var go = new GameObject(typeof(T).Name);

@@ -90,7 +90,9 @@ namespace UnityEngine
         // Tests: forget every object, timer, key and saved-preference cache; the clock starts again.
         public static void Reset()
         {
-            foreach (GameObject root in new List<GameObject>(Roots)) DestroyNow(root);
+            // OnDestroy may make objects again (a singleton asked for while the scene goes): destroy those too.
+            for (int i = 0; i < 5 && new List<GameObject>(Roots).Count > 0; i++)
+                foreach (GameObject root in new List<GameObject>(Roots)) DestroyNow(root);
             s_objects.Clear();
             s_behaviours.Clear();
             s_destroyQueue.Clear();
