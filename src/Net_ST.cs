@@ -360,6 +360,7 @@ public class Net_ST
             case MSG_TYPE.INVEN_BUY:
             case MSG_TYPE.INVEN_SELL:
             case MSG_TYPE.INVEN_USE:
+            case MSG_TYPE.PAKAGE_BUY:
                 // ok, 인벤 JSON (사고팔고 쓴 뒤에는 돈도)
                 if (_msg.NextToken() == "ok")
                 {
@@ -434,6 +435,7 @@ public class Net_ST
     public void Call_InvenSell(MonoBehaviour_Event _event, string _id_count)          { Send(_event, MSG_TYPE.INVEN_SELL, _id_count); }
     public void Call_InvenUse(MonoBehaviour_Event _event, string _id_count)           { Send(_event, MSG_TYPE.INVEN_USE, _id_count); }
     public void Call_PakageDB(MonoBehaviour_Event _event)                             { Send(_event, MSG_TYPE.PAKAGE_DB); }
+    public void Call_PakageBuy(MonoBehaviour_Event _event, string _pid)               { Send(_event, MSG_TYPE.PAKAGE_BUY, _pid); }
     public void Call_UseCoupon(MonoBehaviour_Event _event, string _coupon)            { Send(_event, MSG_TYPE.COUPON, _coupon); }
     public void Call_PayLog(MonoBehaviour_Event _event, string _sku, int _price, string _signature, string _json, string _payload, string _store)
     {

@@ -23,7 +23,7 @@ public class ScriptPopupShopDetail : MonoBehaviour, MonoBehaviour_Event
         switch (_type)
         {
             case "ok_패키지구입":
-                Net_ST.I.Call_InvenBuy(this, (string)JSON_PAKAGE["pid"] + ":1");
+                Net_ST.I.Call_PakageBuy(this, (string)JSON_PAKAGE["pid"]);
                 m_UI_SATATE = UI_STATE.CALL_PAKAGE_BUY;
                 break;
             case "ok_구입완료":
@@ -82,7 +82,6 @@ public class ScriptPopupShopDetail : MonoBehaviour, MonoBehaviour_Event
     {
         switch (_msg_type)
         {
-            case MSG_TYPE.INVEN_BUY:
             case MSG_TYPE.PAKAGE_BUY:
                 m_UI_SATATE = UI_STATE.READY_TOUCH;
                 string _result = _msg.NextToken();

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: a plain TCP line server on 127.0.0.1. It keeps accounts and their values in memory and
 // answers each request line "seq|TYPE|token|..." with "seq|TYPE|token|..." (or a SERVER_MSG_* type) from what was sent
-// before and from serverdata.json beside it. Tokens escape '\' as "\\", '|' as "\p", CR/LF as "\r"/"\n". seq 0 = push.
+// before and from serverdata.json beside it (its image names become file:// URLs of the blank images beside it). Tokens escape '\' as "\\", '|' as "\p", CR/LF as "\r"/"\n". seq 0 = push.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,7 +40,14 @@ namespace GameServer
 
         public GameServer(string dataPath = null)
         {
-            m_data = JsonNode.Parse(File.ReadAllText(dataPath ?? Path.Combine(AppContext.BaseDirectory, "serverdata.json"))).AsObject();
+            dataPath = Path.GetFullPath(dataPath ?? Path.Combine(AppContext.BaseDirectory, "serverdata.json"));
+            m_data = JsonNode.Parse(File.ReadAllText(dataPath)).AsObject();
+            // 이미지 이름 (banner/x.png) 은 이 파일 옆 폴더의 file:// 주소로
+            string dir = Path.GetDirectoryName(dataPath);
+            Func<JsonNode, JsonNode> url = n => (string)n is string t && t.EndsWith(".png") && !t.Contains("://") ? (JsonNode)new Uri(Path.Combine(dir, t)).AbsoluteUri : n.DeepClone();
+            foreach (KeyValuePair<string, JsonNode> kv in m_data["public"].AsObject().ToList())
+                m_data["public"][kv.Key] = new JsonArray(kv.Value.AsArray().Select(url).ToArray());
+            foreach (JsonNode pack in m_data["package_db"].AsArray()) pack["img_url"] = url(pack["img_url"]);
         }
 
         /// <summary>--port N, else ServerPort of Assets/Resources/ClientSettings/BuildSettings.json found upward from here, else 7001.</summary>
@@ -293,6 +300,8 @@ namespace GameServer
                     return R(type, "ok", Inven(acc));
                 case "PAKAGE_DB":
                     return R(type, "db", m_data["package_db"].ToJsonString());
+                case "PAKAGE_BUY":
+                    return Pakage_Buy(acc, A(0));
                 case "INVEN_BUY":
                 case "INVEN_SELL":
                 case "INVEN_USE":
@@ -367,6 +376,27 @@ namespace GameServer
                 else acc.Items[id] = have - n;
             }
             List<string> r = R(type, "ok", Inven(acc));
+            r.AddRange(Money(acc));
+            return r;
+        }
+
+        // 패키지: 목록에 보이는 값 하나 (gem, gold, heart 순으로 처음 > 0) 를 내고 items 를 받는다
+        List<string> Pakage_Buy(Account acc, string pid)
+        {
+            JsonNode pack = m_data["package_db"].AsArray().FirstOrDefault(e => (string)e["pid"] == pid);
+            if (pack == null) return R("SERVER_MSG_REQ_INVALID_VAL");
+            string k = new[] { "gem", "gold", "heart" }.FirstOrDefault(x => (int)pack["buy_" + x] > 0);
+            int price = k == null ? 0 : (int)pack["buy_" + k];
+            if (k != null && Int(acc, k) < price) return R("PAKAGE_BUY", k);
+            JsonArray items = pack["items"].AsArray();
+            if (acc.Items.Count + items.Count(e => !acc.Items.ContainsKey((int)e["id"])) > Int(acc, "inven_max")) return R("PAKAGE_BUY", "space");
+            if (k != null) acc.Values[k] = (Int(acc, k) - price).ToString();
+            foreach (JsonNode e in items)
+            {
+                acc.Items.TryGetValue((int)e["id"], out int have);
+                acc.Items[(int)e["id"]] = have + (int)e["count"];
+            }
+            List<string> r = R("PAKAGE_BUY", "ok", Inven(acc));
             r.AddRange(Money(acc));
             return r;
         }
