@@ -75,11 +75,20 @@ public static class Program
                 Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
                 break;
             case "type":
-                string[] pt = arg.Split(new[] { ' ' }, 2);
-                GameObject field = GameObject.Find(pt[0]);
-                Component input = field == null ? null : field.GetComponent("UIInput");
-                if (input == null) Console.WriteLine("type: no UIInput at '" + pt[0] + "'");
-                else input.GetType().GetProperty("value").SetValue(input, pt.Length > 1 ? pt[1] : "");
+                // the path may hold spaces ("UI Root/..."): the longest head that names an input is the path
+                string path = arg, text = "";
+                Component input;
+                while (true)
+                {
+                    GameObject field = GameObject.Find(path);
+                    input = field == null ? null : field.GetComponent("UIInput");
+                    int sp = path.LastIndexOf(' ');
+                    if (input != null || sp < 0) break;
+                    text = arg.Substring(sp + 1);
+                    path = path.Substring(0, sp);
+                }
+                if (input == null) Console.WriteLine("type: no UIInput at '" + arg + "'");
+                else input.GetType().GetProperty("value").SetValue(input, text);
                 break;
             case "dump":
                 foreach (GameObject root in Engine.Roots) Dump(root, 0);
