@@ -119,6 +119,9 @@ public class PopupTests
         GameObject banner = Open("PopupBigBanner", 20);
         Assert.Null(Find("PopupEyeCatch"));
         Assert.Equal("Welcome", Text(banner, "Title"));
+        Assert.True(TestGame.WaitUntil(() => banner.transform.Find("Poster").GetComponent<UITexture>().mainTexture != null
+            && GameObject.Find("UI Root/SmallBanner/Table/Item_1/poster") != null));
+        Assert.NotNull(GameObject.Find("UI Root/SmallBanner/Table/Item_1/poster").GetComponent<UITexture>().mainTexture);
         Click(banner, "Toggle_OffView");
         Click(Open("PopupExit"), "Btn_No");
         Assert.True(TestGame.WaitUntil(() => Main.m_UI_SATATE == SceneMain.UI_STATE.READY_TOUCH && Singleton<DataManager>.Instance.dailyData != null));
@@ -307,11 +310,32 @@ public class PopupTests
         Click(shop, "ScrollView/Table/Item_pack_starter");
         GameObject detail = Open("PopupShopDetail");
         Assert.Equal("50%", Text(detail, "Label_Percent"));
-        Assert.Equal("100", Text(detail, "Price/Label_금액"));
+        Assert.Equal("500", Text(detail, "Price/Label_금액"));
         Click(detail, "Btn_Close");
         Gone("PopupShopDetail");
         Click(shop, "Btn_Close");
         Gone("PopupShopLite");
+    }
+
+    [Fact]
+    public void Shop_PackageBuy_ChargesGrants_TooFewGold()
+    {
+        Ready();
+        Show("Show_Shop");
+        GameObject shop = Open("PopupShopLite");
+        Assert.True(TestGame.WaitUntil(() => shop.transform.Find("ScrollView/Table/Item_pack_starter") != null && Net_ST.I.DIC_JSON_PRICE_DB != null));
+        Assert.NotNull(shop.transform.Find("ScrollView/Table/Item_pack_starter").GetComponent<UITexture>().mainTexture);
+        for (int i = 0; i < 3; i++)                     // 1000 gold: two packs of 500, then too few
+        {
+            Click(shop, "ScrollView/Table/Item_pack_starter");
+            Click(Open("PopupShopDetail"), "Btn_Buy");
+            Ok("Starter pack", "Btn_Yes");
+            Ok(i < 2 ? "구입 완료" : "gold로 패키지");
+            if (i == 2) Click(Open("PopupShopDetail"), "Btn_Close");
+            Gone("PopupShopDetail");
+        }
+        Assert.Equal(0, Net_ST.I.INVEN_GOLD);
+        Assert.Equal("[{\"id\":101,\"count\":6},{\"id\":102,\"count\":4}]", Net_ST.I.JSON_INVEN_NOW["item_list"].ToJson());
     }
 
     [Fact]
