@@ -1,6 +1,7 @@
 // Stand-in for the game's server: a plain TCP line server on 127.0.0.1. It keeps accounts and their values in memory and
 // answers each request line "seq|TYPE|token|..." with "seq|TYPE|token|..." (or a SERVER_MSG_* type) from what was sent
-// before and from serverdata.json beside it (its image names become file:// URLs of the blank images beside it). Tokens escape '\' as "\\", '|' as "\p", CR/LF as "\r"/"\n". seq 0 = push.
+// before and from serverdata.json beside it (its image names become file:// URLs of the blank images beside it).
+// Tokens escape '\' as "\\", '|' as "\p", CR/LF as "\r"/"\n". seq 0 = push.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
