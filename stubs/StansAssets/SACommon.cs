@@ -4,8 +4,7 @@ using UnityEngine;
 
 namespace SA.Common.Pattern
 {
-    /// <summary>A MonoBehaviour kept on its own DontDestroyOnLoad GameObject named for its type: the one already in the
-    /// scene (found by that name, as the game's own Singleton&lt;T&gt; also finds it), else made on first use.</summary>
+    /// <summary>A MonoBehaviour kept on its own DontDestroyOnLoad GameObject: the one already there, else made on first use.</summary>
     public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T _instance;
@@ -14,11 +13,8 @@ namespace SA.Common.Pattern
         {
             get
             {
-                if (_instance == null)
-                {
-                    var found = GameObject.Find(typeof(T).Name);
-                    _instance = found != null ? found.GetComponent<T>() : null;
-                }
+                if (_instance == null && GameObject.Find(typeof(T).Name) != null)
+                    _instance = GameObject.Find(typeof(T).Name).GetComponent<T>();
                 if (_instance == null)
                 {
                     var go = new GameObject(typeof(T).Name);
