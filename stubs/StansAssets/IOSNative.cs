@@ -1,6 +1,6 @@
 // Stand-in for Stan's Assets IOS Native: Game Center (GameCenterManager, GK_Player; sign-in of a local player whose id
 // is kept in a file under Application.persistentDataPath, achievements and scores kept in memory), the StoreKit
-// payment manager (answers unpaid: a purchase fails unless a test's own call to MarkPaid(productId) pays the next one),
+// payment manager (answers unpaid: every purchase fails),
 // logging, pop-ups and Game Kit banners (printed to standard output). Events come on a later frame.
 using System;
 using System.Collections.Generic;
@@ -177,9 +177,7 @@ namespace SA.IOSNative.StoreKit
 
     public class PaymentManager : SA.Common.Pattern.Singleton<PaymentManager>
     {
-        private static readonly HashSet<string> PaidProducts = new HashSet<string>();
         private readonly List<Product> _products = new List<Product>();
-        private int _transactionCount;
 
         public static event Action<SA.Common.Models.Result> OnStoreKitInitComplete;
         public static event Action<PurchaseResult> OnTransactionComplete;
@@ -189,7 +187,6 @@ namespace SA.IOSNative.StoreKit
         {
             SdkRunner.DeviceReset += () =>
             {
-                PaidProducts.Clear();
                 OnStoreKitInitComplete = null;
                 OnTransactionComplete = null;
                 OnRestoreComplete = null;
@@ -206,12 +203,6 @@ namespace SA.IOSNative.StoreKit
         public List<Product> Products
         {
             get { return _products; }
-        }
-
-        /// <summary>Tests only: the next purchase of productId is paid.</summary>
-        public static void MarkPaid(string productId)
-        {
-            PaidProducts.Add(productId);
         }
 
         public void AddProductId(string productId)
@@ -240,18 +231,8 @@ namespace SA.IOSNative.StoreKit
         {
             SdkRunner.Post(() =>
             {
-                var result = new PurchaseResult { ProductIdentifier = productId };
-                if (!IsStoreLoaded || !PaidProducts.Remove(productId))
-                {
-                    result.State = PurchaseState.Failed;
-                    result.Error = new SA.Common.Models.Error(2, "Payment not made");
-                }
-                else
-                {
-                    result.State = PurchaseState.Purchased;
-                    result.TransactionIdentifier = (++_transactionCount).ToString();
-                    result.Receipt = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(productId + ":" + result.TransactionIdentifier));
-                }
+                var result = new PurchaseResult { ProductIdentifier = productId, State = PurchaseState.Failed };
+                result.Error = new SA.Common.Models.Error(2, "Payment not made");
                 Debug.Log("[StoreKit] " + productId + ": " + result.State);
                 if (OnTransactionComplete != null)
                     OnTransactionComplete(result);

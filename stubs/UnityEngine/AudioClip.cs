@@ -7,9 +7,6 @@ namespace UnityEngine
         int m_channels = 1;
         int m_frequency = 44100;
 
-        public int samples { get { return m_samples; } }
-        public int channels { get { return m_channels; } }
-        public int frequency { get { return m_frequency; } }
         public float length { get { return m_frequency > 0 ? (float)m_samples / m_frequency : 0f; } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)

@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)System.Math.PI;
-        public const float Deg2Rad = PI / 180f;
 
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
         public static float Cos(float f) { return (float)System.Math.Cos(f); }
@@ -15,8 +14,6 @@ namespace UnityEngine
         // Unity rounds halves to even, as System.Math.Round does by default.
         public static float Round(float f) { return (float)System.Math.Round(f); }
         public static int RoundToInt(float f) { return (int)System.Math.Round(f); }
-        public static float Floor(float f) { return (float)System.Math.Floor(f); }
-        public static float Ceil(float f) { return (float)System.Math.Ceiling(f); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }

@@ -50,7 +50,7 @@ namespace UnityEngine
                 Texture2D tex = new Texture2D(1, 1);
                 tex.LoadImage(bytes);
                 tex.name = name;
-                asset = type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+                asset = type == typeof(Sprite) ? new Sprite() : tex;
             }
             else asset = (Object)Activator.CreateInstance(type, true);
             asset.name = name;

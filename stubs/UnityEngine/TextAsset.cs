@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's TextAsset: a text or binary file under Resources.
+// Stand-in for the Unity engine's TextAsset: a text file under Resources.
 using System.Text;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         readonly byte[] m_bytes;
 
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 
         public string text
@@ -18,7 +17,5 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
             }
         }
-
-        public byte[] bytes { get { return m_bytes; } }
     }
 }

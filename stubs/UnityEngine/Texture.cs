@@ -42,8 +42,6 @@ namespace UnityEngine
             return m_png != null ? (byte[])m_png.Clone() : BlankPng(m_width, m_height);
         }
 
-        public void Apply() { }
-
         static bool IsPng(byte[] d)
         {
             return d != null && d.Length >= 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G';

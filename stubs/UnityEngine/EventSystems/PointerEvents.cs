@@ -1,10 +1,7 @@
 // Stand-in for the Unity engine's pointer event interfaces (UnityEngine.EventSystems): the handlers a script may implement and their event data.
 namespace UnityEngine.EventSystems
 {
-    public class PointerEventData
-    {
-        public Vector2 position;
-    }
+    public class PointerEventData { }
 
     public interface IEventSystemHandler { }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }

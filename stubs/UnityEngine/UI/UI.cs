@@ -8,8 +8,5 @@ namespace UnityEngine.UI
         public string text { get; set; }
     }
 
-    public class Image : Graphic
-    {
-        public Sprite sprite { get; set; }
-    }
+    public class Image : Graphic { }
 }
