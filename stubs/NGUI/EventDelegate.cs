@@ -39,10 +39,9 @@ public class EventDelegate
 	public EventDelegate(Callback call) { mCallback = call; }
 	public EventDelegate(UnityEngine.MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
-	public UnityEngine.MonoBehaviour target { get { return mTarget; } set { mTarget = value; } }
-	public string methodName { get { return mMethodName; } set { mMethodName = value; } }
-	// Prefab files name the method as "method".
-	public string method { get { return mMethodName; } set { methodName = value; } }
+	// Prefab files set these two as "target" and "method".
+	public UnityEngine.MonoBehaviour target { set { mTarget = value; } }
+	public string method { set { mMethodName = value; } }
 
 	MethodInfo FindMethod()
 	{
@@ -69,7 +68,6 @@ public class EventDelegate
 			}
 			return mParameters;
 		}
-		set { mParameters = value; }
 	}
 
 	public bool Execute()

@@ -10,7 +10,7 @@ using StandIns;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         private readonly string ClassName;
         private readonly Dictionary<string, object> Values = new Dictionary<string, object>();
@@ -109,10 +109,6 @@ namespace UnityEngine
                 return;
             }
             throw new Exception("java.lang.NoSuchMethodError: " + ClassName + "." + methodName);
-        }
-
-        public void Dispose()
-        {
         }
     }
 

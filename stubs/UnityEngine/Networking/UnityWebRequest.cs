@@ -14,7 +14,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
 
         public bool isDone { get { return m_load != null && m_load.done; } }
-        public string error { get { return isDone ? m_load.error : null; } }
         // a request that could not be made or read (an HTTP error status is not one)
         public bool isError { get { return isDone && m_load.error != null && m_load.responseCode == 0; } }
 
