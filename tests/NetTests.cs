@@ -140,21 +140,13 @@ public class NetTests
         Assert.Equal("fail", Ask(p, () => Net_ST.I.Call_InvenSell(p, "101:2"), MSG_TYPE.INVEN_SELL).NextToken());
     }
 
+    // 각 쿠폰 응답은 PopupTests.Coupon_Outcomes 가 쿠폰 팝업으로 본다; 여기는 다른 계정이 쓴 1회용 쿠폰
     [Fact]
-    public void Coupon_Outcomes()
+    public void Coupon_OneTimeCode_UsedByAnotherAccount()
     {
         Probe p = Guest();
         Func<string, MSG_paser> use = code => Ask(p, () => Net_ST.I.Call_UseCoupon(p, Net_ST.I.CPC(" " + code + " \n")), MSG_TYPE.COUPON);
-        Assert.Equal("fake", use("NOPE").NextToken());
-        Assert.Equal("dateover", use("OLD00001").NextToken());
-        Assert.Equal("success", use("PRE2016A").NextToken());
-        Assert.Equal("used", use("PRE2016A").NextToken());
-        MSG_paser pre = use("PRE2016B");
-        Assert.Equal("already_pre", pre.NextToken());
-        Assert.Equal("Pre-order A", pre.NextToken());
         Assert.Equal("success", use("GIFT0001").NextToken());
-        Assert.Equal("already_etc", use("GIFT0002").NextToken());
-        // 다른 계정이 쓴 1회용 쿠폰
         p = Guest(false);
         Assert.Equal("used", use("GIFT0001").NextToken());
     }

@@ -34,8 +34,7 @@ namespace StandIns
             if (!File.Exists(path))
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllBytes(path, Convert.FromBase64String(
-                    "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg=="));
+                File.WriteAllBytes(path, new Texture2D(1, 1).EncodeToPNG());
             }
             return "file://" + path;
         }
