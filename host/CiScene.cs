@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Program;
 
 // CiScene as Unity's scene file holds it: the NGUI root (a UIPanel, which takes the server-error popups of SceneCi),
 // SceneCi with its inspector fields: the popup parent (UIPanel), the version label, the logo animation (plays once)
@@ -27,13 +28,5 @@ public static class CiSceneBuilder
         ci.m_PopupPolicy = Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupPolicy");
 
         root.SetActive(true);
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.layer = parent.layer;
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Program;
 
 // MainScene as Unity's scene file holds it: the NGUI root with SceneMain (its popup prefabs from Resources, the popup
 // area "panel_팝업영역" tagged PopupParent, the mail badge, the sliding top message, the nickname label, the gem icon and
@@ -105,20 +106,7 @@ public static class MainSceneBuilder
         back.backKeyEvent = new EventDelegate(main, "CallBack");
         back.popupParent = main.m_PopupParent;
 
-        GameObject cover = Child(root, "FbNativeAdCover");
-        cover.SetActive(false);
-        FbNativeAdCover c = cover.AddComponent<FbNativeAdCover>();
-        c.View = Child(cover, "View");
-        c.BackgroundSprite = Child(c.View, "Background").AddComponent<UISprite>();
-        c.TitleLabel = Child(c.View, "Title").AddComponent<UILabel>();
-        c.IconTexture = Child(c.View, "Icon").AddComponent<UITexture>();
-        c.CoverTexture = Child(c.View, "Cover").AddComponent<UITexture>();
-        c.MessageLabel = Child(c.View, "Message").AddComponent<UILabel>();
-        c.ActionButton = Child(c.View, "ActionButton").AddComponent<UIButton>();
-        c.ActionButtonLabel = Child(c.ActionButton.gameObject, "Label").AddComponent<UILabel>();
-        c.AdChoicesButton = Child(c.View, "AdChoicesButton").AddComponent<UIButton>();
-        c.AdChoicesTexture = Child(c.AdChoicesButton.gameObject, "Texture").AddComponent<UITexture>();
-        main.FbNativeAdCover = c;
+        main.FbNativeAdCover = Cover(root);
 
         GameObject buttons = Child(root, "Buttons");
         foreach (string handler in s_handlers)
@@ -132,11 +120,22 @@ public static class MainSceneBuilder
         return Resources.Load<GameObject>("Prefabs/Ui_Popup/" + name);
     }
 
-    static GameObject Child(GameObject parent, string name)
+    // The Facebook cover-ad holder with its widgets (hidden until shown); MainTestScene has the same one.
+    public static FbNativeAdCover Cover(GameObject root)
     {
-        GameObject go = new GameObject(name);
-        go.layer = parent.layer;
-        go.transform.SetParent(parent.transform, false);
-        return go;
+        GameObject cover = Child(root, "FbNativeAdCover");
+        cover.SetActive(false);
+        FbNativeAdCover c = cover.AddComponent<FbNativeAdCover>();
+        c.View = Child(cover, "View");
+        c.BackgroundSprite = Child(c.View, "Background").AddComponent<UISprite>();
+        c.TitleLabel = Child(c.View, "Title").AddComponent<UILabel>();
+        c.IconTexture = Child(c.View, "Icon").AddComponent<UITexture>();
+        c.CoverTexture = Child(c.View, "Cover").AddComponent<UITexture>();
+        c.MessageLabel = Child(c.View, "Message").AddComponent<UILabel>();
+        c.ActionButton = Child(c.View, "ActionButton").AddComponent<UIButton>();
+        c.ActionButtonLabel = Child(c.ActionButton.gameObject, "Label").AddComponent<UILabel>();
+        c.AdChoicesButton = Child(c.View, "AdChoicesButton").AddComponent<UIButton>();
+        c.AdChoicesTexture = Child(c.AdChoicesButton.gameObject, "Texture").AddComponent<UITexture>();
+        return c;
     }
 }

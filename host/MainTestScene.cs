@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Program;
 
 // MainTestScene as Unity's scene file holds it: the NGUI root with its camera, the MainTestScene script with its
 // inspector fields, one button per handler (a UIButton whose onClick calls the handler, named after it without
@@ -73,30 +74,9 @@ public static class MainTestSceneBuilder
         b.AdChoicesTexture = Child(b.AdChoicesButton.gameObject, "Texture").AddComponent<UITexture>();
         scene.FbNativeAdBanner = b;
 
-        GameObject cover = Child(root, "FbNativeAdCover");
-        cover.SetActive(false);
-        FbNativeAdCover c = cover.AddComponent<FbNativeAdCover>();
-        c.View = Child(cover, "View");
-        c.BackgroundSprite = Child(c.View, "Background").AddComponent<UISprite>();
-        c.TitleLabel = Child(c.View, "Title").AddComponent<UILabel>();
-        c.IconTexture = Child(c.View, "Icon").AddComponent<UITexture>();
-        c.CoverTexture = Child(c.View, "Cover").AddComponent<UITexture>();
-        c.MessageLabel = Child(c.View, "Message").AddComponent<UILabel>();
-        c.ActionButton = Child(c.View, "ActionButton").AddComponent<UIButton>();
-        c.ActionButtonLabel = Child(c.ActionButton.gameObject, "Label").AddComponent<UILabel>();
-        c.AdChoicesButton = Child(c.View, "AdChoicesButton").AddComponent<UIButton>();
-        c.AdChoicesTexture = Child(c.AdChoicesButton.gameObject, "Texture").AddComponent<UITexture>();
-        scene.FbNativeAdCover = c;
+        scene.FbNativeAdCover = MainSceneBuilder.Cover(root);
 
         root.SetActive(true);
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.layer = parent.layer;
-        go.transform.SetParent(parent.transform, false);
-        return go;
     }
 
     static T Find<T>(GameObject parent, string path) where T : Component

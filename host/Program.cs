@@ -113,5 +113,14 @@ public static class Program
         for (int i = 0; i < go.transform.childCount; i++) Dump(go.transform.GetChild(i).gameObject, depth + 1);
     }
 
+    // A new child object of parent, on its layer (the scene builders' one helper).
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.layer = parent.layer;
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
     static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 }
