@@ -18,12 +18,9 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -71,7 +68,7 @@ namespace UnityEngine
                 }
                 if (!more) { m_stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction))
+                if (y is IEnumerator)
                 {
                     m_stack.Push((IEnumerator)y);
                     continue;

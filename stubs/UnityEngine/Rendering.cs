@@ -52,7 +52,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial { get; set; }
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
+        public Material material { set { sharedMaterial = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -60,7 +60,7 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         public Mesh sharedMesh { get; set; }
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
+        public Mesh mesh { set { sharedMesh = value; } }
     }
 
     public sealed class SpriteRenderer : Renderer

@@ -11,8 +11,7 @@ namespace UnityEngine
         internal int m_width;
         internal int m_height;
 
-        public virtual int width { get { return m_width; } set { m_width = value; } }
-        public virtual int height { get { return m_height; } set { m_height = value; } }
+        public int height { get { return m_height; } }
     }
 
     public class Texture2D : Texture

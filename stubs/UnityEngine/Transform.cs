@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine's Transform: parent and children, Find by path, local and world position and scale.
 // World position = parent's world position + parent's world scale * local position (rotation is not modelled).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -101,7 +100,5 @@ namespace UnityEngine
             Vector3 p = position;
             position = new Vector3(p.x + x, p.y + y, p.z + z);
         }
-
-        public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
     }
 }

@@ -1,17 +1,8 @@
-// Stand-in for the Unity engine's Analytics (UnityEngine.Analytics): events are printed, not sent.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine's Analytics namespace (UnityEngine.Analytics): MainTestScene imports it and calls
+// nothing in it, so it holds only a marker.
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok = 0 }
-
-    public static class Analytics
+    internal static class NamespaceMarker
     {
-        public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData = null)
-        {
-            Console.WriteLine("Analytics.CustomEvent: " + customEventName);
-            return AnalyticsResult.Ok;
-        }
     }
 }
