@@ -90,7 +90,6 @@ namespace GoogleMobileAds.Api
     {
         private readonly AdSize Size;
         private readonly AdPosition Position;
-        private bool IsShown;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
@@ -106,13 +105,11 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            IsShown = IsLoaded;
             Debug.Log(string.Format("[AdMob] banner {0} shown at {1} ({2}x{3})", AdUnitId, Position, Size.Width, Size.Height));
         }
 
         public void Destroy()
         {
-            IsShown = false;
             IsLoaded = false;
             Debug.Log("[AdMob] banner " + AdUnitId + " destroyed");
         }

@@ -24,7 +24,6 @@ public class GooglePlayConnectionResult
 
 public class GooglePlayResult
 {
-    public bool IsSucceeded = true;
 }
 
 public class GooglePlayerTemplate
@@ -137,7 +136,7 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
         SdkRunner.Post(() =>
         {
             if (ActionAchievementsLoaded != null)
-                ActionAchievementsLoaded(new GooglePlayResult { IsSucceeded = GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED });
+                ActionAchievementsLoaded(new GooglePlayResult());
         });
     }
 

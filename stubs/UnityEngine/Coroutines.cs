@@ -26,7 +26,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         internal object m_wait;       // what the top routine yielded last
@@ -95,7 +94,6 @@ namespace UnityEngine
         {
             Coroutine c = new Coroutine();
             c.m_owner = owner;
-            c.m_root = routine;
             c.m_stack.Push(routine);
             s_running.Add(c);
             c.Step();

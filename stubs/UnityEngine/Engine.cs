@@ -17,7 +17,6 @@ namespace UnityEngine
         static readonly Stopwatch s_clock = Stopwatch.StartNew();
         static double s_lastTick = -1;
         [ThreadStatic] internal static bool s_buildingTemplate;
-        internal static string s_sceneName = "";
 
         public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
 
@@ -70,7 +69,6 @@ namespace UnityEngine
                 s_pendingScene = null;
                 foreach (GameObject root in new List<GameObject>(Roots))
                     if (!root.m_keep) DestroyNow(root);
-                s_sceneName = scene;
                 Action build;
                 if (s_scenes.TryGetValue(scene, out build)) build();
                 else Debug.LogError("Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings");
@@ -95,7 +93,6 @@ namespace UnityEngine
             s_behaviours.Clear();
             s_destroyQueue.Clear();
             s_pendingScene = null;
-            s_sceneName = "";
             Coroutines.Clear();
             Invokes.Clear();
             Physics.Clear();

@@ -16,11 +16,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Shader m_shader;
-
         public Material(Shader shader)
         {
-            m_shader = shader;
             if (shader != null)
                 name = shader.name;
         }
