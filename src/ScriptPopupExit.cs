@@ -36,24 +36,13 @@ public class ScriptPopupExit : MonoBehaviour
 	{
 		m_Ok_return = _Ok_return;
 		m_Cancel_return = _Cancel_return;
-		m_Ok_ED = Make_ED(_sender, _Ok_method, "m_Ok_return");
-		m_Cancel_ED = Make_ED(_sender, _Cancel_method, "m_Cancel_return");
+		m_Ok_ED = ScriptPopupOk.Make_ED(this, _sender, _Ok_method, "m_Ok_return");
+		m_Cancel_ED = ScriptPopupOk.Make_ED(this, _sender, _Cancel_method, "m_Cancel_return");
 
 		m_label_title.text = _title;
 		m_label_text.text = _text;
 		m_group_exit.SetActive(_view_type == POPUP_TYPE.EXIT);
 		m_group_others.SetActive(_view_type == POPUP_TYPE.OTHERS);
-	}
-
-	EventDelegate Make_ED(MonoBehaviour _sender, string _method, string _field)
-	{
-		if (_sender == null || _method == null)
-			return null;
-
-		EventDelegate _ed = new EventDelegate(_sender, _method);
-		_ed.parameters[0].obj = this;
-		_ed.parameters[0].field = _field;
-		return _ed;
 	}
 
 	void Update()

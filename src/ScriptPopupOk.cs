@@ -31,7 +31,7 @@ public class ScriptPopupOk : MonoBehaviour
 	public void init_ok(MonoBehaviour _sender, string _Ok_method, string _Ok_return, string _title, string _text)
 	{
 		m_Ok_return = _Ok_return;
-		init_ok(_sender, Make_ED(_sender, _Ok_method, "m_Ok_return"), _title, _text);
+		init_ok(_sender, Make_ED(this, _sender, _Ok_method, "m_Ok_return"), _title, _text);
 	}
 
 	public void init_ok(MonoBehaviour _sender, EventDelegate _ok_ED, string _title, string _text)
@@ -44,7 +44,7 @@ public class ScriptPopupOk : MonoBehaviour
 	{
 		m_Ok_return = _Ok_return;
 		m_Cancel_return = _Cancel_return;
-		init_yes_no(_sender, Make_ED(_sender, _Ok_method, "m_Ok_return"), Make_ED(_sender, _Cancel_method, "m_Cancel_return"), _title, _text);
+		init_yes_no(_sender, Make_ED(this, _sender, _Ok_method, "m_Ok_return"), Make_ED(this, _sender, _Cancel_method, "m_Cancel_return"), _title, _text);
 	}
 
 	public void init_yes_no(MonoBehaviour _sender, EventDelegate _yes, EventDelegate _no, string _title, string _text)
@@ -54,14 +54,14 @@ public class ScriptPopupOk : MonoBehaviour
 		SetView(true, _title, _text);
 	}
 
-	// 반환값은 이 팝업의 필드에 묶어서 넘긴다
-	EventDelegate Make_ED(MonoBehaviour _sender, string _method, string _field)
+	// 반환값은 팝업(_popup)의 필드에 묶어서 넘긴다. ScriptPopupExit 도 같이 쓴다
+	public static EventDelegate Make_ED(MonoBehaviour _popup, MonoBehaviour _sender, string _method, string _field)
 	{
 		if (_sender == null || _method == null)
 			return null;
 
 		EventDelegate _ed = new EventDelegate(_sender, _method);
-		_ed.parameters[0].obj = this;
+		_ed.parameters[0].obj = _popup;
 		_ed.parameters[0].field = _field;
 		return _ed;
 	}

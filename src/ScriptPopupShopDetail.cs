@@ -37,8 +37,6 @@ public class ScriptPopupShopDetail : MonoBehaviour, MonoBehaviour_Event
 
     public GameObject m_sprite_shadow;
 
-    public GameObject m_popup_shop;
-
     public UILabel m_label_name;
     public UILabel m_label_date;
     public UILabel m_label_percent;
@@ -47,7 +45,6 @@ public class ScriptPopupShopDetail : MonoBehaviour, MonoBehaviour_Event
     public UITexture m_texture_pakage;
 
     public JsonData JSON_PAKAGE;
-    public Dictionary<int, JsonData> DIC_JSON_PRICE_DB;
     //  유니티함수
 
     void Start()
@@ -98,14 +95,12 @@ public class ScriptPopupShopDetail : MonoBehaviour, MonoBehaviour_Event
         }
     }
 
-    //  데이터 프로처리
+    //  데이터 프로처리 (가격과 이름은 패키지 JSON 에 다 있어 _parent, _dic_price_db 는 쓰지 않는다)
     public void InvenDetail_Init(GameObject _parent, JsonData _json_pakage, Dictionary<int, JsonData> _dic_price_db)
     {
         try
         {
-            m_popup_shop = _parent;
             JSON_PAKAGE = _json_pakage;
-            DIC_JSON_PRICE_DB = _dic_price_db;
 
             int price_row = 0;
             int price = 0;
