@@ -10,8 +10,6 @@ public class LocalNotificationTemplate
 {
     public int id;
     public DateTime fireDate;
-    internal string title;
-    internal string message;
 }
 
 public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNotificationManager>
@@ -26,7 +24,7 @@ public class AndroidNotificationManager : SA.Common.Pattern.Singleton<AndroidNot
 
     public int ScheduleLocalNotification(string title, string message, int seconds)
     {
-        var notification = new LocalNotificationTemplate { id = ++_lastId, title = title, message = message, fireDate = DateTime.Now.AddSeconds(seconds) };
+        var notification = new LocalNotificationTemplate { id = ++_lastId, fireDate = DateTime.Now.AddSeconds(seconds) };
         Pending.Add(notification);
         Debug.Log(string.Format("[Notification] #{0} \"{1}\" scheduled for {2:yyyy-MM-dd HH:mm:ss}", notification.id, title, notification.fireDate));
         return notification.id;
