@@ -18,18 +18,14 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public virtual void Reset() { }
     }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
-        internal IEnumerator m_root;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal bool m_done;
         internal object m_wait;       // what the top routine yielded last
@@ -71,7 +67,7 @@ namespace UnityEngine
                 }
                 if (!more) { m_stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator && !(y is CustomYieldInstruction))
+                if (y is IEnumerator)
                 {
                     m_stack.Push((IEnumerator)y);
                     continue;
@@ -98,7 +94,6 @@ namespace UnityEngine
         {
             Coroutine c = new Coroutine();
             c.m_owner = owner;
-            c.m_root = routine;
             c.m_stack.Push(routine);
             s_running.Add(c);
             c.Step();
