@@ -28,20 +28,20 @@ namespace UnityEngine
             {
                 GameObject prefab = LoadPrefab(path);
                 if (prefab != null) return component ? prefab.GetComponent(type) : prefab;
-                if (type != typeof(Object)) return Missing(path, type);
+                if (type != typeof(Object)) return null;
             }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 if (File.Exists(file)) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                 foreach (string ext in s_textExtensions)
                     if (File.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(path) };
-                if (type == typeof(TextAsset)) return Missing(path, type);
+                if (type == typeof(TextAsset)) return null;
             }
             string key = path + "|" + type.FullName;
             Object asset;
             if (s_cache.TryGetValue(key, out asset) && asset) return asset;
             string found = FindPlaceholder(file);
-            if (found == null || type.IsAbstract) return Missing(path, type);
+            if (found == null || type.IsAbstract) return null;
             string name = Path.GetFileName(path);
             byte[] bytes = File.ReadAllBytes(found);
             if (type == typeof(AudioClip)) asset = AudioClip.FromBytes(name, bytes);
@@ -64,12 +64,6 @@ namespace UnityEngine
             if (!Directory.Exists(dir)) return null;
             foreach (string f in Directory.GetFiles(dir, name + ".*"))
                 if (!f.EndsWith(".prefab.json") && Path.GetFileNameWithoutExtension(f) == name) return f;
-            return null;
-        }
-
-        static Object Missing(string path, Type type)
-        {
-            Debug.LogWarning("Resources.Load: no " + type.Name + " at '" + path + "'");
             return null;
         }
 
