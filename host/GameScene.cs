@@ -1,4 +1,5 @@
 using UnityEngine;
+using static Program;
 
 // game_scene as its scene file would hold it: the maze map with the player, doors and bomb template, the cameras,
 // the episode/stage selection, the in-game HUD, countdown, result and daily panels, the star label, the popup layer,
@@ -19,31 +20,32 @@ public static class GameSceneBuilder
         music.audio = bgm.AddComponent<AudioSource>();
 
         GameObject root = new GameObject("UI Root");
+        root.layer = 5;
         root.AddComponent<UIPanel>();
         Transform ui = root.transform;
 
-        GameObject popup = Make("Popup", ui);
+        GameObject popup = Child(root, "Popup");
         popup.tag = "PopupParent";
         popup.AddComponent<UIPanel>().depth = 100;
 
         // Map: the maze is laid out between LeftTop and RightBottom; MazeLoader adds the blocks under it.
-        Transform map = Make("Map", ui).transform;
-        UI2DSprite background = Make("Background", map).AddComponent<UI2DSprite>();
-        GameObject lefttop = Make("LeftTop", map);
+        Transform map = Child(root, "Map").transform;
+        UI2DSprite background = Child(map.gameObject, "Background").AddComponent<UI2DSprite>();
+        GameObject lefttop = Child(map.gameObject, "LeftTop");
         lefttop.transform.localPosition = new Vector3(-300, 300, 0);
-        GameObject rightbottom = Make("RightBottom", map);
+        GameObject rightbottom = Child(map.gameObject, "RightBottom");
         rightbottom.transform.localPosition = new Vector3(300, -300, 0);
-        UISprite startDoor = Make("StartDoor", map).AddComponent<UISprite>();
-        GameObject finish = Make("FinishDoor", map);
+        UISprite startDoor = Child(map.gameObject, "StartDoor").AddComponent<UISprite>();
+        GameObject finish = Child(map.gameObject, "FinishDoor");
         UISprite finishDoor = finish.AddComponent<UISprite>();
         Box(finish).isTrigger = true;
         finish.AddComponent<FinishEvent>();
 
-        GameObject bombParent = Make("Bombs", map);
-        GameObject bomb = Make("Bomb", bombParent.transform);
+        GameObject bombParent = Child(map.gameObject, "Bombs");
+        GameObject bomb = Child(bombParent, "Bomb");
         Bomb bombComp = bomb.AddComponent<Bomb>();
         bombComp.sprite = bomb.AddComponent<UISprite>();
-        bombComp.sprite.atlas = Make("BombAtlas", map).AddComponent<UIAtlas>();
+        bombComp.sprite.atlas = Child(map.gameObject, "BombAtlas").AddComponent<UIAtlas>();
         for (int i = 0; i < 4; i++)
             bombComp.sprite.atlas.spriteList.Add(new UISpriteData { name = "bomb_" + i });
         bombComp.anim = bomb.AddComponent<UISpriteAnimation>();
@@ -52,7 +54,7 @@ public static class GameSceneBuilder
         bombComp.anim.loop = false;
         bomb.SetActive(false);
 
-        GameObject player = Make("Player", map);
+        GameObject player = Child(map.gameObject, "Player");
         player.tag = "Player";
         player.AddComponent<UISprite>();
         Box(player);
@@ -60,12 +62,12 @@ public static class GameSceneBuilder
         GuiderController finger = Guider("FingerGuider", map);
         GuiderController wrong = Guider("WrongGuider", map);
 
-        GameObject camera = Make("Camera", ui);
+        GameObject camera = Child(root, "Camera");
         camera.AddComponent<Camera>();
         CharacterCamera gameCamera = camera.AddComponent<CharacterCamera>();
         gameCamera.player = player;
 
-        GameObject big = Make("BigCam", ui);
+        GameObject big = Child(root, "BigCam");
         big.AddComponent<Camera>().enabled = false;
         BigMapObservingCamera bigCam = big.AddComponent<BigMapObservingCamera>();
         bigCam.characterCam = gameCamera;
@@ -75,7 +77,7 @@ public static class GameSceneBuilder
         bigCam.tween.onFinished.Add(new EventDelegate(bigCam, "TweenDone"));
         big.SetActive(false);
 
-        GameObject daily = Make("Daily", ui);
+        GameObject daily = Child(root, "Daily");
         DailyGenerator generator = daily.AddComponent<DailyGenerator>();
         Button("Easy", daily.transform, generator, "GenerateEasyMode");
         Button("Normal", daily.transform, generator, "GenerateNormalMode");
@@ -83,7 +85,7 @@ public static class GameSceneBuilder
         Button("Hell", daily.transform, generator, "GenerateHellMode");
         daily.SetActive(false);
 
-        GameObject episode = Make("Episode", ui);
+        GameObject episode = Child(root, "Episode");
         EpisodeSelectUI episodeUI = episode.AddComponent<EpisodeSelectUI>();
         episodeUI.episodeLabel = Label("Label", episode.transform);
         episodeUI.dailyPanel = daily;
@@ -92,7 +94,7 @@ public static class GameSceneBuilder
         Button("Play", episode.transform, episodeUI, "Select");
         Button("Daily", episode.transform, episodeUI, "Daily");
 
-        GameObject stage = Make("Stage", ui);
+        GameObject stage = Child(root, "Stage");
         StageSelectUI stageUI = stage.AddComponent<StageSelectUI>();
         stageUI.stageLabel = Label("Label", stage.transform);
         Button("Prev", stage.transform, stageUI, "Prev");
@@ -101,10 +103,10 @@ public static class GameSceneBuilder
         Button("Back", stage.transform, stageUI, "Back");
         stage.SetActive(false);
 
-        GameObject game = Make("Game", ui);
+        GameObject game = Child(root, "Game");
         GameUI gameUI = game.AddComponent<GameUI>();
         UILabel stageNumber = Label("Stage", game.transform);
-        UISprite stageTypeIcon = Make("Type", game.transform).AddComponent<UISprite>();
+        UISprite stageTypeIcon = Child(game, "Type").AddComponent<UISprite>();
         Label("Time", game.transform).gameObject.AddComponent<ClearTime>().label = game.transform.Find("Time").GetComponent<UILabel>();
         Label("Moves", game.transform).gameObject.AddComponent<ClearMove>().label = game.transform.Find("Moves").GetComponent<UILabel>();
         Button("Up", game.transform, control, "MoveUp");
@@ -115,7 +117,7 @@ public static class GameSceneBuilder
         Button("Shop", game.transform, gameUI, "Shop");
         game.SetActive(false);
 
-        GameObject count = Make("Countdown", ui);
+        GameObject count = Child(root, "Countdown");
         MazeStartCountdown countdown = count.AddComponent<MazeStartCountdown>();
         countdown.count = count.AddComponent<UILabel>();
         CountDownAdapter adapter = count.AddComponent<CountDownAdapter>();
@@ -123,14 +125,14 @@ public static class GameSceneBuilder
         adapter.renderer = count.AddComponent<SpriteRenderer>();
         count.SetActive(false);
 
-        GameObject result = Make("Result", ui);
+        GameObject result = Child(root, "Result");
         ResultUI resultUI = result.AddComponent<ResultUI>();
-        GameObject stars = Make("Stars", result.transform);
+        GameObject stars = Child(result, "Stars");
         StarArranger starArranger = stars.AddComponent<StarArranger>();
         starArranger.stars = new UISprite[3];
         for (int i = 0; i < 3; i++)
         {
-            starArranger.stars[i] = Make("Star" + (i + 1), stars.transform).AddComponent<UISprite>();
+            starArranger.stars[i] = Child(stars, "Star" + (i + 1)).AddComponent<UISprite>();
             starArranger.stars[i].spriteName = "star";
         }
         Label("Time", result.transform).gameObject.AddComponent<ClearTime>().label = result.transform.Find("Time").GetComponent<UILabel>();
@@ -145,20 +147,19 @@ public static class GameSceneBuilder
         sceneGame.m_Label_Gem = Label("Gem", ui);
         Button("AddGem", ui, sceneGame, "AddGem_10");
 
-        GameObject hint = Make("HintCamera", ui);
+        GameObject hint = Child(root, "HintCamera");
         hint.SetActive(false);
-        GameObject warning = Make("Warning", ui);
+        GameObject warning = Child(root, "Warning");
         warning.SetActive(false);
-        UISprite mapAlpha = Make("MapAlpha", ui).AddComponent<UISprite>();
-        GameObject ad = Make("FbNativeAd", ui);
+        UISprite mapAlpha = Child(root, "MapAlpha").AddComponent<UISprite>();
+        GameObject ad = Child(root, "FbNativeAd");
         FbNativeAdCover cover = ad.AddComponent<FbNativeAdCover>();
-        cover.View = Make("View", ad.transform);
+        cover.View = Child(ad, "View");
         cover.View.SetActive(false);
 
         root.AddComponent<AdWhenNoDailyQuest>();
 
         GameManagerHelper helper = root.AddComponent<GameManagerHelper>();
-        helper.characterUI = null;
         helper.stageSelectUI = stageUI;
         helper.resultUI = resultUI;
         helper.hintCamera = hint;
@@ -185,14 +186,6 @@ public static class GameSceneBuilder
         helper.popupParent = popup.transform;
     }
 
-    static GameObject Make(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.layer = 5;
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
     // A small box, well inside one maze block, so the player touches the finish only on its block.
     static BoxCollider Box(GameObject go)
     {
@@ -203,19 +196,19 @@ public static class GameSceneBuilder
 
     static UILabel Label(string name, Transform parent)
     {
-        return Make(name, parent).AddComponent<UILabel>();
+        return Child(parent.gameObject, name).AddComponent<UILabel>();
     }
 
     static void Button(string name, Transform parent, MonoBehaviour target, string method)
     {
-        GameObject go = Make(name, parent);
+        GameObject go = Child(parent.gameObject, name);
         go.AddComponent<UISprite>();
         go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
     }
 
     static GuiderController Guider(string name, Transform parent)
     {
-        GameObject go = Make(name, parent);
+        GameObject go = Child(parent.gameObject, name);
         go.AddComponent<UISprite>();
         GuiderController guider = go.AddComponent<GuiderController>();
         go.SetActive(false);

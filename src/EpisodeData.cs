@@ -56,7 +56,7 @@ public class EpisodeData
     }
 
     /// <summary>
-    /// ep and st are 1-based. Records the new star count without the refresh, bonus or leaderboard
+    /// ep and st are 1-based. Keeps the better star count without the refresh, bonus or leaderboard
     /// steps.
     /// </summary>
     public void ClearStageWithoutRefresh(int ep, int st, int star)

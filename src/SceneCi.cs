@@ -83,8 +83,9 @@ public class SceneCi : MonoBehaviour, MonoBehaviour_Event
                 break;
             case "ok_업데이트":
                 m_isEventSkip = false;
-                Debug.Log(G.BuildSettings.PatchUrl_GOOGLE + " URL 안드로이드");
-                Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? G.BuildSettings.PatchUrl_APPLE : G.BuildSettings.PatchUrl_GOOGLE);
+                string _url = Application.platform == RuntimePlatform.IPhonePlayer ? G.BuildSettings.PatchUrl_APPLE : G.BuildSettings.PatchUrl_GOOGLE;
+                Debug.Log(_url + " URL");
+                Application.OpenURL(_url);
                 // After opening the store the version is requested again, so the prompt repeats
                 // while the installed build is still older.
                 StartCoroutine(CheckVer());

@@ -54,7 +54,7 @@ public class ScriptPopupOk : MonoBehaviour
 		SetView(true, _title, _text);
 	}
 
-	// 반환값은 팝업(_popup)의 필드에 묶어서 넘긴다. ScriptPopupExit 도 같이 쓴다
+	// 반환값은 팝업(_popup)의 필드에 묶어서 넘긴다
 	public static EventDelegate Make_ED(MonoBehaviour _popup, MonoBehaviour _sender, string _method, string _field)
 	{
 		if (_sender == null || _method == null)

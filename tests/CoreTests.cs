@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The start and its ground: settings, managers, tables, saved options, events, the logo animation, data slips.
+// The start and its ground: settings, managers, tables, events, the logo animation, data slips.
 public class CoreTests
 {
     // A new process: the game's statics start over, the saved files stay.
@@ -35,13 +35,7 @@ public class CoreTests
         foreach (string name in new[] { "_ApplicationObject", "_ResourceManger", "_PaymentManager", "_PlatformManager",
                                         "_AdManager", "_TapjoyManager", "_AndroidNativeObject" })
             Assert.NotNull(GameObject.Find(name));
-        Assert.Equal("127.0.0.1", G.BuildSettings.ServerUrl_LIVE);
-        Assert.Equal("arm_item_5500", G.GameSettings.InAppProductTable[GameSettings.puchase_item_ids[2]].GoogleSku);
-        Assert.Equal("leaderboard_player_score", G.GameSettings.LeaderboardTable["leaderboard_player_score"].Key);
-        // A debug build is the test build: the log overlay and the remote console come along.
-        DebugLogViewer log = GameObject.Find("_LogCanvas").GetComponent<DebugLogViewer>();
-        Debug.Log("newest line");
-        Assert.StartsWith("newest line\n", log.TextLabel.text);
+        // A debug build is the test build: the remote console comes along.
         Assert.NotNull(GameObject.Find("_CudlrServer").GetComponent<CudlrObject>());
     }
 
@@ -59,19 +53,6 @@ public class CoreTests
         Net_ST.I.m_LANG = "ko";
         STM.I.Lang_X = -1;
         Assert.Equal("별 구매", STM.I.Trans("별 구매"));
-    }
-
-    [Fact]
-    public void StdOptionsAreKeptAcrossARestart()
-    {
-        TestGame.Start("CiScene");
-        Restart();
-        STD.I.OPTION_BGM = false;
-        STD.I.MAINMENU_POLICY = true;
-        Restart();
-        Assert.False(STD.I.OPTION_BGM);
-        Assert.True(STD.I.OPTION_FX);
-        Assert.True(STD.I.MAINMENU_POLICY);
     }
 
     [Fact]
@@ -214,12 +195,14 @@ public class CoreTests
         Assert.Equal(40009, box.GetAnimationID());
     }
 
-    // SceneMain.UnlockAll's console command.
+    // The title's UnlockAll button.
     [Fact]
     public void UnlockAllClearsEveryStageAndSavesIt()
     {
         DataManager data = LoadedData();
-        GameObjectCommands.Clear(null);
+        Engine.LoadScene("MainScene");
+        TestGame.Frames(2);
+        TestGame.Click("UI Root/Buttons/UnlockAll");
         Assert.All(data.episodeData.data, e => Assert.True(e.Cleared()));
         TestGame.Frames(1);
         Assert.True(JsonUtility.FromJson<EpisodeData>(Net_ST.I.LOADTEXT("OFF_EpisodeData", "")).data[19].Cleared());

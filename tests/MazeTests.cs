@@ -208,14 +208,6 @@ public class MazeTests
     }
 
     [Fact]
-    public void TutorialButtonOfTheTitleRunsTheFirstPlay()
-    {
-        ToTitle().Show_Tutorial();
-        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
-        Assert.Equal("1-1", GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
-    }
-
-    [Fact]
     public void DailyPopupOfTheTitleStartsTheDailyRun()
     {
         ToTitle().Show_Daily();

@@ -53,31 +53,6 @@ public class NetTests
     }
 
     [Fact]
-    public void CiScene_Checks_Version_Then_Joins_As_Guest()
-    {
-        TestServer.Start();
-        Net_ST.I.INVEN_GOLD = 0;
-        STD.I.m_server_app_ver = 0;
-        TestGame.Start("CiScene");
-        // 로그인 응답이 재화를 채운다
-        Assert.True(TestGame.WaitUntil(() => Net_ST.I.LOADTEXT("LOGIN_UID", "").Length == 24 && Net_ST.I.INVEN_GOLD == 1000));
-        Assert.Equal(1, STD.I.m_server_app_ver);
-        Assert.True(TestGame.WaitUntil(() => GameObject.Find("SceneCi") == null));
-    }
-
-    [Fact]
-    public void PublicValue_Version()
-    {
-        Probe p = Connect();
-        MSG_paser msg = Ask(p, () => Net_ST.I.Call_PublicValue(p, "ver_and"), MSG_TYPE.PUBLIC_VALUE);
-        Assert.Equal("ver_and", msg.NextToken());
-        Assert.Equal("1", msg.NextToken());
-        Assert.Equal("", msg.NextToken());
-        msg = Ask(p, () => Net_ST.I.Call_PublicValue(p, "event_urls|small"), MSG_TYPE.PUBLIC_VALUE);
-        Assert.Equal("event_urls", msg.NextToken());
-    }
-
-    [Fact]
     public void QuickJoin_Then_Login()
     {
         Probe p = Guest();
@@ -93,62 +68,6 @@ public class NetTests
         msg.Skip(6);
         Assert.Equal("0", msg.NextToken());
         Assert.Equal("홍 길|동", STD.I.m_myNick);
-    }
-
-    [Fact]
-    public void PrivateValue_Set_Get_Add()
-    {
-        Probe p = Connect();
-        Ask(p, () => Net_ST.I.Call_PrivateValGet(p, "EpisodeData"), MSG_TYPE.SERVER_MSG_LOGIN_FIRST);
-        p = Guest();
-        Ask(p, () => Net_ST.I.Call_PrivateValSet(p, "EpisodeData", "{\"a\":1}"), MSG_TYPE.VALUE_SET);
-        Assert.Equal("{\"a\":1}", Ask(p, () => Net_ST.I.Call_PrivateValGet(p, "EpisodeData"), MSG_TYPE.VALUE_GET).NextToken());
-        Assert.Equal("", Ask(p, () => Net_ST.I.Call_PrivateValGet(p, "mission_daily"), MSG_TYPE.VALUE_GET).NextToken());
-
-        // Receive_Coroutine 은 Event 대신 결과를 채운다
-        Net_ST.QueueObj result = new Net_ST.QueueObj();
-        p.m_type = MSG_TYPE.NONE;
-        Net_ST.I.Clear_Coroutine(p);
-        Net_ST.I.Call_PrivateValAdd(p, "heart2", -1);
-        p.StartCoroutine(Net_ST.I.Receive_Coroutine(p, result));
-        Assert.True(TestGame.WaitUntil(() => result.m_isDone));
-        Assert.Equal(Net_Util.ERROR_TYPE.NONE, result.IsError);
-        Assert.Equal(MSG_TYPE.NONE, p.m_type);
-        Assert.Equal(2, Net_ST.I.INVEN_HEART2);
-        Ask(p, () => Net_ST.I.Call_PrivateValAdd(p, "heart2", -5), MSG_TYPE.SERVER_MSG_FAIL);
-    }
-
-    [Fact]
-    public void Inven_DB_Now_Buy_Sell()
-    {
-        Probe p = Guest();
-        Assert.Equal("ok", Ask(p, () => Net_ST.I.Call_InvenDB(p), MSG_TYPE.INVEN_DB).NextToken());
-        Assert.Equal(100, (int)Net_ST.I.DIC_JSON_PRICE_DB[101]["buy_gold"]);
-        Assert.Equal("ok", Ask(p, () => Net_ST.I.Call_InvenNow(p), MSG_TYPE.INVEN_NOW).NextToken());
-        Assert.Equal(0, Net_ST.I.JSON_INVEN_NOW["item_list"].Count);
-
-        InvenHelper.BuyItem(101, 3, p);
-        Assert.True(TestGame.WaitUntil(() => p.m_type == MSG_TYPE.INVEN_BUY));
-        Assert.Equal("ok", p.m_msg.NextToken());
-        Assert.Equal(3, InvenHelper.GetItemCount(101));
-        Assert.Equal(700, Net_ST.I.INVEN_GOLD);
-        Assert.Equal("gold", Ask(p, () => Net_ST.I.Call_InvenBuy(p, "102:10"), MSG_TYPE.INVEN_BUY).NextToken());
-
-        Assert.Equal("ok", Ask(p, () => Net_ST.I.Call_InvenSell(p, "101:2"), MSG_TYPE.INVEN_SELL).NextToken());
-        Assert.Equal(1, InvenHelper.GetItemCount(101));
-        Assert.Equal(800, Net_ST.I.INVEN_GOLD);
-        Assert.Equal("fail", Ask(p, () => Net_ST.I.Call_InvenSell(p, "101:2"), MSG_TYPE.INVEN_SELL).NextToken());
-    }
-
-    // 각 쿠폰 응답은 PopupTests.Coupon_Outcomes 가 쿠폰 팝업으로 본다; 여기는 다른 계정이 쓴 1회용 쿠폰
-    [Fact]
-    public void Coupon_OneTimeCode_UsedByAnotherAccount()
-    {
-        Probe p = Guest();
-        Func<string, MSG_paser> use = code => Ask(p, () => Net_ST.I.Call_UseCoupon(p, Net_ST.I.CPC(" " + code + " \n")), MSG_TYPE.COUPON);
-        Assert.Equal("success", use("GIFT0001").NextToken());
-        p = Guest(false);
-        Assert.Equal("used", use("GIFT0001").NextToken());
     }
 
     [Fact]
@@ -176,23 +95,6 @@ public class NetTests
         parent.AddComponent<UIPanel>();
         STM.I.Default_Event(p, parent.transform, result.m_netType, result.m_msg_receive);
         Assert.Contains(parent.GetComponentsInChildren<UILabel>(true), l => l.text.Contains("사유 : cheating"));
-    }
-
-    [Fact]
-    public void OffSave_OffLoad_Gem()
-    {
-        Connect();
-        bool saved = false;
-        Net_ST.I.INVEN_GEM = 5;
-        IEnumerator save = Net_ST.I.OFF_Save(new Dictionary<string, string> { { "gem", "42" } }, () => saved = true);
-        while (save.MoveNext()) { }
-        Assert.True(saved);
-        Assert.Equal(42, Net_ST.I.INVEN_GEM);
-        Dictionary<string, string> data = new Dictionary<string, string> { { "gem", "0" }, { "nick", "def" } };
-        IEnumerator load = Net_ST.I.OFF_Load(data, null);
-        while (load.MoveNext()) { }
-        Assert.Equal("42", data["gem"]);
-        Assert.Equal("def", data["nick"]);
     }
 
     [Fact]

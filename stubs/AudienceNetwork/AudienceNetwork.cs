@@ -13,11 +13,9 @@ namespace AudienceNetwork
 
     public static class AdSettings
     {
-        private static readonly List<string> TestDevices = new List<string>();
-
+        // Every device gets the same ads here, test device or not.
         public static void AddTestDevice(string deviceIdHash)
         {
-            TestDevices.Add(deviceIdHash);
         }
     }
 

@@ -14,13 +14,8 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        internal readonly int Width;
-        internal readonly int Height;
-
         public AdSize(int width, int height)
         {
-            Width = width;
-            Height = height;
         }
     }
 
@@ -88,14 +83,9 @@ namespace GoogleMobileAds.Api
 
     public class BannerView : AdBase
     {
-        private readonly AdSize Size;
-        private readonly AdPosition Position;
-
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             AdUnitId = adUnitId;
-            Size = adSize;
-            Position = position;
         }
 
         public void LoadAd(AdRequest request)
@@ -105,7 +95,7 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            Debug.Log(string.Format("[AdMob] banner {0} shown at {1} ({2}x{3})", AdUnitId, Position, Size.Width, Size.Height));
+            Debug.Log("[AdMob] banner " + AdUnitId + " shown");
         }
 
         public void Destroy()

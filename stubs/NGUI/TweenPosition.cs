@@ -1,17 +1,10 @@
-// Stand-in for NGUI's TweenPosition: moves its object's local (or world) position from `from` to `to`.
+// Stand-in for NGUI's TweenPosition: moves its object's local position from `from` to `to`.
 using UnityEngine;
 
 public class TweenPosition : UITweener
 {
 	public Vector3 from;
 	public Vector3 to;
-	public bool worldSpace = false;
 
-	public Vector3 value
-	{
-		get { return worldSpace ? transform.position : transform.localPosition; }
-		set { if (worldSpace) transform.position = value; else transform.localPosition = value; }
-	}
-
-	protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localPosition = from * (1f - factor) + to * factor; }
 }

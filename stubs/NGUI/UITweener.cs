@@ -9,7 +9,6 @@ public abstract class UITweener : MonoBehaviour
 	public static UITweener current;
 
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor = 0f;
@@ -18,7 +17,7 @@ public abstract class UITweener : MonoBehaviour
 
 	protected void Update()
 	{
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		if (!mStarted)
 		{
 			mStarted = true;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's prefab assets: builds the inactive template GameObject hierarchy from a
-// "<name>.prefab.json" file (format in DESIGN.md "Prefab files"): objects with name, active, tag, layer, positions,
+// "<name>.prefab.json" file (README, "Stand-ins"): objects with name, active, tag, layer, positions,
 // components and children; component fields set by reflection from JSON values, "#path" references from the
 // prefab's root and "@Prefabs/..." resources.
 using System;
