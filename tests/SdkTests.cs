@@ -332,4 +332,15 @@ public class SdkTests : IDisposable
         Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root") != null && GameObject.Find("UI Root").GetComponent<SceneMain>() != null));
         Assert.Null(GameObject.Find("UI Root/Buttons/LoadMainSceneButton"));
     }
+
+    [Fact]
+    public void GoogleAchievementStepsComeFromTheAchievementTableAndStopAtTheTotal()
+    {
+        Open();
+        G.Platform.Game.AddAchievementValue("Achievement1_Step10000", 1000);
+        Click("GoogleLogin");
+        Shows("[GooglePlay] achievement achievement_step_10000 +1000: 1000/10000\n");
+        G.Platform.Game.AddAchievementValue("Achievement1_Step10000", 9500);
+        Shows("+9500: 10000/10000 unlocked");
+    }
 }

@@ -1,8 +1,11 @@
 // Stand-in for Stan's Assets Android Native's Google Play services (GooglePlayConnection, GooglePlayManager and their
 // result types): connecting signs in a local player whose id is kept in a file under Application.persistentDataPath;
-// token, achievements and leaderboard scores are kept in memory. Events come on a later frame, as from the plugin.
+// token, achievements and leaderboard scores are kept in memory; an achievement's steps are those the Play console
+// defines, here the game's achievement table in Resources/ClientSettings. Events come on a later frame, as from the plugin.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using StandIns;
 using UnityEngine;
 
@@ -36,7 +39,7 @@ public class GooglePlayerTemplate
 public class GPAchievement
 {
     public int CurrentSteps;
-    public int TotalSteps = 1;
+    public int TotalSteps;
     public bool IsRevealed;
     public bool IsUnlocked;
 }
@@ -145,7 +148,8 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
         GPAchievement achievement;
         if (!_achievements.TryGetValue(achievementId, out achievement))
         {
-            achievement = new GPAchievement();
+            var row = JObject.Parse(Resources.Load<TextAsset>("ClientSettings/GameSettings").text)["Achievements"].FirstOrDefault(a => (string)a["GoogleId"] == achievementId);
+            achievement = new GPAchievement { TotalSteps = Math.Max(1, row == null ? 0 : (int)row["StepCount"]) };
             _achievements.Add(achievementId, achievement);
         }
         return achievement;
@@ -154,9 +158,9 @@ public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>
     public void IncrementAchievementById(string achievementId, int numsteps)
     {
         var achievement = GetAchievement(achievementId);
-        achievement.CurrentSteps += numsteps;
+        achievement.CurrentSteps = Math.Min(achievement.CurrentSteps + numsteps, achievement.TotalSteps);
         achievement.IsUnlocked |= achievement.CurrentSteps >= achievement.TotalSteps;
-        Debug.Log(string.Format("[GooglePlay] achievement {0} +{1}: {2}/{3}", achievementId, numsteps, achievement.CurrentSteps, achievement.TotalSteps));
+        Debug.Log(string.Format("[GooglePlay] achievement {0} +{1}: {2}/{3}{4}", achievementId, numsteps, achievement.CurrentSteps, achievement.TotalSteps, achievement.IsUnlocked ? " unlocked" : ""));
     }
 
     public void RevealAchievementById(string achievementId)
