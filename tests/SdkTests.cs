@@ -21,7 +21,7 @@ public class SdkTests : IDisposable
     public void Dispose()
     {
         Console.SetOut(m_console);
-        foreach (string v in new[] { "UNITY_TAPJOY_OFFER", "UNITY_INSTALLED_PACKAGES", "UNITY_INSTALL_REFERRER" })
+        foreach (string v in new[] { "UNITY_TAPJOY_OFFER", "UNITY_INSTALLED_PACKAGES", "UNITY_INSTALL_REFERRER", "UNITY_FB_FRIENDS" })
             Environment.SetEnvironmentVariable(v, null);
         StandIns.SdkSettings.NoFill = false;
     }
@@ -342,5 +342,16 @@ public class SdkTests : IDisposable
         Shows("[GooglePlay] achievement achievement_step_10000 +1000: 1000/10000\n");
         G.Platform.Game.AddAchievementValue("Achievement1_Step10000", 9500);
         Shows("+9500: 10000/10000 unlocked");
+    }
+
+    [Fact]
+    public void FacebookInviteGoesToTheFriendsWhoDoNotUseTheApp()
+    {
+        Environment.SetEnvironmentVariable("UNITY_FB_FRIENDS", "101,102,103");
+        Open();
+        Click("FacebookLogin");
+        Shows("페이스북 로그인: 성공");
+        Click("FacebookInvite");
+        Shows("[Dialog] 페이스북 초대수: 3명");
     }
 }

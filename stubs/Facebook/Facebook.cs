@@ -1,8 +1,10 @@
 // Stand-in for the Facebook SDK for Unity, namespace Facebook.Unity: init, log-in of a local player (id kept in a file
-// under Application.persistentDataPath), log-out, token refresh, the "/me" Graph call and app requests. Callbacks
-// come on a later frame, as from the SDK.
+// under Application.persistentDataPath), log-out, token refresh, the "/me" Graph call and app requests (sent to the
+// player's friends who don't use the app: env UNITY_FB_FRIENDS, comma-separated ids). Callbacks come on a later frame,
+// as from the SDK.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using StandIns;
 using UnityEngine;
@@ -126,7 +128,9 @@ namespace Facebook.Unity
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
             int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
-            // The local player has no Facebook friends to pick, so the request goes to nobody.
+            // The dialog sends to every friend who doesn't use the app, less the excluded ids.
+            var sent = (Environment.GetEnvironmentVariable("UNITY_FB_FRIENDS") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Except(excludeIds ?? new string[0]).ToList();
             Debug.Log("[Facebook] app request \"" + title + "\": " + message);
             SdkRunner.Post(() =>
             {
@@ -135,7 +139,7 @@ namespace Facebook.Unity
                 if (!IsLoggedIn)
                     callback(new Result { Error = "Not logged in", RawResult = "{}" });
                 else
-                    callback(new Result { RequestID = Guid.NewGuid().ToString("N"), To = new List<string>(), RawResult = "{\"to\":[]}" });
+                    callback(new Result { RequestID = Guid.NewGuid().ToString("N"), To = sent, RawResult = JsonConvert.SerializeObject(new { to = sent }) });
             });
         }
 
