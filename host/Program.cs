@@ -48,7 +48,7 @@ public static class Program
         }
     }
 
-    static bool Run(string line)
+    public static bool Run(string line)
     {
         string[] words = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
@@ -68,7 +68,9 @@ public static class Program
                 break;
             case "click":
                 GameObject go = GameObject.Find(arg);
+                Collider box = go == null ? null : go.GetComponent<Collider>();
                 if (go == null) Console.WriteLine("click: no active object '" + arg + "'");
+                else if (box != null && !box.enabled) Console.WriteLine("click: '" + arg + "' has its collider disabled");
                 else go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
             case "key":
@@ -108,18 +110,24 @@ public static class Program
         return true;
     }
 
-    // One line per active object: its path, then what an NGUI widget on it shows.
+    // One line per active object: its path, then what an NGUI widget or animation on it shows.
     public static void Dump(GameObject go, int depth)
     {
         if (!go.activeInHierarchy) return;
         string line = new string(' ', depth * 2) + Path(go.transform);
-        foreach (var (type, member) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("UITexture", "mainTexture"), ("Text", "text") })
+        foreach (var (type, members) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("UITexture", "mainTexture"), ("Text", "text"), ("AF_SPRITE_ANI", "m_visual_id GetFrameNum") })
         {
             Component c = go.GetComponent(type);
-            PropertyInfo p = c == null ? null : c.GetType().GetProperty(member);
-            FieldInfo f = c == null || p != null ? null : c.GetType().GetField(member);
-            object v = p != null ? p.GetValue(c) : f != null ? f.GetValue(c) : null;
-            if (c != null) line += "  [" + type + " " + member + "=" + (v is string ? "\"" + v + "\"" : v) + "]";
+            if (c == null) continue;
+            line += "  [" + type;
+            foreach (string member in members.Split(' '))
+            {
+                PropertyInfo p = c.GetType().GetProperty(member);
+                FieldInfo f = p != null ? null : c.GetType().GetField(member);
+                object v = p != null ? p.GetValue(c) : f != null ? f.GetValue(c) : c.GetType().GetMethod(member, Type.EmptyTypes)?.Invoke(c, null);
+                line += " " + member + "=" + (v is string ? "\"" + v + "\"" : v);
+            }
+            line += "]";
         }
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++) Dump(go.transform.GetChild(i).gameObject, depth + 1);
