@@ -21,7 +21,7 @@ public class SdkTests : IDisposable
     public void Dispose()
     {
         Console.SetOut(m_console);
-        foreach (string v in new[] { "UNITY_TAPJOY_OFFER", "UNITY_INSTALLED_PACKAGES", "UNITY_INSTALL_REFERRER" })
+        foreach (string v in new[] { "UNITY_TAPJOY_OFFER", "UNITY_INSTALLED_PACKAGES", "UNITY_INSTALL_REFERRER", "UNITY_FB_FRIENDS" })
             Environment.SetEnvironmentVariable(v, null);
         StandIns.SdkSettings.NoFill = false;
     }
@@ -331,5 +331,53 @@ public class SdkTests : IDisposable
         Click("LoadMainScene");
         Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root") != null && GameObject.Find("UI Root").GetComponent<SceneMain>() != null));
         Assert.Null(GameObject.Find("UI Root/Buttons/LoadMainSceneButton"));
+    }
+
+    [Fact]
+    public void GoogleAchievementStepsComeFromTheAchievementTableAndStopAtTheTotal()
+    {
+        Open();
+        G.Platform.Game.AddAchievementValue("Achievement1_Step10000", 1000);
+        Click("GoogleLogin");
+        Shows("[GooglePlay] achievement achievement_step_10000 +1000: 1000/10000\n");
+        G.Platform.Game.AddAchievementValue("Achievement1_Step10000", 9500);
+        Shows("+9500: 10000/10000 unlocked");
+    }
+
+    [Fact]
+    public void FacebookInviteGoesToTheFriendsWhoDoNotUseTheApp()
+    {
+        Environment.SetEnvironmentVariable("UNITY_FB_FRIENDS", "101,102,103");
+        Open();
+        Click("FacebookLogin");
+        Shows("페이스북 로그인: 성공");
+        Click("FacebookInvite");
+        Shows("[Dialog] 페이스북 초대수: 3명");
+    }
+
+    // The host's commands: a tap cannot reach the free box while its collider is off, and dump shows its animation.
+    [Fact]
+    public void HostClickCannotTapTheFreeBoxWithoutAHeart2()
+    {
+        TestGame.Start("MainScene");
+        Net_ST.I.INVEN_HEART2 = 0;
+        TestGame.Frames(2);
+        Program.Run("click UI Root/Money/Box");
+        Shows("click: 'UI Root/Money/Box' has its collider disabled");
+        Assert.DoesNotContain("광고 버튼 클릭", m_out.ToString());
+        Net_ST.I.INVEN_HEART2 = 1;
+        TestGame.Frames(2);
+        Program.Run("click UI Root/Money/Box");
+        Shows("광고 버튼 클릭");
+    }
+
+    [Fact]
+    public void HostDumpShowsTheFreeBoxAnimationAndFrame()
+    {
+        TestGame.Start("MainScene");
+        Net_ST.I.INVEN_HEART2 = 0;
+        TestGame.Frames(5);
+        Program.Run("dump");
+        Shows("UI Root/Money/Box  [AF_SPRITE_ANI m_visual_id=40010 GetFrameNum=");
     }
 }
