@@ -148,6 +148,9 @@ public class GameManager : Singleton<GameManager>
             int h, m, s;
             daily.GetTimeDiff(index, out h, out m, out s);
             STM.I.ShowToast(string.Format("{0:D2}:{1:D2}:{2:D2}", h, m, s));
+            // 타이틀의 데일리 팝업은 숨겨진 채 남으면 다른 팝업과 뒤로 키를 막으므로 닫는다.
+            if (gameUI == null)
+                Destroy(GameObject.FindWithTag("PopupParent").GetComponentInChildren<DailyGenerator>().gameObject);
             return;
         }
         // Outside game_scene (the daily popup of the main scene) the run starts there, through the eyecatch.

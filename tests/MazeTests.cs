@@ -309,4 +309,17 @@ public class MazeTests
         Assert.Equal(0, h);
         Assert.True(m >= 59);
     }
+
+    [Fact]
+    public void RefusedDailyRunOfTheTitleClosesItsPopup()
+    {
+        SceneMain main = ToTitle();
+        Singleton<DataManager>.Instance.dailyData.clearTime[2] = DateTime.Now;
+        main.Show_Daily();
+        TestGame.Click("UI Root/panel_팝업영역/PopupDailyQuest(Clone)/Hard");
+        TestGame.Frames(1);
+        Assert.Equal(0, main.m_PopupParent.transform.childCount);
+        main.Show_Daily();
+        Assert.NotNull(GameObject.Find("UI Root/panel_팝업영역/PopupDailyQuest(Clone)"));
+    }
 }
