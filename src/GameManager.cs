@@ -235,6 +235,9 @@ public class GameManager : Singleton<GameManager>
         starArranger.SetStar(star);
         resultUI.Show(bonus);
         Singleton<BGMManager>.Instance.PlayAudio(BGMManager.BGM_TYPE.CLEAR);
+        // 전면광고 : 스테이지 끝(시간 간격)과 세 번째 클리어마다.
+        Singleton<AdController>.Instance.StageEnd();
+        Singleton<AdController>.Instance.ClearStage();
     }
 
     public void RefreshStageSelect()

@@ -322,4 +322,27 @@ public class MazeTests
         main.Show_Daily();
         Assert.NotNull(GameObject.Find("UI Root/panel_팝업영역/PopupDailyQuest(Clone)"));
     }
+
+    [Fact]
+    public void ThirdClearOfASessionShowsAnInterstitial()
+    {
+        System.Collections.Generic.List<string> asked = new System.Collections.Generic.List<string>();
+        G.EventSystem.RegisterListener<OnShowAd>(e => asked.Add(e.Place));
+        ClearFirstPlay();
+        for (int i = 2; i <= 3; i++)
+        {
+            Assert.Equal(i - 1, PlayerPrefs.GetInt("ad_clear_stage"));
+            Assert.Empty(asked);
+            TestGame.Click("UI Root/Result/Home");
+            TestGame.Click("UI Root/Episode/Play");
+            TestGame.Click("UI Root/Stage/Play");
+            Solve();
+            Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        }
+        // Both ask for one: StageEnd's and ClearStage's (the later of two at once is counted unfilled).
+        Assert.Equal(0, PlayerPrefs.GetInt("ad_clear_stage"));
+        Assert.True(TestGame.WaitUntil(() => asked.Count == 2));
+        Assert.Contains("전면광고", asked);
+        Assert.Contains("전면광고 테스트", asked);
+    }
 }
