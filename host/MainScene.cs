@@ -4,8 +4,8 @@ using static Program;
 // MainScene as Unity's scene file holds it: the NGUI root with SceneMain (its popup prefabs from Resources, the popup
 // area "panel_팝업영역" tagged PopupParent, the mail badge, the sliding top message, the nickname label, the gem icon and
 // the Facebook cover-ad holder), DataManagerRunner, the money widget, the small-banner list, the scrolling notice and
-// the back-key helper; the title music beside it (a root object, kept across scenes by BGMContinue); one button per
-// SceneMain handler ("UI Root/Buttons/Show_Shop" runs Show_Shop).
+// the back-key helper; the title music beside it (a root object, kept across scenes by BGMContinue, playing b00_title
+// from its saved time); one button per SceneMain handler ("UI Root/Buttons/Show_Shop" runs Show_Shop).
 public static class MainSceneBuilder
 {
     static readonly string[] s_handlers =
@@ -96,8 +96,11 @@ public static class MainSceneBuilder
 
         GameObject bgm = new GameObject("BGM");
         AudioSource audio = bgm.AddComponent<AudioSource>();
+        audio.clip = Resources.Load<AudioClip>("bgm/b00_title");
+        audio.loop = true;
         BGMContinue continuer = bgm.AddComponent<BGMContinue>();
         continuer.audio = audio;
+        continuer.playWithSaved = true;
         BGMSelector selector = bgm.AddComponent<BGMSelector>();
         selector.audio = audio;
         selector.continuer = continuer;

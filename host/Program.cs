@@ -113,7 +113,7 @@ public static class Program
     {
         if (!go.activeInHierarchy) return;
         string line = new string(' ', depth * 2) + Path(go.transform);
-        foreach (var (type, member) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("UITexture", "mainTexture"), ("Text", "text") })
+        foreach (var (type, member) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("UITexture", "mainTexture"), ("Text", "text"), ("AudioSource", "clip"), ("AudioSource", "isPlaying") })
         {
             Component c = go.GetComponent(type);
             PropertyInfo p = c == null ? null : c.GetType().GetProperty(member);

@@ -345,4 +345,16 @@ public class MazeTests
         Assert.Contains("전면광고", asked);
         Assert.Contains("전면광고 테스트", asked);
     }
+
+    [Fact]
+    public void TitleMusicPlaysAndGameTracksSwitchOnTheSamePlayer()
+    {
+        ToTitle();
+        AudioSource audio = GameObject.Find("BGM").GetComponent<AudioSource>();
+        Assert.Equal("b00_title", audio.clip.name);
+        Assert.True(audio.isPlaying);
+        GameObject.Find("UI Root").GetComponent<SceneMain>().Show_Tutorial();
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
+        Assert.Equal("b01_normal", audio.clip.name);
+    }
 }

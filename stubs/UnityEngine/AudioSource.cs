@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's AudioSource: plays nothing, but keeps its clip and loop and is playing for the
-// clip's length (engine time) after Play; time is the position in the clip.
+// Stand-in for the Unity engine's AudioSource: plays nothing, but keeps its clip and loop and is playing (while enabled)
+// for the clip's length (engine time) after Play; time is the position in the clip.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
@@ -16,7 +16,7 @@ namespace UnityEngine
             {
                 if (m_playing && !loop && (clip == null || Time.time - m_startTime >= clip.length))
                     m_playing = false;
-                return m_playing;
+                return m_playing && enabled;
             }
         }
 
