@@ -357,4 +357,23 @@ public class MazeTests
         Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
         Assert.Equal("b01_normal", audio.clip.name);
     }
+
+    [Fact]
+    public void StagesOfTheLastEpisodesPlayAfterUnlockAll()
+    {
+        ClearFirstPlay();
+        GameObjectCommands.Clear(null);
+        // 3-1 plays maze 2, which has a second part.
+        foreach (var (episodes, stages, label, parts) in new[] { (2, 0, "3-1", 2), (17, 79, "20-80", 1) })
+        {
+            TestGame.Click("UI Root/Result/Home");
+            for (int i = 0; i < episodes; i++) TestGame.Click("UI Root/Episode/Next");
+            TestGame.Click("UI Root/Episode/Play");
+            for (int i = 0; i < stages; i++) TestGame.Click("UI Root/Stage/Next");
+            TestGame.Click("UI Root/Stage/Play");
+            Assert.Equal(label, GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+            for (int i = 0; i < parts; i++) Solve();
+            Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        }
+    }
 }
