@@ -115,7 +115,7 @@ public static class Program
     {
         if (!go.activeInHierarchy) return;
         string line = new string(' ', depth * 2) + Path(go.transform);
-        foreach (var (type, members) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("UITexture", "mainTexture"), ("Text", "text"), ("AF_SPRITE_ANI", "m_visual_id GetFrameNum") })
+        foreach (var (type, members) in new[] { ("UILabel", "text"), ("UISprite", "spriteName"), ("UIInput", "value"), ("UIToggle", "value"), ("UITexture", "mainTexture"), ("Text", "text"), ("AF_SPRITE_ANI", "m_visual_id GetFrameNum"), ("AudioSource", "clip isPlaying") })
         {
             Component c = go.GetComponent(type);
             if (c == null) continue;

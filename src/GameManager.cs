@@ -148,6 +148,9 @@ public class GameManager : Singleton<GameManager>
             int h, m, s;
             daily.GetTimeDiff(index, out h, out m, out s);
             STM.I.ShowToast(string.Format("{0:D2}:{1:D2}:{2:D2}", h, m, s));
+            // 타이틀의 데일리 팝업은 숨겨진 채 남으면 다른 팝업과 뒤로 키를 막으므로 닫는다.
+            if (gameUI == null)
+                Destroy(GameObject.FindWithTag("PopupParent").GetComponentInChildren<DailyGenerator>().gameObject);
             return;
         }
         // Outside game_scene (the daily popup of the main scene) the run starts there, through the eyecatch.
@@ -232,6 +235,9 @@ public class GameManager : Singleton<GameManager>
         starArranger.SetStar(star);
         resultUI.Show(bonus);
         Singleton<BGMManager>.Instance.PlayAudio(BGMManager.BGM_TYPE.CLEAR);
+        // 전면광고 : 스테이지 끝(시간 간격)과 세 번째 클리어마다.
+        Singleton<AdController>.Instance.StageEnd();
+        Singleton<AdController>.Instance.ClearStage();
     }
 
     public void RefreshStageSelect()

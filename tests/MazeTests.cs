@@ -301,4 +301,71 @@ public class MazeTests
         Assert.Equal(0, h);
         Assert.True(m >= 59);
     }
+
+    [Fact]
+    public void RefusedDailyRunOfTheTitleClosesItsPopup()
+    {
+        SceneMain main = ToTitle();
+        Singleton<DataManager>.Instance.dailyData.clearTime[2] = DateTime.Now;
+        main.Show_Daily();
+        TestGame.Click("UI Root/panel_팝업영역/PopupDailyQuest(Clone)/Hard");
+        TestGame.Frames(1);
+        Assert.Equal(0, main.m_PopupParent.transform.childCount);
+        main.Show_Daily();
+        Assert.NotNull(GameObject.Find("UI Root/panel_팝업영역/PopupDailyQuest(Clone)"));
+    }
+
+    [Fact]
+    public void ThirdClearOfASessionShowsAnInterstitial()
+    {
+        System.Collections.Generic.List<string> asked = new System.Collections.Generic.List<string>();
+        G.EventSystem.RegisterListener<OnShowAd>(e => asked.Add(e.Place));
+        ClearFirstPlay();
+        for (int i = 2; i <= 3; i++)
+        {
+            Assert.Equal(i - 1, PlayerPrefs.GetInt("ad_clear_stage"));
+            Assert.Empty(asked);
+            TestGame.Click("UI Root/Result/Home");
+            TestGame.Click("UI Root/Episode/Play");
+            TestGame.Click("UI Root/Stage/Play");
+            Solve();
+            Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        }
+        // Both ask for one: StageEnd's and ClearStage's (the later of two at once is counted unfilled).
+        Assert.Equal(0, PlayerPrefs.GetInt("ad_clear_stage"));
+        Assert.True(TestGame.WaitUntil(() => asked.Count == 2));
+        Assert.Contains("전면광고", asked);
+        Assert.Contains("전면광고 테스트", asked);
+    }
+
+    [Fact]
+    public void TitleMusicPlaysAndGameTracksSwitchOnTheSamePlayer()
+    {
+        ToTitle();
+        AudioSource audio = GameObject.Find("BGM").GetComponent<AudioSource>();
+        Assert.Equal("b00_title", audio.clip.name);
+        Assert.True(audio.isPlaying);
+        GameObject.Find("UI Root").GetComponent<SceneMain>().Show_Tutorial();
+        Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Game") != null));
+        Assert.Equal("b01_normal", audio.clip.name);
+    }
+
+    [Fact]
+    public void StagesOfTheLastEpisodesPlayAfterUnlockAll()
+    {
+        ClearFirstPlay();
+        GameObjectCommands.Clear(null);
+        // 3-1 plays maze 2, which has a second part.
+        foreach (var (episodes, stages, label, parts) in new[] { (2, 0, "3-1", 2), (17, 79, "20-80", 1) })
+        {
+            TestGame.Click("UI Root/Result/Home");
+            for (int i = 0; i < episodes; i++) TestGame.Click("UI Root/Episode/Next");
+            TestGame.Click("UI Root/Episode/Play");
+            for (int i = 0; i < stages; i++) TestGame.Click("UI Root/Stage/Next");
+            TestGame.Click("UI Root/Stage/Play");
+            Assert.Equal(label, GameObject.Find("UI Root/Game/Stage").GetComponent<UILabel>().text);
+            for (int i = 0; i < parts; i++) Solve();
+            Assert.True(TestGame.WaitUntil(() => GameObject.Find("UI Root/Result") != null));
+        }
+    }
 }
