@@ -160,6 +160,7 @@ public class Net_ST
             m_socket = _obj.GetComponent<NetSocket>();
             if (m_socket == null)
                 m_socket = _obj.AddComponent<NetSocket>();
+            m_socket.StartCoroutine(Heart_Count());
 
             // 새 소켓 - 이전 요청은 버린다
             m_dic_send.Clear();
@@ -367,6 +368,9 @@ public class Net_ST
                     JSON_INVEN_NOW = JsonMapper.ToObject(_msg.NextToken());
                     if (_type != MSG_TYPE.INVEN_NOW)
                         Keep_Money(_msg);
+                    // 산 뒤 남은 별 (단말기에 저장)
+                    if (_type == MSG_TYPE.INVEN_BUY)
+                        m_socket.StartCoroutine(OFF_Save(new Dictionary<string, string> { { "gem", _msg.NextToken() } }, null));
                 }
                 break;
             case MSG_TYPE.VALUE_ADD:
@@ -395,6 +399,21 @@ public class Net_ST
         INVEN_HEART2 = ToInt(_msg.NextToken());
         INVEN_HEART2_MAX = ToInt(_msg.NextToken());
         INVEN_HEART2_SEC = ToInt(_msg.NextToken());
+    }
+
+    /// <summary>
+    /// 하트 충전까지 남은 초를 1 초마다 줄이고, 최대보다 적은데 0 이면 서버에 다시 묻는다
+    /// </summary>
+    IEnumerator Heart_Count()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(1);
+            INVEN_HEART_SEC = Math.Max(0, INVEN_HEART_SEC - 1);
+            INVEN_HEART2_SEC = Math.Max(0, INVEN_HEART2_SEC - 1);
+            if (IsConnect() && ((INVEN_HEART < INVEN_HEART_MAX && INVEN_HEART_SEC == 0) || (INVEN_HEART2 < INVEN_HEART2_MAX && INVEN_HEART2_SEC == 0)))
+                Call_InvenMoney(null);
+        }
     }
 
     static int ToInt(string _text)
@@ -431,7 +450,7 @@ public class Net_ST
     public void Call_InvenMoney(MonoBehaviour_Event _event)                           { Send(_event, MSG_TYPE.INVEN_MONEY); }
     public void Call_InvenDB(MonoBehaviour_Event _event)                              { Send(_event, MSG_TYPE.INVEN_DB); }
     public void Call_InvenNow(MonoBehaviour_Event _event)                             { Send(_event, MSG_TYPE.INVEN_NOW); }
-    public void Call_InvenBuy(MonoBehaviour_Event _event, string _id_count)           { Send(_event, MSG_TYPE.INVEN_BUY, _id_count); }
+    public void Call_InvenBuy(MonoBehaviour_Event _event, string _id_count)           { Send(_event, MSG_TYPE.INVEN_BUY, _id_count, INVEN_GEM.ToString()); }
     public void Call_InvenSell(MonoBehaviour_Event _event, string _id_count)          { Send(_event, MSG_TYPE.INVEN_SELL, _id_count); }
     public void Call_InvenUse(MonoBehaviour_Event _event, string _id_count)           { Send(_event, MSG_TYPE.INVEN_USE, _id_count); }
     public void Call_PakageDB(MonoBehaviour_Event _event)                             { Send(_event, MSG_TYPE.PAKAGE_DB); }
@@ -449,11 +468,11 @@ public class Net_ST
 
 #region [계정]
     /// <summary>
-    /// 게스트 가입 - 받은 uid 를 LOGIN_UID 로 저장
+    /// 게스트 가입 (저장된 소셜 타입, id 와 함께) - 받은 uid 를 LOGIN_UID 로 저장
     /// </summary>
     public IEnumerator QUICK_JOIN(Action<QueueObj> onResult = null)
     {
-        QueueObj _req = Send(null, MSG_TYPE.QUICK_JOIN);
+        QueueObj _req = Send(null, MSG_TYPE.QUICK_JOIN, LOADTEXT("SOCIAL_TYPE", string.Empty), LOADTEXT("SOCIAL_ID", string.Empty));
         while (!_req.m_isDone)
             yield return null;
 

@@ -125,19 +125,19 @@ public class NetTests
         Assert.Equal("ok", Ask(p, () => Net_ST.I.Call_InvenDB(p), MSG_TYPE.INVEN_DB).NextToken());
         Assert.Equal(100, (int)Net_ST.I.DIC_JSON_PRICE_DB[101]["buy_gold"]);
         Assert.Equal("ok", Ask(p, () => Net_ST.I.Call_InvenNow(p), MSG_TYPE.INVEN_NOW).NextToken());
-        Assert.Equal(0, Net_ST.I.JSON_INVEN_NOW["item_list"].Count);
+        Assert.Equal(1, InvenHelper.GetItemCount(101));     // 첫날 출석 보상
 
         InvenHelper.BuyItem(101, 3, p);
         Assert.True(TestGame.WaitUntil(() => p.m_type == MSG_TYPE.INVEN_BUY));
         Assert.Equal("ok", p.m_msg.NextToken());
-        Assert.Equal(3, InvenHelper.GetItemCount(101));
+        Assert.Equal(4, InvenHelper.GetItemCount(101));
         Assert.Equal(700, Net_ST.I.INVEN_GOLD);
         Assert.Equal("gold", Ask(p, () => Net_ST.I.Call_InvenBuy(p, "102:10"), MSG_TYPE.INVEN_BUY).NextToken());
 
         Assert.Equal("ok", Ask(p, () => Net_ST.I.Call_InvenSell(p, "101:2"), MSG_TYPE.INVEN_SELL).NextToken());
-        Assert.Equal(1, InvenHelper.GetItemCount(101));
+        Assert.Equal(2, InvenHelper.GetItemCount(101));
         Assert.Equal(800, Net_ST.I.INVEN_GOLD);
-        Assert.Equal("fail", Ask(p, () => Net_ST.I.Call_InvenSell(p, "101:2"), MSG_TYPE.INVEN_SELL).NextToken());
+        Assert.Equal("fail", Ask(p, () => Net_ST.I.Call_InvenSell(p, "101:3"), MSG_TYPE.INVEN_SELL).NextToken());
     }
 
     // 각 쿠폰 응답은 PopupTests.Coupon_Outcomes 가 쿠폰 팝업으로 본다; 여기는 다른 계정이 쓴 1회용 쿠폰

@@ -301,7 +301,7 @@ public class PopupTests
         Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 900));
         Click(shop, "Tab 1");
         TestGame.Frames(1);
-        Assert.Equal("1", Text(shop, "ScrollView/Table/Item_힌트/Sprite_보유백판/Label_개수"));
+        Assert.Equal("2", Text(shop, "ScrollView/Table/Item_힌트/Sprite_보유백판/Label_개수"));
         Net_ST.I.Call_InvenBuy(Main, "102:3");          // spends the other 900 gold
         Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 0));
         Click(shop, "ScrollView/Table/Item_시간 정지");
@@ -335,7 +335,7 @@ public class PopupTests
             Gone("PopupShopDetail");
         }
         Assert.Equal(0, Net_ST.I.INVEN_GOLD);
-        Assert.Equal("[{\"id\":101,\"count\":6},{\"id\":102,\"count\":4}]", Net_ST.I.JSON_INVEN_NOW["item_list"].ToJson());
+        Assert.Equal("[{\"id\":101,\"count\":7},{\"id\":102,\"count\":4}]", Net_ST.I.JSON_INVEN_NOW["item_list"].ToJson());
     }
 
     [Fact]
@@ -367,7 +367,7 @@ public class PopupTests
     public void Bag_ItemsGaugeDetailSell()
     {
         Ready();
-        Net_ST.I.Call_InvenBuy(Main, "101:3");
+        Net_ST.I.Call_InvenBuy(Main, "101:2");          // + 1 from the first day's attendance
         TestGame.Frames(20);
         Show("Show_Inven");
         GameObject bag = Open("PopupInven");
@@ -390,7 +390,7 @@ public class PopupTests
         Click(detail, "Btn_Sell");
         Gone("PopupInvenDetail");
         Assert.True(TestGame.WaitUntil(() => Text(bag, "Gage/label_공간_수치") == "0/20"));
-        Assert.Equal(1000 - 300 + 50 * 3, Net_ST.I.INVEN_GOLD);
+        Assert.Equal(1000 - 200 + 50 * 3, Net_ST.I.INVEN_GOLD);
     }
 
     [Fact]
@@ -593,5 +593,71 @@ public class PopupTests
         Ok("광고 제거 RESTORE");
         Click(shop, "Btn_Close");
         Gone("PopupShopLite");
+    }
+
+    // ---- issue 12: accounts, attendance reward, star-priced items, heart refill ----
+
+    // A new device starting at MainScene joins with its Google id, so the next start logs into that account.
+    [Fact]
+    public void NewDevice_JoinedAccount_FoundAgainOnRestart()
+    {
+        Ready();
+        Show("Show_Ranking");
+        GameObject text = Open("PopupText");
+        Type(text, "Body/Input", "Zed");
+        Click(text, "Body/Btn_Ok");
+        Ok("[Zed]");
+        Restart();
+        ToReady();
+        Assert.Equal("Zed", Main.m_nickname.text);
+    }
+
+    [Fact]
+    public void Attendance_FirstLoginOfDay_GivesThatDaysGoods_Once()
+    {
+        for (int i = 0; i < 2; i++)
+        {
+            if (i == 0) Ready(); else { Restart(); ToReady(); }
+            Show("Show_Inven");
+            GameObject bag = Open("PopupInven");
+            Assert.True(TestGame.WaitUntil(() => bag.transform.Find("ScrollView/Table/Item_힌트") != null));
+            Assert.Equal("1", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
+        }
+    }
+
+    // The map costs 30 stars; a new device holds 50.
+    [Fact]
+    public void Shop_StarItem_SpendsSavedStars_TooFewFails()
+    {
+        Ready();
+        Show("Show_Shop");
+        GameObject shop = Open("PopupShopLite");
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.JSON_INVEN_NOW != null && Net_ST.I.DIC_JSON_PRICE_DB != null));
+        Click(shop, "Tab 1");
+        for (int i = 0; i < 2; i++)
+        {
+            Click(shop, "ScrollView/Table/Item_지도");
+            Ok("지도", "Btn_Yes");
+            if (i == 1) Ok("gem로 아이템 구입");
+            Assert.True(TestGame.WaitUntil(() => Text(shop, "Label_Gem") == "20" && InvenHelper.GetItemCount(103) == 1));
+            Assert.Equal("20", Net_ST.I.LOADTEXT("OFF_gem", ""));
+        }
+    }
+
+    // The server's next heart time is moved to now (as if 300 s had gone by) for the second countdown.
+    [Fact]
+    public void Hearts_CountDown_FreeBoxComesBack()
+    {
+        Ready();
+        Net_ST.I.Call_PrivateValAdd(null, "heart2", -3);
+        ScriptwidgetMoney money = GameObject.Find("UI Root/Money").GetComponent<ScriptwidgetMoney>();
+        Assert.True(TestGame.WaitUntil(() => money.m_Label_Heart2_Min.text == "5"));
+        TestGame.Frames(10, 1);
+        TestGame.Frames(1);                              // the labels show the last frame's count
+        Assert.Equal("4:50", money.m_Label_Heart2_Min.text + ":" + money.m_Label_Heart2_Sec.text);
+        Assert.Equal(40010, money.m_BoxAni.GetAnimationID());
+        Net_ST.I.Call_PrivateValSet(null, "heart2_time", DateTimeOffset.UtcNow.ToUnixTimeSeconds().ToString());
+        TestGame.Frames(290, 1);
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_HEART2 == 1 && money.m_BoxAni.GetAnimationID() == 40009));
     }
 }

@@ -225,7 +225,11 @@ namespace GameServer
                     JsonArray pub = m_data["public"][A(0)] as JsonArray;
                     return pub == null ? R("SERVER_MSG_REQ_INVALID_VAL") : R(type, pub.Select(n => (string)n).ToArray());
                 case "QUICK_JOIN":
-                    return R(type, NewAccount().Uid);
+                    // 단말기에 저장된 소셜 타입, id 로 (다음 SOCIAL_LOGIN 이 이 계정을 찾는다)
+                    acc = NewAccount();
+                    acc.Values["social_type"] = A(0);
+                    acc.Values["social_id"] = A(1);
+                    return R(type, acc.Uid);
                 case "QUICK_LOGIN":
                     m_accounts.TryGetValue(A(0), out acc);
                     return LoginReply(c, acc, type, true);
@@ -259,6 +263,7 @@ namespace GameServer
             }
             acc = c.Login;
             if (acc == null || !m_accounts.ContainsKey(acc.Uid)) return R("SERVER_MSG_LOGIN_FIRST");
+            Refill(acc);
             switch (type)
             {
                 case "KILL_ME":
@@ -304,6 +309,9 @@ namespace GameServer
                 case "PAKAGE_BUY":
                     return Pakage_Buy(acc, A(0));
                 case "INVEN_BUY":
+                    // 별은 단말기에 있다: 보낸 잔액으로 사고, 남은 별을 돌려준다
+                    acc.Values["gem"] = A(1);
+                    return Inven_Change(acc, type, A(0));
                 case "INVEN_SELL":
                 case "INVEN_USE":
                     return Inven_Change(acc, type, A(0));
@@ -332,7 +340,12 @@ namespace GameServer
             {
                 acc.Values["last_day"] = today;
                 acc.Values["login_combo"] = (Int(acc, "login_combo") % int.Parse((string)m_data["public"]["login_goods"][1]) + 1).ToString();
+                // 그날의 출석 보상 (Lo(combo-1) 의 "id:개수") 을 가방에
+                string[] goods = ((string)m_data["public"]["login_goods"][1 + 2 * Int(acc, "login_combo")]).Split(':');
+                acc.Items.TryGetValue(int.Parse(goods[0]), out int have);
+                acc.Items[int.Parse(goods[0])] = have + int.Parse(goods[1]);
             }
+            Refill(acc);
             c.Login = acc;
             return R(type, acc.Uid, Get(acc, "id"), Get(acc, "social_type"), Get(acc, "social_id"), Get(acc, "nick"),
                 Get(acc, "gold"), Get(acc, "heart"), Get(acc, "heart_max"), Get(acc, "heart_sec"), Get(acc, "heart2"), Get(acc, "heart2_max"),
@@ -378,7 +391,24 @@ namespace GameServer
             }
             List<string> r = R(type, "ok", Inven(acc));
             r.AddRange(Money(acc));
+            if (type == "INVEN_BUY") r.Add(Get(acc, "gem"));
             return r;
+        }
+
+        // 하트: 최대보다 적으면 heart_interval 초마다 하나 (heart_time, heart2_time: 다음 하나가 오는 때),
+        // heart_sec, heart2_sec 은 그때까지 남은 초
+        void Refill(Account acc)
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds(), step = (long)m_data["heart_interval"];
+            foreach (string k in new[] { "heart", "heart2" })
+            {
+                long.TryParse(Get(acc, k + "_time"), out long due);
+                if (due == 0) due = now + step;
+                for (; due <= now && Int(acc, k) < Int(acc, k + "_max"); due += step) acc.Values[k] = (Int(acc, k) + 1).ToString();
+                bool full = Int(acc, k) >= Int(acc, k + "_max");
+                acc.Values[k + "_time"] = full ? "" : due.ToString();
+                acc.Values[k + "_sec"] = full ? "0" : (due - now).ToString();
+            }
         }
 
         // 패키지: 목록에 보이는 값 하나 (gem, gold, heart 순으로 처음 > 0) 를 내고 items 를 받는다
