@@ -29,23 +29,23 @@ public static class GameSceneBuilder
         popup.AddComponent<UIPanel>().depth = 100;
 
         // Map: the maze is laid out between LeftTop and RightBottom; MazeLoader adds the blocks under it.
-        Transform map = Child(root, "Map").transform;
-        UI2DSprite background = Child(map.gameObject, "Background").AddComponent<UI2DSprite>();
-        GameObject lefttop = Child(map.gameObject, "LeftTop");
+        GameObject map = Child(root, "Map");
+        UI2DSprite background = Child(map, "Background").AddComponent<UI2DSprite>();
+        GameObject lefttop = Child(map, "LeftTop");
         lefttop.transform.localPosition = new Vector3(-300, 300, 0);
-        GameObject rightbottom = Child(map.gameObject, "RightBottom");
+        GameObject rightbottom = Child(map, "RightBottom");
         rightbottom.transform.localPosition = new Vector3(300, -300, 0);
-        UISprite startDoor = Child(map.gameObject, "StartDoor").AddComponent<UISprite>();
-        GameObject finish = Child(map.gameObject, "FinishDoor");
+        UISprite startDoor = Child(map, "StartDoor").AddComponent<UISprite>();
+        GameObject finish = Child(map, "FinishDoor");
         UISprite finishDoor = finish.AddComponent<UISprite>();
         Box(finish).isTrigger = true;
         finish.AddComponent<FinishEvent>();
 
-        GameObject bombParent = Child(map.gameObject, "Bombs");
+        GameObject bombParent = Child(map, "Bombs");
         GameObject bomb = Child(bombParent, "Bomb");
         Bomb bombComp = bomb.AddComponent<Bomb>();
         bombComp.sprite = bomb.AddComponent<UISprite>();
-        bombComp.sprite.atlas = Child(map.gameObject, "BombAtlas").AddComponent<UIAtlas>();
+        bombComp.sprite.atlas = Child(map, "BombAtlas").AddComponent<UIAtlas>();
         for (int i = 0; i < 4; i++)
             bombComp.sprite.atlas.spriteList.Add(new UISpriteData { name = "bomb_" + i });
         bombComp.anim = bomb.AddComponent<UISpriteAnimation>();
@@ -54,13 +54,13 @@ public static class GameSceneBuilder
         bombComp.anim.loop = false;
         bomb.SetActive(false);
 
-        GameObject player = Child(map.gameObject, "Player");
+        GameObject player = Child(map, "Player");
         player.tag = "Player";
         player.AddComponent<UISprite>();
         Box(player);
         PlayerControl control = player.AddComponent<PlayerControl>();
-        GuiderController finger = Guider("FingerGuider", map);
-        GuiderController wrong = Guider("WrongGuider", map);
+        GuiderController finger = Guider("FingerGuider", map.transform);
+        GuiderController wrong = Guider("WrongGuider", map.transform);
 
         GameObject camera = Child(root, "Camera");
         camera.AddComponent<Camera>();
