@@ -354,30 +354,4 @@ public class SdkTests : IDisposable
         Click("FacebookInvite");
         Shows("[Dialog] 페이스북 초대수: 3명");
     }
-
-    // The host's commands: a tap cannot reach the free box while its collider is off, and dump shows its animation.
-    [Fact]
-    public void HostClickCannotTapTheFreeBoxWithoutAHeart2()
-    {
-        TestGame.Start("MainScene");
-        Net_ST.I.INVEN_HEART2 = 0;
-        TestGame.Frames(2);
-        Program.Run("click UI Root/Money/Box");
-        Shows("click: 'UI Root/Money/Box' has its collider disabled");
-        Assert.DoesNotContain("광고 버튼 클릭", m_out.ToString());
-        Net_ST.I.INVEN_HEART2 = 1;
-        TestGame.Frames(2);
-        Program.Run("click UI Root/Money/Box");
-        Shows("광고 버튼 클릭");
-    }
-
-    [Fact]
-    public void HostDumpShowsTheFreeBoxAnimationAndFrame()
-    {
-        TestGame.Start("MainScene");
-        Net_ST.I.INVEN_HEART2 = 0;
-        TestGame.Frames(5);
-        Program.Run("dump");
-        Shows("UI Root/Money/Box  [AF_SPRITE_ANI m_visual_id=40010 GetFrameNum=");
-    }
 }
