@@ -100,6 +100,7 @@ public class ResourceManager : MonoBehaviour
 		if (string.IsNullOrEmpty(request.Url))
 		{
 			Debug.Log("url is null");
+			request.IsLoaded = true;
 			yield break;
 		}
 
@@ -145,6 +146,7 @@ public class ResourceManager : MonoBehaviour
 		if (string.IsNullOrEmpty(request.Url))
 		{
 			Debug.Log("url is null");
+			request.IsLoaded = true;
 			yield break;
 		}
 

@@ -324,6 +324,13 @@ public class SdkTests : IDisposable
     public void LocalFileSaveFailsOfflineAMissingFileDoesNotLoadAndTheSceneGoesBackToMain()
     {
         Open();
+        // A request without a URL ends as loaded with nothing, as a failed download does.
+        DownloadRequest download = new DownloadRequest(null);
+        Texture2DRequest texture = new Texture2DRequest("");
+        G.ResourceManager.StartCoroutine(G.ResourceManager.ProcessDownloadFile(download));
+        G.ResourceManager.StartCoroutine(G.ResourceManager.ProcessLoadTextureFromUrl(texture));
+        TestGame.Frames(1);
+        Assert.True(download.IsLoaded && texture.IsLoaded);
         Click("LoadLocal");
         Shows("[Dialog] 로드: 파일 로드 실패");
         Click("SaveLocal");
