@@ -60,9 +60,9 @@ public class SceneGame : MonoBehaviour, MonoBehaviour_Event
     public void AddGem_10()
     {
         Dictionary<string, string> _data = new Dictionary<string, string>();
-        // The new total comes from the last displayed count. Before the first refresh that is -1,
-        // which would save 9.
-        _data.Add("gem", (INVEN_GEM + 10).ToString());
+        // The new total comes from the shared count, so presses before the label's next refresh
+        // add up.
+        _data.Add("gem", (Net_ST.I.INVEN_GEM + 10).ToString());
         // OFF_Save of "gem" also sets the shared Net_ST.I.INVEN_GEM, so the label shows the new
         // count on the next Update.
         StartCoroutine(Net_ST.I.OFF_Save(_data, () =>

@@ -182,6 +182,11 @@ public class MazeTests
         TestGame.Frames(1);
         Assert.Equal((gem + 10).ToString(), label.text);
         Assert.Equal((gem + 10).ToString(), Net_ST.I.LOADTEXT("OFF_gem", ""));
+        // Two presses before the label's next refresh add twenty.
+        TestGame.Click("UI Root/AddGem");
+        TestGame.Click("UI Root/AddGem");
+        TestGame.Frames(1);
+        Assert.Equal((gem + 30).ToString(), label.text);
     }
 
     // The title scene (with the server) up to where its menu buttons answer.
