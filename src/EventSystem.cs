@@ -78,7 +78,7 @@ public class EventSystem
             return;
         }
 
-        foreach (var pair in eventData.Handlers)
+        foreach (var pair in eventData.Handlers.ToArray())
         {
             var castEventHandler1 = pair.Value as Action;
             if (castEventHandler1 != null)

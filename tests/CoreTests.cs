@@ -63,11 +63,15 @@ public class CoreTests
         G.Init();
         List<NetworkReachability> seen = new List<NetworkReachability>();
         Action<OnInternetReachabilityChanged> listener = e => seen.Add(e.State);
+        // A listener that unregisters itself when called: the ones after it still get the event.
+        Action<OnInternetReachabilityChanged> once = null;
+        once = e => G.EventSystem.UnregisterListener(once);
+        G.EventSystem.RegisterListener(once);
         G.EventSystem.RegisterListener(listener);
         try
         {
             Environment.SetEnvironmentVariable("UNITY_INTERNET", "none");
-            TestGame.Frames(2);
+            TestGame.Frames(1);
             G.EventSystem.UnregisterListener(listener);
             Environment.SetEnvironmentVariable("UNITY_INTERNET", null);
             TestGame.Frames(2);
