@@ -1,10 +1,10 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using UnityEngine;
 
 public class ApplicationObject : MonoBehaviour
 {
-    private static readonly Queue<Action> ExecuteOnMainThreadQueue = new Queue<Action>();
+    private static readonly ConcurrentQueue<Action> ExecuteOnMainThreadQueue = new ConcurrentQueue<Action>();
 
     private NetworkReachability _lastNetworkReachability;
 
@@ -15,9 +15,10 @@ public class ApplicationObject : MonoBehaviour
 
     private void Update()
     {
-        while (ExecuteOnMainThreadQueue.Count > 0)
+        Action action;
+        while (ExecuteOnMainThreadQueue.TryDequeue(out action))
         {
-            ExecuteOnMainThreadQueue.Dequeue()();
+            action();
         }
 
         var reachability = Application.internetReachability;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +80,23 @@ public class CoreTests
         finally { Environment.SetEnvironmentVariable("UNITY_INTERNET", null); }
         Assert.Equal(new[] { NetworkReachability.NotReachable }, seen);
         Assert.Throws<InvalidOperationException>(() => G.EventSystem.UnregisterListener(listener));
+    }
+
+    // Ad and sign-in callbacks post from their own threads while the main thread runs the queue.
+    [Fact]
+    public void ActionsPostedFromOtherThreadsRunOnceEach()
+    {
+        TestGame.Start("CiScene");
+        Restart();
+        G.Init();
+        int ran = 0;
+        Action add = () => ran++;
+        Thread[] posters = { new Thread(() => { for (int i = 0; i < 500000; i++) G.App.ExecuteOnMainThread(add); }),
+                             new Thread(() => { for (int i = 0; i < 500000; i++) G.App.ExecuteOnMainThread(add); }) };
+        foreach (Thread t in posters) t.Start();
+        while (posters[0].IsAlive || posters[1].IsAlive) TestGame.Frames(1);
+        TestGame.Frames(1);
+        Assert.Equal(1000000, ran);
     }
 
     [Fact]
