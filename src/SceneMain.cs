@@ -765,7 +765,7 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 		// The shop stays closed when the connection state is INVALIDATE.
 		if(m_UI_SATATE != UI_STATE.READY_TOUCH || Net_ST.I.Get_State() == SOCKET_STATE.INVALIDATE)	return;
 		GameObject	_go	= Make_Popup(m_PopupShop, false);
-		_go.GetComponent<ScriptPopupShopLite>().Link_Label(m_Gem);
+		if(_go != null) _go.GetComponent<ScriptPopupShopLite>().Link_Label(m_Gem);
 	}
 	
 	public void Show_Option()
@@ -869,7 +869,7 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 			return;
 		}
 		GameObject	_go	= Make_Popup(m_PopupRanking, false);
-		_go.GetComponent<ScriptPopupRanking>().Init("주간 랭킹", "score_week");
+		if(_go != null) _go.GetComponent<ScriptPopupRanking>().Init("주간 랭킹", "score_week");
 	}
 	
 	public void Show_Test()
@@ -947,14 +947,14 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 	{
 		if(m_UI_SATATE != UI_STATE.READY_TOUCH)	return;
 		var popup = Make_Popup(Resources.Load <GameObject> ("Prefabs/PopupCharacter"), false);
-		popup.transform.localPosition = new Vector3(0, 0, 0);
+		if(popup != null) popup.transform.localPosition = new Vector3(0, 0, 0);
 	}
 
 	public void Show_Daily()
 	{
 		if(m_UI_SATATE != UI_STATE.READY_TOUCH)	return;
 		var popup = Make_Popup(Resources.Load <GameObject> ("Prefabs/PopupDailyQuest"), false);
-		popup.transform.localPosition = new Vector3(0, 0, 0);
+		if(popup != null) popup.transform.localPosition = new Vector3(0, 0, 0);
 	}
 
     void OnDestroy()
