@@ -29,6 +29,11 @@ public class DebugLogViewer : MonoBehaviour
         Application.logMessageReceived += HandleLog;
     }
 
+    private void OnDestroy()
+    {
+        Application.logMessageReceived -= HandleLog;
+    }
+
     // panel 이 활성화 될 때 현재 stringbuilder에 있는 문자열 출력
     private void OnEnable()
     {
