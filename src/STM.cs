@@ -452,12 +452,13 @@ public class STM
     /// </summary>
     public string GetResource_String(string _filePath)
     {
-        WWW www = new WWW(_filePath);
+        using (WWW www = new WWW(_filePath))
+        {
+            // 파일 읽어올 때까지 쓰레드 대기
+            while (!www.isDone) { }
 
-        // 파일 읽어올 때까지 쓰레드 대기
-        while (!www.isDone) { }
-
-        return www.text;
+            return www.text;
+        }
     }
     /// <summary>
     /// 사운드 가져오기
