@@ -91,6 +91,14 @@ public class EpisodeData
 
         if (st == 80)
         {
+            // Clearing stage 80 opens the next episode, up to the tenth.
+            if (ep < 10)
+            {
+                data[ep].opened = true;
+
+                if (data[ep].star[0] < 0)
+                    data[ep].star[0] = 0;
+            }
         }
         else
         {

@@ -284,6 +284,11 @@ public class MazeTests
         Assert.Equal(1, data.ClearStage(1, 1, 3, out bonus));
         Assert.Equal(0, bonus);
         Assert.Equal(3, data.data[0].star[0]);
+        // The last stage of an episode opens the next one at its first stage.
+        Assert.False(data.data[2].opened);
+        data.ClearStage(2, 80, 1, out bonus);
+        Assert.True(data.data[2].opened);
+        Assert.Equal(0, data.data[2].star[0]);
     }
 
     [Fact]
