@@ -987,9 +987,10 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     // Event의 경우
                     if (__rateTick.isEmpty == false)
                     {
-                        // __rateTick is one shared instance, so every event and slot entry refers
-                        // to the same object. Dictionary.Add also throws if a layer appears twice.
+                        // The entry keeps this tick, so the next layers fill a new one. Dictionary.Add
+                        // throws if a layer appears twice.
                         m_NowEvents.Add(m_nowAnimation.LAYER_ARRAY[iLayer], __rateTick);
+                        __rateTick = new AF_SPRITE_DATA.TICK();
                     }
                     break;
                 case (int)AF_SPRITE_DATA.E_MODULE.SLOT:
@@ -997,6 +998,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     if (__rateTick.isEmpty == false)
                     {
                         m_NowSlots.Add(m_nowAnimation.LAYER_ARRAY[iLayer], __rateTick);
+                        __rateTick = new AF_SPRITE_DATA.TICK();
                     }
                     break;
                 default:

@@ -195,6 +195,27 @@ public class CoreTests
         Assert.Equal(40009, box.GetAnimationID());
     }
 
+    // Each slot or event layer keeps its own tick when other layers follow it.
+    [Fact]
+    public void SlotAndEventLayersKeepTheirOwnPositions()
+    {
+        TestGame.Start("CiScene");
+        Func<int, float, AF_SPRITE_DATA.LAYER> layer = (id, x) => new AF_SPRITE_DATA.LAYER { MODULE_INDEX = id,
+            TICK_ARRAY = new[] { new AF_SPRITE_DATA.TICK { LINKNEXT = true, POS = new Vector2(x, 1) },
+                                 new AF_SPRITE_DATA.TICK { FRAME = 10, POS = new Vector2(x, 1) } } };
+        AF_SPRITE_DATA data = new AF_SPRITE_DATA();
+        data.animations_id.Add(1, new AF_SPRITE_DATA.ANIMATION { ID = 1, FPS = 10, MAX_FRAME = 10,
+            LAYER_ARRAY = new[] { layer(30001, 5), layer(20001, 6), layer(30002, 7) } });
+        GameObject go = new GameObject("Ani");
+        go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent Colored"));
+        AF_SPRITE_ANI ani = go.AddComponent<AF_SPRITE_ANI>();
+        ani.m_ResData = data;
+        ani.SetAnimation(1);
+        Assert.Equal(new Vector2(5, 1), ani.Get_SlotPos(30001)[0]);
+        Assert.Equal(new Vector2(7, 1), ani.Get_SlotPos(30002)[0]);
+        Assert.Equal(new Vector2(6, 1), ani.m_NowEvents[data.animations_id[1].LAYER_ARRAY[1]].POS);
+    }
+
     // The title's UnlockAll button.
     [Fact]
     public void UnlockAllClearsEveryStageAndSavesIt()
