@@ -1116,9 +1116,9 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     set_Index = urTwisted - 1 - ((_overFrame / urFrame) % (urTwisted));
                     break;
                 // Mode 3 ping-pongs over a period of 2n-2 steps. With n=4 the steps run
-                // 0,1,2,3,2,1. When n is 1 the period is 0 and the modulo throws.
+                // 0,1,2,3,2,1. When n is 1 the period is 0, so the index stays 0.
                 case 3:
-                    set_Index = _overFrame / urFrame % (urTwisted * 2 - 2);
+                    set_Index = (urTwisted > 1) ? _overFrame / urFrame % (urTwisted * 2 - 2) : 0;
                     if (set_Index >= urTwisted)
                     {
                         set_Index = urTwisted * 2 - set_Index - 2;

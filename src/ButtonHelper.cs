@@ -17,6 +17,8 @@ public class ButtonHelper :
 	public UnityEvent onDown;
 	public UnityEvent onUp;
 
+	private bool Down = false;
+
     public void Awake()
     {
         if (Button == null)
@@ -33,13 +35,14 @@ public class ButtonHelper :
         { 
 		    onDown.Invoke();
 	    }
+        Down = true;
         Pressed = true;
 	}
     
 	public void OnPointerEnter( PointerEventData eventData )
 	{
-		// Entering while not pressed also sets Pressed, so hovering can fire onPressed.
-		Pressed = true;
+		// Entering again while still held down sets Pressed; hovering alone does not.
+		Pressed = Down;
 	}
 
 	public void OnPointerExit( PointerEventData eventData )
@@ -53,6 +56,7 @@ public class ButtonHelper :
         { 
 		    onUp.Invoke();
         }
+        Down = false;
 		Pressed = false;
 	}
 		
