@@ -987,9 +987,10 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     // Event의 경우
                     if (__rateTick.isEmpty == false)
                     {
-                        // __rateTick is one shared instance, so every event and slot entry refers
-                        // to the same object. Dictionary.Add also throws if a layer appears twice.
+                        // The entry keeps this tick, so the next layers fill a new one. Dictionary.Add
+                        // throws if a layer appears twice.
                         m_NowEvents.Add(m_nowAnimation.LAYER_ARRAY[iLayer], __rateTick);
+                        __rateTick = new AF_SPRITE_DATA.TICK();
                     }
                     break;
                 case (int)AF_SPRITE_DATA.E_MODULE.SLOT:
@@ -997,6 +998,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     if (__rateTick.isEmpty == false)
                     {
                         m_NowSlots.Add(m_nowAnimation.LAYER_ARRAY[iLayer], __rateTick);
+                        __rateTick = new AF_SPRITE_DATA.TICK();
                     }
                     break;
                 default:
@@ -1114,9 +1116,9 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     set_Index = urTwisted - 1 - ((_overFrame / urFrame) % (urTwisted));
                     break;
                 // Mode 3 ping-pongs over a period of 2n-2 steps. With n=4 the steps run
-                // 0,1,2,3,2,1. When n is 1 the period is 0 and the modulo throws.
+                // 0,1,2,3,2,1. When n is 1 the period is 0, so the index stays 0.
                 case 3:
-                    set_Index = _overFrame / urFrame % (urTwisted * 2 - 2);
+                    set_Index = (urTwisted > 1) ? _overFrame / urFrame % (urTwisted * 2 - 2) : 0;
                     if (set_Index >= urTwisted)
                     {
                         set_Index = urTwisted * 2 - set_Index - 2;
