@@ -37,14 +37,17 @@ public class AndroidPaymentManager : IPaymentManager
 
     /// <summary>
     /// A second call only reconnects, and only when products never loaded. Handlers are added once,
-    /// on the first call, so repeat calls do not double-subscribe.
+    /// on the first call (even before its connection answers), so repeat calls do not
+    /// double-subscribe. The setup handler unsubscribes itself, so each reconnect adds it again.
     /// </summary>
     public void Init()
     {
-        if(_isInitialized)
+        if(_googleInAppProductTable != null)
         {
             if(_isLoaded == false)
             {
+               AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnBillingConnected;
+               AndroidInAppPurchaseManager.ActionBillingSetupFinished += OnBillingConnected;
                AndroidInAppPurchaseManager.Client.Connect();
             }
 
@@ -143,14 +146,19 @@ public class AndroidPaymentManager : IPaymentManager
     }
 
     /// <summary>
-    /// While a purchase callback is pending, failure is reported to resultAction, but the restore
-    /// still runs.
+    /// While a purchase callback is pending, failure is reported to resultAction and the restore
+    /// does not run, so the pending callback is kept.
     /// </summary>
     public void Restore(Action<RestoreResult> resultAction = null, Action<RestoreProductParam> restoreAction = null)
     {
-        if(_paymentResultAction != null && resultAction != null)
+        if(_paymentResultAction != null)
         {
-            resultAction(new RestoreResult() { IsSuccess = false });
+            if(resultAction != null)
+            {
+                resultAction(new RestoreResult() { IsSuccess = false });
+            }
+
+            return;
         }
 
         // An empty or null purchase list counts as a successful restore with nothing to process.

@@ -148,13 +148,27 @@ public class SdkTests : IDisposable
         Shows("[Dialog] 결제 복구: 복구할게 없음");
         Click("PurchaseInit");
         Shows("[Dialog] 결제 초기화: 초기화 전의 상태: True");
+
+        // Billing unavailable at start: the init button connects again once it is available.
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        TestGame.Start("MainTestScene");
+        AndroidInAppPurchaseManager.Unavailable = true;
+        TestGame.Frames(5);
+        AndroidInAppPurchaseManager.Unavailable = false;
+        Click("PurchaseInit");
+        Shows("[Dialog] 결제 초기화: 초기화 전의 상태: False");
+        Assert.True(TestGame.WaitUntil(() => G.Pay.IsLoaded()));
     }
 
     [Fact]
     public void PaidPurchasesAreVerifiedByTheServerAndTheNonConsumableIsOwned()
     {
         TestServer.Start();
-        Open();
+        // Init pressed again before billing answered the first: each purchase is still handled once.
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        TestGame.Start("MainTestScene");
+        Click("PurchaseInit");
+        Assert.True(TestGame.WaitUntil(() => G.Pay.IsLoaded()));
         Net_ST.I.Connect(false, G.Pay);
         Assert.True(TestGame.WaitUntil(() => Net_ST.I.IsConnect()));
         bool joined = false;
@@ -163,6 +177,10 @@ public class SdkTests : IDisposable
 
         AndroidInAppPurchaseManager.MarkPaid(G.GameSettings.InAppProductTable["InAppProductConsumableTest"].GoogleSku);
         Click("ConsumablePurchase");
+        // Restore pressed while the purchase is still being handled fails and leaves the purchase to finish.
+        Assert.True(TestGame.WaitUntil(() => AndroidInAppPurchaseManager.Client.Inventory.Purchases.Count > 0));
+        Click("PurchaseRestore");
+        Shows("[Dialog] 결제 복구: 실패");
         Shows("consumable_test 결제: 성공");
         Click("CheckPurchase");
         Shows("구매되지 않음");

@@ -1,6 +1,7 @@
 // Stand-in for Stan's Assets Android Native's Google Play billing (AndroidInAppPurchaseManager and its client,
 // inventory and result types). The store answers unpaid: a purchase ends as not paid and nothing is owned, unless a
-// test's own call to MarkPaid(sku) lets the next purchase of that SKU go through. Events come on a later frame.
+// test's own call to MarkPaid(sku) lets the next purchase of that SKU go through (and its Unavailable switch makes
+// Connect fail). Events come on a later frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +40,7 @@ public class BillingResult
 {
     public const int BILLING_RESPONSE_RESULT_OK = 0;
     public const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
+    public const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
     public const int BILLING_RESPONSE_RESULT_ERROR = 6;
     public const int BILLING_RESPONSE_RESULT_ITEM_NOT_OWNED = 8;
 
@@ -92,6 +94,7 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
         SdkRunner.DeviceReset += () =>
         {
             PaidSkus.Clear();
+            Unavailable = false;
             ActionProductPurchased = null;
             ActionProductConsumed = null;
             ActionBillingSetupFinished = null;
@@ -110,6 +113,9 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
     {
         get { return Instance; }
     }
+
+    /// <summary>Tests only: while set, Connect answers that billing is unavailable (as on a device without Google Play).</summary>
+    public static bool Unavailable;
 
     /// <summary>Tests only: the next purchase of sku is paid (it is owned until consumed).</summary>
     public static void MarkPaid(string sku)
@@ -132,6 +138,11 @@ public class AndroidInAppPurchaseManager : SA.Common.Pattern.Singleton<AndroidIn
     {
         SdkRunner.Post(() =>
         {
+            if (Unavailable)
+            {
+                Raise(ActionBillingSetupFinished, new BillingResult { Response = BillingResult.BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE, Message = "Billing unavailable" });
+                return;
+            }
             _isConnected = true;
             Raise(ActionBillingSetupFinished, new BillingResult { Message = "Setup successful." });
         });
