@@ -838,10 +838,11 @@ public class GameSupportBase
     {
         try
         {
-            for (var i = _achievementSaveList.Count - 1; i >= 0; i--)
+            // Oldest first, so the changes replay in the order they were saved.
+            for (var count = _achievementSaveList.Count; count > 0; count--)
             {
-                var value = _achievementSaveList[i];
-                _achievementSaveList.RemoveAt(i);
+                var value = _achievementSaveList[0];
+                _achievementSaveList.RemoveAt(0);
 
                 Debug.Log("Test: 업적로드: " + value.Key + ", " + value.Value);
                 SetAchievementValue(value);
@@ -947,11 +948,13 @@ public class GameSupportBase
     {
     }
 
-    public IEnumerator ProcessShowLeaderboardUi(Action<bool> resultAction = null)
+    public IEnumerator ProcessShowLeaderboardUi(string key, Action<bool> resultAction = null)
     {
         bool? isSuccess = null;
-        ShowAchievementsUi(result =>
+        G.Platform.CheckLogin(G.Platform.GameType, result =>
         {
+            if (result)
+                ShowLeaderboardUi(key);
             isSuccess = result;
         });
 

@@ -132,6 +132,10 @@ public class SdkTests : IDisposable
         Click("TestLeaderBoardScore");
         Click("ShowLeaderBoard");
         Shows("[GooglePlay] leaderboard UI " + s.LeaderboardTable["LeaderboardId"].GoogleId + ": best 50000");
+        bool? shown = null;
+        G.Platform.StartCoroutine(game.ProcessShowLeaderboardUi("LeaderboardId", r => shown = r));
+        Shows("[GooglePlay] leaderboard UI " + s.LeaderboardTable["LeaderboardId"].GoogleId);
+        Assert.True(TestGame.WaitUntil(() => shown == true));
     }
 
     [Fact]
