@@ -115,8 +115,8 @@ public class IosPaymentManager : IPaymentManager
         _restoreResultAction = resultAction;
         _restoreAction = restoreAction;
 
-        // A restore can bring several transactions, but the handler unsubscribes after the first,
-        // so later restored items go unhandled unless it is subscribed again.
+        // A restore can bring several transactions, so the handler stays subscribed for restored
+        // ones; both handlers added here are removed in OnRestoreComplete.
         SA.IOSNative.StoreKit.PaymentManager.OnTransactionComplete += OnTransactionComplete;
         SA.IOSNative.StoreKit.PaymentManager.OnRestoreComplete += OnRestoreComplete;
         SA.IOSNative.StoreKit.PaymentManager.Instance.RestorePurchases();
@@ -124,6 +124,9 @@ public class IosPaymentManager : IPaymentManager
 
     void OnRestoreComplete(SA.IOSNative.StoreKit.RestoreResult res)
     {
+        SA.IOSNative.StoreKit.PaymentManager.OnRestoreComplete -= OnRestoreComplete;
+        SA.IOSNative.StoreKit.PaymentManager.OnTransactionComplete -= OnTransactionComplete;
+
         if (BuildSettings.Build == BuildType.Test)
         {
             if (res.IsSucceeded)
@@ -157,7 +160,11 @@ public class IosPaymentManager : IPaymentManager
 
     private IEnumerator ProcessTransactionComplete(PurchaseResult result)
     {
-        SA.IOSNative.StoreKit.PaymentManager.OnTransactionComplete -= OnTransactionComplete;
+        // A buy's subscription ends with its transaction; a restore's ends in OnRestoreComplete.
+        if (result.State != PurchaseState.Restored)
+        {
+            SA.IOSNative.StoreKit.PaymentManager.OnTransactionComplete -= OnTransactionComplete;
+        }
 
         if (BuildSettings.Build == BuildType.Test)
         {
