@@ -42,9 +42,9 @@ public class TapjoyManager : MonoBehaviour
     private IEnumerator ProcessCheckConnect()
     {
         CheckConnect();
-        // Waits one frame at a time with no timeout; if the connection never succeeds the
-        // coroutine never ends.
-        while (!Tapjoy.IsConnected)
+        // Waits one frame at a time, giving up after 10 seconds if the connection never succeeds.
+        var timeout = Time.unscaledTime + 10f;
+        while (!Tapjoy.IsConnected && Time.unscaledTime < timeout)
         {
             yield return null;
         }
@@ -59,7 +59,8 @@ public class TapjoyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows a loading popup until the placement content is shown, then destroys it.
+    /// Shows a loading popup until the placement content is shown or the wait for it gives up, then
+    /// destroys it.
     /// </summary>
     public IEnumerator ProcessShowPlacement(Transform _parent)
     {
@@ -104,9 +105,21 @@ public class TapjoyManager : MonoBehaviour
             TjPlacement.RequestContent();
 
             Debug.Log("Tapjoy TjPlacement RequestContent");
-            // Polls every frame until content is ready, with no timeout.
+            // Polls every frame until content is ready. After 10 seconds (no content, offline or not
+            // connected) it ends without showing, so the callback still fires.
+            var timeout = Time.unscaledTime + 10f;
             while (!TjPlacement.IsContentReady())
             {
+                if (timeout <= Time.unscaledTime)
+                {
+                    if (endCallback != null)
+                    {
+                        endCallback();
+                    }
+
+                    yield break;
+                }
+
                 yield return null;
             }
         }
@@ -173,7 +186,7 @@ public class TapjoyManager : MonoBehaviour
 
         G.EventSystem.Trigger(new OnSpendTapjoyCurrency
         {
-            PlacementName = TjPlacement.GetName(),
+            PlacementName = TjPlacement != null ? TjPlacement.GetName() : G.AdsSettings.AndroidTapjoyPlacementName,
             CurrencyName = currencyName,
             Balance = _spendJewel
         });
