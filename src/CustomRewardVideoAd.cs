@@ -52,11 +52,11 @@ public class CustomRewardVideoAd
         _rewardVideoAdObject.OnAdRewarded += OnAdRewarded;
         _rewardVideoAdObject.OnAdStarted += OnAdStarted;
 
-        Load();
-
-        // This overwrites the Loading set by Load, so a pending load does not block another Load
+        // Set before Load, so the Loading set by Load stays and a pending load blocks another Load
         // call.
         State = AdState.Initialized;
+
+        Load();
     }
 
     private void OnAdStarted(object sender, System.EventArgs eventArgs)
@@ -199,6 +199,9 @@ public class CustomRewardVideoAd
 
         if (_isShowing)
         {
+            // Another show is in progress, so this request reports no reward at once.
+            rewardedAction(false);
+
             G.EventSystem.Trigger(new OnShowAd
             {
                 Type = AdsType.RewardVideo,
