@@ -37,6 +37,11 @@ public class AndroidNativeObject : MonoBehaviour
         else
         {
             ReceiveInstallReferrerString(null);
+
+            if (callbackAction != null)
+            {
+                callbackAction(null);
+            }
         }
     }
 

@@ -163,13 +163,13 @@ public class CustomFbNativeAd
             Debug.Log("Native ad start load");
         }
 
-        // Gives up after 10 seconds of game time and disposes the request. Time.time is scaled, so
-        // a paused time scale never times out.
+        // Gives up when the load fails or after 10 seconds of game time, and disposes the request.
+        // Time.time is scaled, so a paused time scale never times out.
         var timeout = Time.time + 10f;
 
-        while (isLoaded == null)
+        while (isLoaded != true)
         {
-            if (timeout <= Time.time)
+            if (timeout <= Time.time || isLoaded == false)
             {
                 if (loadedAction != null)
                     loadedAction(false, null);
@@ -228,8 +228,7 @@ public class CustomFbNativeAd
 
         _loadedAdList.Add(info);
 
-        // isLoaded can be false here when the load failed, yet the Info is still cached and passed
-        // on.
+        // Only a loaded ad gets this far, so isLoaded is true here.
         if (loadedAction != null)
             loadedAction(isLoaded.Value, info);
     }

@@ -40,11 +40,11 @@ public class CustomInterstitialAd
 
         IsInitialized = true;
 
-        // Load sets Loading, and then State is overwritten with Initialized. A later Load can
-        // therefore start a second request while this one is pending.
-        Load();
-
+        // Initialized is set before Load, so the Loading set by Load stays and a later Load does
+        // not start a second request while this one is pending.
         State = AdState.Initialized;
+
+        Load();
     }
 
     private void OnAdOpening(object sender, System.EventArgs eventArgs)

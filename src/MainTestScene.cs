@@ -27,8 +27,8 @@ public class MainTestScene : MonoBehaviour
     public UIButton GameCenterLoginButton;
 
     /// <summary>
-    /// Ids of scheduled local notifications, filled once in Awake; notifications scheduled later
-    /// from this screen are not added here.
+    /// Ids of scheduled local notifications, filled in Awake; notifications scheduled later from
+    /// this screen are added here.
     /// </summary>
     private List<int> _localNotifications = new List<int>();
 
@@ -354,7 +354,7 @@ public class MainTestScene : MonoBehaviour
         Debug.Log("OnLocalNotificationButtonClicked");
 
         var after = 7;
-        NotificationManager.ScheduleLocalNotification("푸시 Title", "푸시 Message", after);
+        _localNotifications.Add(NotificationManager.ScheduleLocalNotification("푸시 Title", "푸시 Message", after));
         G.ShowNativeDialog("로컬 푸시", string.Format("{0}초뒤 푸시 예약됨", after));
     }
 
@@ -362,8 +362,7 @@ public class MainTestScene : MonoBehaviour
     {
         Debug.Log("OnLocalNotificationButtonClicked");
 
-        // The list is empty when nothing was scheduled at Awake, even if this screen scheduled
-        // notifications since.
+        // The list is empty when nothing was scheduled at Awake or from this screen since.
         if (_localNotifications.Count == 0)
         {
             G.ShowNativeDialog("로컬 푸시", "예약된 로컬푸시가 없습니다.");
