@@ -227,6 +227,13 @@ public class SdkTests : IDisposable
         Shows("[Dialog] 리워드 동영상 광고: 성공");
         Assert.Equal(2, filled);
         Assert.Equal(1, rewarded);
+
+        // A second show asked for while one is up answers no reward at once; the first still rewards.
+        Assert.True(TestGame.WaitUntil(() => G.Ads.RewardVideoAd.State == CustomRewardVideoAd.AdState.Loaded));
+        Click("RewardVideoAd");
+        Click("RewardVideoAd");
+        Shows("[Dialog] 리워드 동영상 광고: 실패");
+        Shows("[Dialog] 리워드 동영상 광고: 성공");
     }
 
     [Fact]
@@ -251,10 +258,23 @@ public class SdkTests : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_TAPJOY_OFFER", "30");
         Open();
+        // Currency earned before this start (Tapjoy keeps it) is spent by a check before any wall is shown.
+        Click("TapjoyCheck");
+        Assert.True(TestGame.WaitUntil(() => TapjoyUnity.Tapjoy.IsConnected));
+        typeof(TapjoyUnity.Tapjoy).GetField("_balance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 20);
+        Click("TapjoyCheck");
+        Shows("[Dialog] 탭조이 차감: 20Jewel");
         Click("Tapjoy");
         Shows("[Dialog] 탭조이 차감: 30Jewel");
         Click("TapjoyCheck");
         Shows("[Tapjoy] spent 0 Jewel");
+
+        // No offerwall content: the wait gives up and the loading popup goes.
+        StandIns.SdkSettings.NoFill = true;
+        G.TapjoyManager.StartCoroutine(G.TapjoyManager.ProcessShowPlacement(GameObject.Find("UI Root").transform));
+        Assert.NotNull(GameObject.Find("UI Root/PopupLoading(Clone)"));
+        TestGame.Frames(600);
+        Assert.Null(GameObject.Find("UI Root/PopupLoading(Clone)"));
     }
 
     [Fact]
