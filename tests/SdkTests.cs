@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,10 @@ public class SdkTests : IDisposable
         Click("TestLeaderBoardScore");
         Click("ShowLeaderBoard");
         Shows("[GooglePlay] leaderboard UI " + s.LeaderboardTable["LeaderboardId"].GoogleId + ": best 50000");
+        bool? shown = null;
+        G.Platform.StartCoroutine(game.ProcessShowLeaderboardUi("LeaderboardId", r => shown = r));
+        Shows("[GooglePlay] leaderboard UI " + s.LeaderboardTable["LeaderboardId"].GoogleId);
+        Assert.True(TestGame.WaitUntil(() => shown == true));
     }
 
     [Fact]
@@ -148,13 +153,27 @@ public class SdkTests : IDisposable
         Shows("[Dialog] 결제 복구: 복구할게 없음");
         Click("PurchaseInit");
         Shows("[Dialog] 결제 초기화: 초기화 전의 상태: True");
+
+        // Billing unavailable at start: the init button connects again once it is available.
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        TestGame.Start("MainTestScene");
+        AndroidInAppPurchaseManager.Unavailable = true;
+        TestGame.Frames(5);
+        AndroidInAppPurchaseManager.Unavailable = false;
+        Click("PurchaseInit");
+        Shows("[Dialog] 결제 초기화: 초기화 전의 상태: False");
+        Assert.True(TestGame.WaitUntil(() => G.Pay.IsLoaded()));
     }
 
     [Fact]
     public void PaidPurchasesAreVerifiedByTheServerAndTheNonConsumableIsOwned()
     {
         TestServer.Start();
-        Open();
+        // Init pressed again before billing answered the first: each purchase is still handled once.
+        typeof(G).GetProperty("IsInitialized").GetSetMethod(true).Invoke(null, new object[] { false });
+        TestGame.Start("MainTestScene");
+        Click("PurchaseInit");
+        Assert.True(TestGame.WaitUntil(() => G.Pay.IsLoaded()));
         Net_ST.I.Connect(false, G.Pay);
         Assert.True(TestGame.WaitUntil(() => Net_ST.I.IsConnect()));
         bool joined = false;
@@ -163,6 +182,10 @@ public class SdkTests : IDisposable
 
         AndroidInAppPurchaseManager.MarkPaid(G.GameSettings.InAppProductTable["InAppProductConsumableTest"].GoogleSku);
         Click("ConsumablePurchase");
+        // Restore pressed while the purchase is still being handled fails and leaves the purchase to finish.
+        Assert.True(TestGame.WaitUntil(() => AndroidInAppPurchaseManager.Client.Inventory.Purchases.Count > 0));
+        Click("PurchaseRestore");
+        Shows("[Dialog] 결제 복구: 실패");
         Shows("consumable_test 결제: 성공");
         Click("CheckPurchase");
         Shows("구매되지 않음");
@@ -204,6 +227,13 @@ public class SdkTests : IDisposable
         Shows("[Dialog] 리워드 동영상 광고: 성공");
         Assert.Equal(2, filled);
         Assert.Equal(1, rewarded);
+
+        // A second show asked for while one is up answers no reward at once; the first still rewards.
+        Assert.True(TestGame.WaitUntil(() => G.Ads.RewardVideoAd.State == CustomRewardVideoAd.AdState.Loaded));
+        Click("RewardVideoAd");
+        Click("RewardVideoAd");
+        Shows("[Dialog] 리워드 동영상 광고: 실패");
+        Shows("[Dialog] 리워드 동영상 광고: 성공");
     }
 
     [Fact]
@@ -228,10 +258,23 @@ public class SdkTests : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_TAPJOY_OFFER", "30");
         Open();
+        // Currency earned before this start (Tapjoy keeps it) is spent by a check before any wall is shown.
+        Click("TapjoyCheck");
+        Assert.True(TestGame.WaitUntil(() => TapjoyUnity.Tapjoy.IsConnected));
+        typeof(TapjoyUnity.Tapjoy).GetField("_balance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 20);
+        Click("TapjoyCheck");
+        Shows("[Dialog] 탭조이 차감: 20Jewel");
         Click("Tapjoy");
         Shows("[Dialog] 탭조이 차감: 30Jewel");
         Click("TapjoyCheck");
         Shows("[Tapjoy] spent 0 Jewel");
+
+        // No offerwall content: the wait gives up and the loading popup goes.
+        StandIns.SdkSettings.NoFill = true;
+        G.TapjoyManager.StartCoroutine(G.TapjoyManager.ProcessShowPlacement(GameObject.Find("UI Root").transform));
+        Assert.NotNull(GameObject.Find("UI Root/PopupLoading(Clone)"));
+        TestGame.Frames(600);
+        Assert.Null(GameObject.Find("UI Root/PopupLoading(Clone)"));
     }
 
     [Fact]
