@@ -117,12 +117,15 @@ public class ScriptPopupLogin : MonoBehaviour, MonoBehaviour_Event
 
         m_id = m_textbox_id.GetComponent<UIInput>().value;
         m_pass = m_textbox_pass.GetComponent<UIInput>().value;
+        // 저장된 패스워드는 이미 해시
+        if (string.IsNullOrEmpty(m_pass) || m_pass != Net_ST.I.LOADTEXT("SAVED_PASS", string.Empty))
+            m_pass = Net_ST.I.GetHash(m_pass).ToString();
 
         if (!string.IsNullOrEmpty(m_uid) && (m_uid.Length >= 24)
             && m_textbox_id.GetComponent<UIInput>().value == Net_ST.I.LOADTEXT("SAVED_ID", string.Empty))
         {            
             // 아이디 찾기 없이 로그인 완료
-            Net_ST.I.Call_Login(this, m_uid, Net_ST.I.GetHash(m_pass).ToString(), "android_free");
+            Net_ST.I.Call_Login(this, m_uid, m_pass, "android_free");
             m_UI_SATATE = UI_STATE.CALL_LOGIN;            
         }
         else

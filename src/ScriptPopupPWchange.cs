@@ -63,7 +63,7 @@ public class ScriptPopupPWchange : MonoBehaviour, MonoBehaviour_Event
 			bool _is_save_id = (Net_ST.I.LOADTEXT("IS_SAVE_ID", "true") == "true");
 			Net_ST.I.SAVETEXT("SAVED_UID", _is_save_id ? m_uid : string.Empty);
 			Net_ST.I.SAVETEXT("SAVED_ID", _is_save_id ? m_id : string.Empty);
-			Net_ST.I.SAVETEXT("SAVED_PASS", _is_save_id ? m_pass1 : string.Empty);
+			Net_ST.I.SAVETEXT("SAVED_PASS", _is_save_id ? Net_ST.I.GetHash(m_pass1).ToString() : string.Empty);
 
 			m_title.Login_Sucess((MSG_paser)m_myData);
 			break;

@@ -521,7 +521,8 @@ public class PopupTests
         Assert.Equal("bob1", login.transform.Find("Input_ID").GetComponent<UIInput>().value);
     }
 
-    // Login with ID and password: unknown ID, wrong password, then a good login closes the popup (slip 1) and saves the ID.
+    // Login with ID and password: unknown ID, wrong password, then a good login closes the popup (slip 1) and saves the ID
+    // and the password's hash (never the password), with which the next login goes through untyped.
     [Fact]
     public void Login_UnknownWrongThenGood()
     {
@@ -541,7 +542,10 @@ public class PopupTests
         Click(login, "Btn_Login");
         Gone("PopupLogin");
         Assert.Equal("dave", Net_ST.I.LOADTEXT("SAVED_ID", ""));
-        Assert.Equal("pw12", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+        Assert.Equal(Net_ST.I.GetHash("pw12").ToString(), Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+        Show("Show_Login");
+        Click(Open("PopupLogin"), "Btn_Login");
+        Gone("PopupLogin");
     }
 
     // Password reset: question, answer, new password, logged in; one login popup at most (slip 2).
@@ -568,7 +572,7 @@ public class PopupTests
         Type(pw, "Group_NewPass/Input_Pass2", "new1");
         Click(pw, "Group_NewPass/Btn_Change");
         Ok("패스워드 변경 성공");
-        Assert.Equal("new1", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+        Assert.Equal(Net_ST.I.GetHash("new1").ToString(), Net_ST.I.LOADTEXT("SAVED_PASS", ""));
         Click(pw, "Btn_Back");
         Gone("PopupPWchange");
         TestGame.Frames(5);
