@@ -221,6 +221,10 @@ public class ScriptPopupInvenDetail : MonoBehaviour, MonoBehaviour_Event
     }
     public void Click_Sell()
     {
+        if (m_UI_SATATE != UI_STATE.READY_TOUCH)
+        {
+            return;
+        }
         if (!m_group_control.activeInHierarchy)
         {
             m_button_use.SetActive(false);

@@ -367,13 +367,13 @@ public class PopupTests
     public void Bag_ItemsGaugeDetailSell()
     {
         Ready();
-        Net_ST.I.Call_InvenBuy(Main, "101:2");          // + 1 from the first day's attendance
+        Net_ST.I.Call_InvenBuy(Main, "101:3");          // + 1 from the first day's attendance
         TestGame.Frames(20);
         Show("Show_Inven");
         GameObject bag = Open("PopupInven");
         Assert.True(TestGame.WaitUntil(() => bag.transform.Find("ScrollView/Table/Item_힌트") != null));
         Assert.Equal("1/20", Text(bag, "Gage/label_공간_수치"));
-        Assert.Equal("3", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
+        Assert.Equal("4", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
         Click(bag, "ScrollView/Table/Item_힌트");
         GameObject detail = Open("PopupInvenDetail");
         Assert.Equal("힌트", Text(detail, "Label_Name"));
@@ -382,15 +382,18 @@ public class PopupTests
         Assert.Equal("2", Text(detail, "Group_Control/Label_SellCount"));
         Assert.Equal("100", Text(detail, "Group_Control/Sell_Gold/Label_금액"));
         Click(detail, "Btn_Sell");
+        Click(detail, "Btn_Sell");                      // a second tap while the sale is on its way sells nothing more
         Gone("PopupInvenDetail");
-        Assert.True(TestGame.WaitUntil(() => Text(bag, "ScrollView/Table/Item_힌트/Label_갯수") == "1"));
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 1000 - 300 + 50 * 2));
+        Assert.Equal("2", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
         Click(bag, "ScrollView/Table/Item_힌트");
         detail = Open("PopupInvenDetail");
         Click(detail, "Btn_Sell");
+        Click(detail, "Group_Control/Btn_Right");
         Click(detail, "Btn_Sell");
         Gone("PopupInvenDetail");
         Assert.True(TestGame.WaitUntil(() => Text(bag, "Gage/label_공간_수치") == "0/20"));
-        Assert.Equal(1000 - 200 + 50 * 3, Net_ST.I.INVEN_GOLD);
+        Assert.Equal(1000 - 300 + 50 * 4, Net_ST.I.INVEN_GOLD);
     }
 
     [Fact]
