@@ -73,6 +73,9 @@ public class ScriptPopupLeaveAccount : MonoBehaviour, MonoBehaviour_Event
                     case "ok":
                         STM.I.PopupOk(this, transform, "탈퇴 완료", "게임 초기화면으로 이동합니다.", "CallBack", "ok_프로그램리셋");
                         break;
+                    default:
+                        m_UI_SATATE = UI_STATE.READY_TOUCH;
+                        break;
                 }
                 break;
             default:
