@@ -153,9 +153,9 @@ public class ScriptPopupBannerBig : MonoBehaviour,MonoBehaviour_Event
 				obj_banner.m_link_img = _msg.NextToken();
 				obj_banner.m_link_move = _msg.NextToken();
 
-				// Hidden banners are dropped before they are added to the dictionary, and an image
-				// link that repeats would throw on Add.
-				if(m_ignoreList.Contains(obj_banner.m_link_img))
+				// Hidden banners are dropped before they are added to the dictionary, and so is an
+				// image link that repeats, as it would throw on Add.
+				if(m_ignoreList.Contains(obj_banner.m_link_img) || eventImage.ContainsKey(obj_banner.m_link_img))
 					continue;
 
 				m_dicProduct.Add(obj_banner.m_link_img);

@@ -258,6 +258,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
 
     private void OnDestroy()
     {
+        G.EventSystem.UnregisterListenerAll(this);
         Singleton<GameManager>.Instance.shopPause = false;
     }
     public void SetLayout()
@@ -537,9 +538,10 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                     yield break;
                 }
 
-                texture.mainTexture = www.texture;
+                Texture2D _texture = www.texture;
+                texture.mainTexture = _texture;
                 this.m_tableRepaint = true;
-                Net_ST.I.eventImage.Add(url, www.texture);
+                Net_ST.I.eventImage[url] = _texture;
             }
             yield return new WaitForEndOfFrame();
         }

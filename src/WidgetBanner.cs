@@ -218,15 +218,16 @@ public class WidgetBanner : MonoBehaviour, MonoBehaviour_Event
 
                 // 텍스쳐 생성
                 UITexture texture = target.transform.Find("poster").gameObject.GetComponent<UITexture>();
-                texture.mainTexture = www.texture;
-                target.GetComponent<UISprite>().height = www.texture.height;
-                target.GetComponent<BoxCollider>().size = new Vector3(target.GetComponent<BoxCollider>().size.x, www.texture.height, 0);
+                Texture2D _texture = www.texture;
+                texture.mainTexture = _texture;
+                target.GetComponent<UISprite>().height = _texture.height;
+                target.GetComponent<BoxCollider>().size = new Vector3(target.GetComponent<BoxCollider>().size.x, _texture.height, 0);
                 target.SetActive(true);
                 m_tableRepaint = true;
 
                 // The cache is shared through Net_ST and keyed by URL, so later refreshes take the
                 // branch above.
-                Net_ST.I.eventImage.Add(url, www.texture);
+                Net_ST.I.eventImage[url] = _texture;
             }
             yield return new WaitForEndOfFrame();
         }
