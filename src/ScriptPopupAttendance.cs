@@ -153,8 +153,9 @@ public class ScriptPopupAttendance : MonoBehaviour,MonoBehaviour_Event
 				r_count.enabled = total > 1;
 				r_count.text = "x"+total;
 			}
-			catch (System.Exception)
+			catch (System.Exception e)
 			{
+				Debug.LogWarning("출석보상 에러:" + e.Message);
 			}
 		}
 	}

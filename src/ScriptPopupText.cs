@@ -64,7 +64,10 @@ public class ScriptPopupText : MonoBehaviour
 		}
 		this.Close();
 		this.m_Ok_return = this.m_Ok_return + "|" + this.m_textInput.GetComponent<UIInput>().value;
-		this.eventBtn.Execute();
+		if (this.eventBtn != null)
+		{
+			this.eventBtn.Execute();
+		}
 	}
 	public void Close()
 	{
