@@ -367,13 +367,13 @@ public class PopupTests
     public void Bag_ItemsGaugeDetailSell()
     {
         Ready();
-        Net_ST.I.Call_InvenBuy(Main, "101:2");          // + 1 from the first day's attendance
+        Net_ST.I.Call_InvenBuy(Main, "101:3");          // + 1 from the first day's attendance
         TestGame.Frames(20);
         Show("Show_Inven");
         GameObject bag = Open("PopupInven");
         Assert.True(TestGame.WaitUntil(() => bag.transform.Find("ScrollView/Table/Item_힌트") != null));
         Assert.Equal("1/20", Text(bag, "Gage/label_공간_수치"));
-        Assert.Equal("3", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
+        Assert.Equal("4", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
         Click(bag, "ScrollView/Table/Item_힌트");
         GameObject detail = Open("PopupInvenDetail");
         Assert.Equal("힌트", Text(detail, "Label_Name"));
@@ -382,15 +382,18 @@ public class PopupTests
         Assert.Equal("2", Text(detail, "Group_Control/Label_SellCount"));
         Assert.Equal("100", Text(detail, "Group_Control/Sell_Gold/Label_금액"));
         Click(detail, "Btn_Sell");
+        Click(detail, "Btn_Sell");                      // a second tap while the sale is on its way sells nothing more
         Gone("PopupInvenDetail");
-        Assert.True(TestGame.WaitUntil(() => Text(bag, "ScrollView/Table/Item_힌트/Label_갯수") == "1"));
+        Assert.True(TestGame.WaitUntil(() => Net_ST.I.INVEN_GOLD == 1000 - 300 + 50 * 2));
+        Assert.Equal("2", Text(bag, "ScrollView/Table/Item_힌트/Label_갯수"));
         Click(bag, "ScrollView/Table/Item_힌트");
         detail = Open("PopupInvenDetail");
         Click(detail, "Btn_Sell");
+        Click(detail, "Group_Control/Btn_Right");
         Click(detail, "Btn_Sell");
         Gone("PopupInvenDetail");
         Assert.True(TestGame.WaitUntil(() => Text(bag, "Gage/label_공간_수치") == "0/20"));
-        Assert.Equal(1000 - 200 + 50 * 3, Net_ST.I.INVEN_GOLD);
+        Assert.Equal(1000 - 300 + 50 * 4, Net_ST.I.INVEN_GOLD);
     }
 
     [Fact]
@@ -521,7 +524,8 @@ public class PopupTests
         Assert.Equal("bob1", login.transform.Find("Input_ID").GetComponent<UIInput>().value);
     }
 
-    // Login with ID and password: unknown ID, wrong password, then a good login closes the popup (slip 1) and saves the ID.
+    // Login with ID and password: unknown ID, wrong password, then a good login closes the popup (slip 1) and saves the ID
+    // and the password's hash (never the password), with which the next login goes through untyped.
     [Fact]
     public void Login_UnknownWrongThenGood()
     {
@@ -541,7 +545,10 @@ public class PopupTests
         Click(login, "Btn_Login");
         Gone("PopupLogin");
         Assert.Equal("dave", Net_ST.I.LOADTEXT("SAVED_ID", ""));
-        Assert.Equal("pw12", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+        Assert.Equal(Net_ST.I.GetHash("pw12").ToString(), Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+        Show("Show_Login");
+        Click(Open("PopupLogin"), "Btn_Login");
+        Gone("PopupLogin");
     }
 
     // Password reset: question, answer, new password, logged in; one login popup at most (slip 2).
@@ -568,7 +575,7 @@ public class PopupTests
         Type(pw, "Group_NewPass/Input_Pass2", "new1");
         Click(pw, "Group_NewPass/Btn_Change");
         Ok("패스워드 변경 성공");
-        Assert.Equal("new1", Net_ST.I.LOADTEXT("SAVED_PASS", ""));
+        Assert.Equal(Net_ST.I.GetHash("new1").ToString(), Net_ST.I.LOADTEXT("SAVED_PASS", ""));
         Click(pw, "Btn_Back");
         Gone("PopupPWchange");
         TestGame.Frames(5);
