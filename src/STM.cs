@@ -119,7 +119,7 @@ public class STM
     public GameObject PopupEyecatch(Transform _parent, bool _IsFadeOut, string _moveScene = null)
     {
         // Resources.Load returns null for a missing path, and Instantiate then throws.
-        GameObject _obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupEyeCatch")) as GameObject;
+        GameObject _obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupEyeCatch"));
         _obj.SetActive(true);
         _obj.transform.parent = _parent;
         // Scale is reapplied after parenting so the popup uses the parent's local scale.
@@ -131,7 +131,7 @@ public class STM
 
     public GameObject PopupLoading(Transform _parent)
     {
-        GameObject _obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupLoading")) as GameObject;
+        GameObject _obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupLoading"));
         _obj.SetActive(true);
         _obj.transform.parent = _parent;
         _obj.transform.localScale = _parent.localScale;
@@ -141,7 +141,7 @@ public class STM
 
     public GameObject FlyItem(MonoBehaviour _sender, Vector3 _pos_start, Vector3 _pos_end, string _item_id, EventDelegate _end_ED)
     {
-        GameObject _obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/FlyItem")) as GameObject;
+        GameObject _obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/FlyItem"));
         _obj.SetActive(true);
         _obj.transform.parent = _sender.transform;
         _obj.transform.localScale = _sender.transform.localScale;
@@ -158,7 +158,7 @@ public class STM
     public GameObject PopupExit(MonoBehaviour _sender, Transform _parent, string _title, string _text, string _Ok_method, string _Ok_return, string _Cancel_method = null, string _Cancel_return = null, ScriptPopupExit.POPUP_TYPE _view_type = ScriptPopupExit.POPUP_TYPE.EXIT)
     {
         // 신규 팝업 생성
-        GameObject _new_popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupExit")) as GameObject;
+        GameObject _new_popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupExit"));
 
         // 버튼 세팅
         _new_popup_obj.GetComponent<ScriptPopupExit>().init_yes_no(_sender, _Ok_method, _Ok_return, _Cancel_method, _Cancel_return, _title, _text, _view_type);
@@ -177,7 +177,7 @@ public class STM
     public GameObject PopupOk(MonoBehaviour _sender, Transform _parent, string _title, string _text, string _Ok_method = null, string _Ok_return = null)
     {
         // 팝업 띄우기 --+
-        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk")) as GameObject;
+        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk"));
 
         // 확인 버튼 함수연결
         _popup_obj.GetComponent<ScriptPopupOk>().init_ok(_sender, _Ok_method, _Ok_return, _title, _text);
@@ -194,7 +194,7 @@ public class STM
     public GameObject PopupOk(MonoBehaviour _sender, Transform _parent, string _title, string _text, EventDelegate _ok_ED)
     {
         // 팝업 띄우기 --+
-        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk")) as GameObject;
+        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk"));
 
         // 확인 버튼 함수연결
         _popup_obj.GetComponent<ScriptPopupOk>().init_ok(_sender, _ok_ED, _title, _text);
@@ -211,7 +211,7 @@ public class STM
     public GameObject PopupYesNo(MonoBehaviour _sender, Transform _parent, string _title, string _text, string _Ok_method, string _Ok_return, string _Cancel_method = null, string _Cancel_return = null)
     {
         // 팝업 띄우기 --+
-        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk")) as GameObject;
+        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk"));
 
         // 확인 버튼 함수연결
         _popup_obj.GetComponent<ScriptPopupOk>().init_yes_no(_sender, _Ok_method, _Ok_return, _Cancel_method, _Cancel_return, _title, _text);
@@ -228,7 +228,7 @@ public class STM
     public GameObject PopupYesNo(MonoBehaviour _sender, Transform _parent, string _title, string _text, EventDelegate yes, EventDelegate no)
     {
         // 팝업 띄우기 --+
-        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk")) as GameObject;
+        GameObject _popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupOk"));
 
         // 확인 버튼 함수연결
         _popup_obj.GetComponent<ScriptPopupOk>().init_yes_no(_sender, yes, no, _title, _text);
@@ -245,7 +245,7 @@ public class STM
     public GameObject PopupText(MonoBehaviour _sender, Transform _parent, string _Ok_method, string _Ok_return, string _title, string _text = "", string _order = "", bool _isMultiLine = true)
     {
         // 신규 팝업 생성
-        GameObject _new_popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupText")) as GameObject;
+        GameObject _new_popup_obj = GameObject.Instantiate(Resources.Load<GameObject>("Prefabs/Ui_Popup/PopupText"));
 
         // 버튼 세팅
         _new_popup_obj.GetComponent<ScriptPopupText>().init_ok(_sender, _Ok_method, _Ok_return, _title, _text, _order, _isMultiLine);

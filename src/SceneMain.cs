@@ -935,7 +935,7 @@ public class SceneMain : MonoBehaviour, MonoBehaviour_Event
 		}
 		
 		// 팝업창 생성 처리
-		GameObject	go = Instantiate(_Prefab) as GameObject;
+		GameObject	go = Instantiate(_Prefab);
 		go.SetActive(true);
 		go.transform.parent	= m_PopupParent.transform;
 		// The popup takes the parent's scale so it matches the other popups under m_PopupParent.
