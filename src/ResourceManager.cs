@@ -23,8 +23,7 @@ public class ResourceManager : MonoBehaviour
 	{
 		try
 		{
-			string result = LoadFile<string>(filePath);
-			return result;
+			return LoadFile<string>(filePath);
 		}
 		catch(Exception exception)
 		{
@@ -159,8 +158,7 @@ public class ResourceManager : MonoBehaviour
 
 			if (downloader.isError == false)
 			{
-				Texture2D texture = texDl.texture;
-				request.Texture2D = texture;
+				request.Texture2D = texDl.texture;
 				request.IsLoaded = true;
 				yield break;
 			}

@@ -163,9 +163,7 @@ public class SceneCi : MonoBehaviour, MonoBehaviour_Event
         int d = (int)targetDay - (int)dt.DayOfWeek;
         if (d < 0) d = d + 7;
 
-        DateTime result = dt.AddDays(d).Date;
-
-        return result;
+        return dt.AddDays(d).Date;
     }
     /// <summary>
     /// Update
