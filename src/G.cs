@@ -199,9 +199,9 @@ public static class G
     private static void AttachCudlrServer()
     {
         var prefabCudlr = ResourceManager.LoadPrefab("Prefabs/CUDLR_Server");
-        var goLogCanvas = Object.Instantiate(prefabCudlr);
-        goLogCanvas.name = "_CudlrServer";
-        Object.DontDestroyOnLoad(goLogCanvas);
+        var goCudlrServer = Object.Instantiate(prefabCudlr);
+        goCudlrServer.name = "_CudlrServer";
+        Object.DontDestroyOnLoad(goCudlrServer);
     }
 
     /// <summary>
