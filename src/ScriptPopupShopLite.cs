@@ -120,22 +120,21 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                 switch (_msg.NextToken())
                 {
                     case "db":
-                        string text = _msg.NextToken();
-                        LitJson.JsonData jsonData = LitJson.JsonMapper.ToObject(text);
+                        string json = _msg.NextToken();
+                        LitJson.JsonData packages = LitJson.JsonMapper.ToObject(json);
                         this.DIC_JSON_PAKAGE_DB.Clear();
-                        int num = jsonData.Count;
-                        for (int i = 0; i < num; i++)
+                        for (int i = 0; i < packages.Count; i++)
                         {
-                            this.DIC_JSON_PAKAGE_DB.Add((string)jsonData[i]["pid"], jsonData[i]);
+                            this.DIC_JSON_PAKAGE_DB.Add((string)packages[i]["pid"], packages[i]);
                         }
 
                         this.SetLayout_pakage();
                         break;
 
                     default:
-                        GameObject gameObject = STM.I.PopupOk(this, base.transform, "패키지상품 정보 오류",
+                        GameObject popup = STM.I.PopupOk(this, base.transform, "패키지상품 정보 오류",
                             "패키지 정보 수신을 \r\n 실패했습니다.", "CallBack", "ok_패키지실패");
-                        gameObject.layer = 5;
+                        popup.layer = 5;
                         break;
                 }
 
@@ -166,10 +165,10 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                 this.m_UI_SATATE = ScriptPopupShopLite.UI_STATE.READY_TOUCH;
                 break;
             case MSG_TYPE.INVEN_BUY:
-                string a = _msg.NextToken();
-                if (a != "ok")
+                string result = _msg.NextToken();
+                if (result != "ok")
                 {
-                    STM.I.PopupOk(this, base.transform, "아이템 구입 실패", a + "로 아이템 구입을 \r\n 실패했습니다.", "CallBack",
+                    STM.I.PopupOk(this, base.transform, "아이템 구입 실패", result + "로 아이템 구입을 \r\n 실패했습니다.", "CallBack",
                         "ok_구입실패");
                 }
 
@@ -264,10 +263,10 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
     public void SetLayout()
     {
         this.m_tableRepaint = true;
-        foreach (GameObject current in this.m_dic_Items.Keys)
+        foreach (GameObject row in this.m_dic_Items.Keys)
         {
-            current.SetActive(false);
-            UnityEngine.Object.Destroy(current);
+            row.SetActive(false);
+            UnityEngine.Object.Destroy(row);
         }
 
         this.m_dic_Items.Clear();
@@ -278,87 +277,86 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
         });
         try
         {
-            Dictionary<int, LitJson.JsonData> dIC_JSON_PRICE_DB = Net_ST.I.DIC_JSON_PRICE_DB;
-            foreach (int current2 in dIC_JSON_PRICE_DB.Keys)
+            foreach (int itemId in Net_ST.I.DIC_JSON_PRICE_DB.Keys)
             {
-                int num = STM.I.Table_FindRow("item", 0, current2.ToString());
-                if (!(bool)dIC_JSON_PRICE_DB[current2]["is_buy"])
+                int itemRow = STM.I.Table_FindRow("item", 0, itemId.ToString());
+                if (!(bool)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["is_buy"])
                 {
                     continue;
                 }
 
-                if (num == -1)
+                if (itemRow == -1)
                 {
-                    Debug.LogWarning("Design_AttachSlot 에러 {서버와 클라간 아이템 테이블 불일치 [id:" + current2 + "]}");
+                    Debug.LogWarning("Design_AttachSlot 에러 {서버와 클라간 아이템 테이블 불일치 [id:" + itemId + "]}");
                     continue;
                 }
 
-                int num2 = 0;
-                int num3 = 0;
-                if ((int)dIC_JSON_PRICE_DB[current2]["buy_gem"] > 0)
+                int priceRow = 0;
+                int price = 0;
+                if ((int)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["buy_gem"] > 0)
                 {
-                    num3 = (int)dIC_JSON_PRICE_DB[current2]["buy_gem"];
-                    num2 = 1;
+                    price = (int)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["buy_gem"];
+                    priceRow = 1;
                 }
-                else if ((int)dIC_JSON_PRICE_DB[current2]["buy_gold"] > 0)
+                else if ((int)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["buy_gold"] > 0)
                 {
-                    num3 = (int)dIC_JSON_PRICE_DB[current2]["buy_gold"];
-                    num2 = 0;
+                    price = (int)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["buy_gold"];
+                    priceRow = 0;
                 }
-                else if ((int)dIC_JSON_PRICE_DB[current2]["buy_heart"] > 0)
+                else if ((int)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["buy_heart"] > 0)
                 {
-                    num3 = (int)dIC_JSON_PRICE_DB[current2]["buy_heart"];
-                    num2 = 2;
+                    price = (int)Net_ST.I.DIC_JSON_PRICE_DB[itemId]["buy_heart"];
+                    priceRow = 2;
                 }
                 else
                 {
                     continue;
                 }
-                GameObject gameObject;
-                if (list.Contains(STM.I.Table_Text("item", 1, num)))
+                GameObject go;
+                if (list.Contains(STM.I.Table_Text("item", 1, itemRow)))
                 {
-                    gameObject = UnityEngine.Object.Instantiate(this.m_RowBase_item);
-                    gameObject.transform.parent = this.m_shop_0_item_table.transform;
-                    gameObject.transform.localScale = this.m_shop_0_item_table.transform.localScale;
+                    go = UnityEngine.Object.Instantiate(this.m_RowBase_item);
+                    go.transform.parent = this.m_shop_0_item_table.transform;
+                    go.transform.localScale = this.m_shop_0_item_table.transform.localScale;
                 }
                 else
                 {
-                    gameObject = UnityEngine.Object.Instantiate(this.m_RowBase_item);
-                    gameObject.transform.parent = this.m_shop_0_item_table.transform;
-                    gameObject.transform.localScale = this.m_shop_0_item_table.transform.localScale;
+                    go = UnityEngine.Object.Instantiate(this.m_RowBase_item);
+                    go.transform.parent = this.m_shop_0_item_table.transform;
+                    go.transform.localScale = this.m_shop_0_item_table.transform.localScale;
                 }
 
-                string text = STM.I.Table_Text("item", 4, num);
-                string str = "NguiAtlas/" + STM.I.Table_Text("item", 2, num);
-                gameObject.name = "Item_" + text;
-                int num4 = 0;
+                string itemName = STM.I.Table_Text("item", 4, itemRow);
+                string resourcePath = "NguiAtlas/" + STM.I.Table_Text("item", 2, itemRow);
+                go.name = "Item_" + itemName;
+                int ownedCount = 0;
                 int j = 0;
                 int count = Net_ST.I.JSON_INVEN_NOW["item_list"].Count;
                 while (j < count)
                 {
-                    if ((int)Net_ST.I.JSON_INVEN_NOW["item_list"][j]["id"] == current2)
+                    if ((int)Net_ST.I.JSON_INVEN_NOW["item_list"][j]["id"] == itemId)
                     {
-                        num4 += (int)Net_ST.I.JSON_INVEN_NOW["item_list"][j]["count"];
+                        ownedCount += (int)Net_ST.I.JSON_INVEN_NOW["item_list"][j]["count"];
                     }
 
                     j++;
                 }
 
-                gameObject.transform.FindChild("Sprite_보유백판").gameObject.SetActive(num4 > 0);
-                gameObject.transform.FindChild("Sprite_보유백판").FindChild("Label_개수").GetComponent<UILabel>().text =
-                    num4.ToString();
-                gameObject.transform.FindChild("Sprite_아이콘").GetComponent<UISprite>().atlas =
-                    (Resources.Load(str, typeof(UIAtlas)) as UIAtlas);
-                gameObject.transform.FindChild("Sprite_아이콘").GetComponent<UISprite>().spriteName =
-                    STM.I.Table_Text("item", 3, num);
-                gameObject.transform.FindChild("Sprite_정보백판").FindChild("Label_아이템이름")
-                    .GetComponent<UILabel>().text = STM.I.Table_Text("item", 4, num);
-                gameObject.transform.FindChild("Sprite_금액백판").FindChild("Sprite_아이콘").GetComponent<UISprite>().
-                    spriteName = STM.I.Table_Text("item", 3, num2);
-                gameObject.transform.FindChild("Sprite_금액백판").FindChild("Label_금액").GetComponent<UILabel>().text =
-                    num3.ToString();
-                this.m_dic_Items.Add(gameObject, dIC_JSON_PRICE_DB[current2]);
-                gameObject.SetActive(true);
+                go.transform.FindChild("Sprite_보유백판").gameObject.SetActive(ownedCount > 0);
+                go.transform.FindChild("Sprite_보유백판").FindChild("Label_개수").GetComponent<UILabel>().text =
+                    ownedCount.ToString();
+                go.transform.FindChild("Sprite_아이콘").GetComponent<UISprite>().atlas =
+                    (Resources.Load(resourcePath, typeof(UIAtlas)) as UIAtlas);
+                go.transform.FindChild("Sprite_아이콘").GetComponent<UISprite>().spriteName =
+                    STM.I.Table_Text("item", 3, itemRow);
+                go.transform.FindChild("Sprite_정보백판").FindChild("Label_아이템이름")
+                    .GetComponent<UILabel>().text = STM.I.Table_Text("item", 4, itemRow);
+                go.transform.FindChild("Sprite_금액백판").FindChild("Sprite_아이콘").GetComponent<UISprite>().
+                    spriteName = STM.I.Table_Text("item", 3, priceRow);
+                go.transform.FindChild("Sprite_금액백판").FindChild("Label_금액").GetComponent<UILabel>().text =
+                    price.ToString();
+                this.m_dic_Items.Add(go, Net_ST.I.DIC_JSON_PRICE_DB[itemId]);
+                go.SetActive(true);
             }
         }
         catch (Exception ex)
@@ -370,61 +368,61 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
     public void SetLayout_pakage()
     {
         this.m_tableRepaint = true;
-        foreach (GameObject current in this.m_dic_Package.Keys)
+        foreach (GameObject row in this.m_dic_Package.Keys)
         {
-            current.SetActive(false);
-            UnityEngine.Object.Destroy(current);
+            row.SetActive(false);
+            UnityEngine.Object.Destroy(row);
         }
 
         this.m_dic_Package.Clear();
         try
         {
-            foreach (string current2 in this.DIC_JSON_PAKAGE_DB.Keys)
+            foreach (string pid in this.DIC_JSON_PAKAGE_DB.Keys)
             {
-                int num = 0;
-                int num2 = 0;
-                if ((int)this.DIC_JSON_PAKAGE_DB[current2]["buy_gem"] > 0)
+                int priceRow = 0;
+                int price = 0;
+                if ((int)this.DIC_JSON_PAKAGE_DB[pid]["buy_gem"] > 0)
                 {
-                    num2 = (int)this.DIC_JSON_PAKAGE_DB[current2]["buy_gem"];
-                    num = 1;
+                    price = (int)this.DIC_JSON_PAKAGE_DB[pid]["buy_gem"];
+                    priceRow = 1;
                 }
-                else if ((int)this.DIC_JSON_PAKAGE_DB[current2]["buy_gold"] > 0)
+                else if ((int)this.DIC_JSON_PAKAGE_DB[pid]["buy_gold"] > 0)
                 {
-                    num2 = (int)this.DIC_JSON_PAKAGE_DB[current2]["buy_gold"];
-                    num = 0;
+                    price = (int)this.DIC_JSON_PAKAGE_DB[pid]["buy_gold"];
+                    priceRow = 0;
                 }
-                else if ((int)this.DIC_JSON_PAKAGE_DB[current2]["buy_heart"] > 0)
+                else if ((int)this.DIC_JSON_PAKAGE_DB[pid]["buy_heart"] > 0)
                 {
-                    num2 = (int)this.DIC_JSON_PAKAGE_DB[current2]["buy_heart"];
-                    num = 2;
+                    price = (int)this.DIC_JSON_PAKAGE_DB[pid]["buy_heart"];
+                    priceRow = 2;
                 }
                 else
                 {
                     continue;
                 }
 
-                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_RowBase_event);
-                gameObject.transform.parent = this.m_shop_0_item_table.transform;
-                gameObject.transform.localScale = this.m_shop_0_item_table.transform.localScale;
-                gameObject.name = "Item_" + current2;
-                DateTime dateTime = DateTime.ParseExact((string)this.DIC_JSON_PAKAGE_DB[current2]["date_limite"],
+                GameObject go = UnityEngine.Object.Instantiate(this.m_RowBase_event);
+                go.transform.parent = this.m_shop_0_item_table.transform;
+                go.transform.localScale = this.m_shop_0_item_table.transform.localScale;
+                go.name = "Item_" + pid;
+                DateTime dateTime = DateTime.ParseExact((string)this.DIC_JSON_PAKAGE_DB[pid]["date_limite"],
                     "yyyy-MM-dd[HH]", CultureInfo.InvariantCulture, DateTimeStyles.None);
-                gameObject.transform.FindChild("Sprite_정보백판").FindChild("Label_상품이름").GetComponent<UILabel>().text
-                    = (string)this.DIC_JSON_PAKAGE_DB[current2]["name"];
-                gameObject.transform.FindChild("Sprite_정보백판").FindChild("Label_마감날짜").GetComponent<UILabel>().text
+                go.transform.FindChild("Sprite_정보백판").FindChild("Label_상품이름").GetComponent<UILabel>().text
+                    = (string)this.DIC_JSON_PAKAGE_DB[pid]["name"];
+                go.transform.FindChild("Sprite_정보백판").FindChild("Label_마감날짜").GetComponent<UILabel>().text
                     = dateTime.ToString("MM월 dd일 ") + "까지\r\n한정 판매 !!";
-                gameObject.transform.FindChild("Sprite_할인률").FindChild("Label_퍼센트").GetComponent<UILabel>().text =
-                    ((int)this.DIC_JSON_PAKAGE_DB[current2]["cost_per"]).ToString() + "%";
-                gameObject.transform.FindChild("Sprite_정보백판").FindChild("Label_상품이름").GetComponent<UILabel>().text
-                    = (string)this.DIC_JSON_PAKAGE_DB[current2]["name"];
-                gameObject.transform.FindChild("Sprite_금액백판").FindChild("Sprite_아이콘").GetComponent<UISprite>().
-                    spriteName = STM.I.Table_Text("item", 3, num);
-                gameObject.transform.FindChild("Sprite_금액백판").FindChild("Label_금액").GetComponent<UILabel>().text =
-                    num2.ToString();
-                base.StartCoroutine(this.TextureLoad(gameObject.GetComponent<UITexture>(),
-                    (string)this.DIC_JSON_PAKAGE_DB[current2]["img_url"]));
-                this.m_dic_Package.Add(gameObject, this.DIC_JSON_PAKAGE_DB[current2]);
-                gameObject.SetActive(true);
+                go.transform.FindChild("Sprite_할인률").FindChild("Label_퍼센트").GetComponent<UILabel>().text =
+                    ((int)this.DIC_JSON_PAKAGE_DB[pid]["cost_per"]).ToString() + "%";
+                go.transform.FindChild("Sprite_정보백판").FindChild("Label_상품이름").GetComponent<UILabel>().text
+                    = (string)this.DIC_JSON_PAKAGE_DB[pid]["name"];
+                go.transform.FindChild("Sprite_금액백판").FindChild("Sprite_아이콘").GetComponent<UISprite>().
+                    spriteName = STM.I.Table_Text("item", 3, priceRow);
+                go.transform.FindChild("Sprite_금액백판").FindChild("Label_금액").GetComponent<UILabel>().text =
+                    price.ToString();
+                base.StartCoroutine(this.TextureLoad(go.GetComponent<UITexture>(),
+                    (string)this.DIC_JSON_PAKAGE_DB[pid]["img_url"]));
+                this.m_dic_Package.Add(go, this.DIC_JSON_PAKAGE_DB[pid]);
+                go.SetActive(true);
             }
         }
         catch (Exception ex)
@@ -503,11 +501,11 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
             return;
         }
 
-        GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ShopDetail_Pakage);
-        gameObject.SetActive(true);
-        gameObject.transform.parent = base.transform;
-        gameObject.transform.localScale = base.transform.localScale;
-        gameObject.GetComponent<ScriptPopupShopDetail>().InvenDetail_Init(base.gameObject,
+        GameObject go = UnityEngine.Object.Instantiate(this.m_ShopDetail_Pakage);
+        go.SetActive(true);
+        go.transform.parent = base.transform;
+        go.transform.localScale = base.transform.localScale;
+        go.GetComponent<ScriptPopupShopDetail>().InvenDetail_Init(base.gameObject,
             this.m_dic_Package[_obj], Net_ST.I.DIC_JSON_PRICE_DB);
     }
 
