@@ -197,12 +197,12 @@ public class ScriptPopupBannerBig : MonoBehaviour,MonoBehaviour_Event
 	
 	public void Click_URL()
 	{
-		string platform = eventImage [m_dicProduct [m_showNum]].m_link_move;
+		string link = eventImage [m_dicProduct [m_showNum]].m_link_move;
 
-		if(string.IsNullOrEmpty(platform))
+		if(string.IsNullOrEmpty(link))
 			return;
 
-		Application.OpenURL(platform);
+		Application.OpenURL(link);
 	}
 
 	public void Click_OffView()

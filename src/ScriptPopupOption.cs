@@ -97,8 +97,8 @@ public class ScriptPopupOption : MonoBehaviour, MonoBehaviour_Event
 		Debug.Log("CallBack: " + _type);
         //token1|token2|token3
 
-        string[] anTemp = _type.Split('|');
-        switch (anTemp[0])
+        string[] tokens = _type.Split('|');
+        switch (tokens[0])
 		{
 		case "ok_소셜_연동실패":
 			STM.I.PopupOk(this, this.transform, "연결 실패", "소셜 연동에 실패했습니다.", null, null);
@@ -106,8 +106,8 @@ public class ScriptPopupOption : MonoBehaviour, MonoBehaviour_Event
         case "ok_소셜로_재그인":
             Net_ST.I.ACCOUNT_Init();
             Net_ST.I.Call_Logout(this);
-            string social_type = anTemp[1];
-            string id = anTemp[2];
+            string social_type = tokens[1];
+            string id = tokens[2];
             Net_ST.I.SAVETEXT("SOCIAL_TYPE", social_type);
 			Net_ST.I.SAVETEXT("SOCIAL_ID", id);
 

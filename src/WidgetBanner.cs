@@ -80,11 +80,11 @@ public class WidgetBanner : MonoBehaviour, MonoBehaviour_Event
 
     #region [이미지 클릭]
     // 서버에서 전달받은 이미지 클릭시
-    public void Click_URL(GameObject _val_1)
+    public void Click_URL(GameObject _row)
     {
         // Row names match the keys added in Init. A tap on a row whose name is not in m_dicProduct
         // throws KeyNotFoundException.
-        Application.OpenURL(m_dicProduct[_val_1.name]);
+        Application.OpenURL(m_dicProduct[_row.name]);
     }
     #endregion
 
