@@ -9,7 +9,7 @@ public class InvenHelper
     /// </summary>
     public static bool SpendGem(int amount)
     {
-        int gemCount = (int)network.INVEN_GEM;
+        int gemCount = network.INVEN_GEM;
 
         if (gemCount >= amount)
         {

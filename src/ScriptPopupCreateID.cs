@@ -195,7 +195,7 @@ public class ScriptPopupCreateID : MonoBehaviour,MonoBehaviour_Event
 		{
 			// The login popup is created as a sibling under the same parent and scale before this
 			// popup is destroyed.
-			GameObject login = Instantiate(m_popupLogin) as GameObject;
+			GameObject login = Instantiate(m_popupLogin);
 			login.SetActive(true);
 			login.transform.parent = transform.parent;
 			login.transform.localScale = transform.localScale;

@@ -188,7 +188,7 @@ public class ScriptPopupInven : MonoBehaviour, MonoBehaviour_Event
             return null;
         }
 
-        GameObject go = Instantiate(m_row_item) as GameObject;
+        GameObject go = Instantiate(m_row_item);
 
         string item_name = STM.I.Table_Text("item", 4, row);
         string item_txr = STM.I.Table_Text("item", 3, row);
@@ -225,7 +225,7 @@ public class ScriptPopupInven : MonoBehaviour, MonoBehaviour_Event
                 item_count += (int)nowItem["count"];
         }
         
-        GameObject new_inven = Instantiate(m_ItemDetail) as GameObject;
+        GameObject new_inven = Instantiate(m_ItemDetail);
         new_inven.SetActive(true);
         new_inven.transform.parent = transform;
         new_inven.transform.localScale = transform.localScale;

@@ -106,7 +106,7 @@ public class ScriptPopupLanguage : MonoBehaviour, MonoBehaviour_Event
             {
                 string txt = STM.I.Table_Text("lang", (int)lang, 0);
 
-                GameObject go = Instantiate(m_RowBase_item) as GameObject;
+                GameObject go = Instantiate(m_RowBase_item);
 
                 go.transform.parent = m_lang_item_table.transform;
                 go.transform.localScale = m_lang_item_table.transform.localScale;

@@ -290,7 +290,7 @@ public class ScriptPopupOption : MonoBehaviour, MonoBehaviour_Event
 
 	private GameObject Make_Popup(GameObject _Prefab)
 	{
-		GameObject _obj = Object.Instantiate(_Prefab) as GameObject;
+		GameObject _obj = Object.Instantiate(_Prefab);
 		_obj.SetActive(true);
 		_obj.transform.parent = this.transform;
 		_obj.transform.localScale = this.transform.localScale;

@@ -203,7 +203,7 @@ public class ScriptPopupPWchange : MonoBehaviour, MonoBehaviour_Event
 	{
 		if (m_sprite_shadow.GetComponent<UISprite>().alpha < 0.1f)
 		{
-			GameObject _login = Object.Instantiate(m_popupLogin) as GameObject;
+			GameObject _login = Object.Instantiate(m_popupLogin);
 			_login.SetActive(true);
 			_login.transform.parent = this.transform.parent;
 			_login.transform.localScale = this.transform.localScale;

@@ -85,7 +85,7 @@ public class ScriptPopupPolicy : MonoBehaviour, MonoBehaviour_Event
 		m_Callback_return = m_Callback_return_ok;
 		if (m_title != null)
 		{
-			GameObject _create = Instantiate(m_popupCreateID) as GameObject;
+			GameObject _create = Instantiate(m_popupCreateID);
 			_create.SetActive(true);
 			_create.transform.parent = transform.parent;
 			_create.transform.localScale = transform.localScale;

@@ -96,7 +96,7 @@ public class ScriptPopupRanking : MonoBehaviour, MonoBehaviour_Event
 			int _count = int.Parse(_msg.NextToken());
 			for (int i = 0; i < _count; i++)
 			{
-				GameObject go = Instantiate(m_RowBase_item) as GameObject;
+				GameObject go = Instantiate(m_RowBase_item);
 				go.transform.parent = m_item_table.transform;
 				go.transform.localScale = m_item_table.transform.localScale;
 				go.name = "Item_" + i;

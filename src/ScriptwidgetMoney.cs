@@ -48,21 +48,21 @@ public class ScriptwidgetMoney : MonoBehaviour
 	/// </summary>
 	public void UpdateMoney()
 	{
-		if(INVEN_GEM != (int)Net_ST.I.INVEN_GEM)
+		if(INVEN_GEM != Net_ST.I.INVEN_GEM)
 		{
-			INVEN_GEM = (int)Net_ST.I.INVEN_GEM;		
+			INVEN_GEM = Net_ST.I.INVEN_GEM;		
 			m_Label_Gem.text = Net_ST.I.INVEN_GEM.ToString();
 		}
 		
-		if(INVEN_GOLD != (int)Net_ST.I.INVEN_GOLD)
+		if(INVEN_GOLD != Net_ST.I.INVEN_GOLD)
 		{
-			INVEN_GOLD = (int)Net_ST.I.INVEN_GOLD;		
+			INVEN_GOLD = Net_ST.I.INVEN_GOLD;		
 			m_Label_Gold.text = Net_ST.I.INVEN_GOLD.ToString();
 		}
 		
-		if(INVEN_HEART != (int)Net_ST.I.INVEN_HEART)
+		if(INVEN_HEART != Net_ST.I.INVEN_HEART)
 		{
-			INVEN_HEART = (int)Net_ST.I.INVEN_HEART;		
+			INVEN_HEART = Net_ST.I.INVEN_HEART;		
 			m_Label_Heart.text = Net_ST.I.INVEN_HEART.ToString() + "/" + Net_ST.I.INVEN_HEART_MAX.ToString();
 		}
 		

@@ -141,7 +141,7 @@ public class WidgetBanner : MonoBehaviour, MonoBehaviour_Event
             if (!m_dicRow.ContainsKey(_name))
             {
                 // 로우 복사
-                var _item_row = Instantiate(m_item_rowObj) as GameObject;
+                var _item_row = Instantiate(m_item_rowObj);
 
                 // 정보 갱신
                 _item_row.name = _name;
