@@ -160,7 +160,6 @@ public class ScriptPopupPWchange : MonoBehaviour, MonoBehaviour_Event
 		if (m_UI_SATATE != UI_STATE.READY_TOUCH)
 			return;
 
-		string _answer = m_textbox_answer.GetComponent<UIInput>().value;
 		m_pass1 = m_textbox_pass1.GetComponent<UIInput>().value;
 		m_pass2 = m_textbox_pass2.GetComponent<UIInput>().value;
 		if (m_pass1 == null || m_pass1.Length < 4)

@@ -17,7 +17,6 @@ public class ScriptTop : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        int sss = m_Scroll_label.GetComponent<UILabel>().width;
         if (m_Scroll_label.transform.localPosition.x + m_Scroll_label.GetComponent<UILabel>().width > 0)
         {
             // Translate works in world space, so speed depends on the UI scale.
