@@ -159,13 +159,13 @@ public class ScriptPopupInven : MonoBehaviour, MonoBehaviour_Event
             //  아이템아이템
             for (int i = 0; i < item_count; i++)
             {
-                JsonData obj = Net_ST.I.JSON_INVEN_NOW["item_list"][i];
-                GameObject go = Design_AttachSlot(obj);
+                JsonData item = Net_ST.I.JSON_INVEN_NOW["item_list"][i];
+                GameObject go = Design_AttachSlot(item);
                 if (go == null)
                 {
                     continue;
                 }
-                m_dic_Items.Add(go, obj);
+                m_dic_Items.Add(go, item);
                 go.transform.parent = m_item_table.transform;
                 go.transform.localScale = m_item_table.transform.localScale;
                 go.SetActive(true);

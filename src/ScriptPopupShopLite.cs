@@ -270,8 +270,8 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
         }
 
         this.m_dic_Items.Clear();
-        List<string> list = new List<string>();
-        list.AddRange(new string[]
+        List<string> itemTypes = new List<string>();
+        itemTypes.AddRange(new string[]
         {
             "normal"
         });
@@ -313,7 +313,7 @@ public class ScriptPopupShopLite : MonoBehaviour, MonoBehaviour_Event
                     continue;
                 }
                 GameObject go;
-                if (list.Contains(STM.I.Table_Text("item", 1, itemRow)))
+                if (itemTypes.Contains(STM.I.Table_Text("item", 1, itemRow)))
                 {
                     go = UnityEngine.Object.Instantiate(this.m_RowBase_item);
                     go.transform.parent = this.m_shop_0_item_table.transform;
