@@ -159,13 +159,13 @@ public class ScriptPopupInven : MonoBehaviour, MonoBehaviour_Event
             //  아이템아이템
             for (int i = 0; i < item_count; i++)
             {
-                JsonData obj = Net_ST.I.JSON_INVEN_NOW["item_list"][i];
-                GameObject go = Design_AttachSlot(obj);
+                JsonData item = Net_ST.I.JSON_INVEN_NOW["item_list"][i];
+                GameObject go = Design_AttachSlot(item);
                 if (go == null)
                 {
                     continue;
                 }
-                m_dic_Items.Add(go, obj);
+                m_dic_Items.Add(go, item);
                 go.transform.parent = m_item_table.transform;
                 go.transform.localScale = m_item_table.transform.localScale;
                 go.SetActive(true);
@@ -188,7 +188,7 @@ public class ScriptPopupInven : MonoBehaviour, MonoBehaviour_Event
             return null;
         }
 
-        GameObject go = Instantiate(m_row_item) as GameObject;
+        GameObject go = Instantiate(m_row_item);
 
         string item_name = STM.I.Table_Text("item", 4, row);
         string item_txr = STM.I.Table_Text("item", 3, row);
@@ -225,7 +225,7 @@ public class ScriptPopupInven : MonoBehaviour, MonoBehaviour_Event
                 item_count += (int)nowItem["count"];
         }
         
-        GameObject new_inven = Instantiate(m_ItemDetail) as GameObject;
+        GameObject new_inven = Instantiate(m_ItemDetail);
         new_inven.SetActive(true);
         new_inven.transform.parent = transform;
         new_inven.transform.localScale = transform.localScale;

@@ -80,11 +80,11 @@ public class WidgetBanner : MonoBehaviour, MonoBehaviour_Event
 
     #region [이미지 클릭]
     // 서버에서 전달받은 이미지 클릭시
-    public void Click_URL(GameObject _val_1)
+    public void Click_URL(GameObject _row)
     {
         // Row names match the keys added in Init. A tap on a row whose name is not in m_dicProduct
         // throws KeyNotFoundException.
-        Application.OpenURL(m_dicProduct[_val_1.name]);
+        Application.OpenURL(m_dicProduct[_row.name]);
     }
     #endregion
 
@@ -141,7 +141,7 @@ public class WidgetBanner : MonoBehaviour, MonoBehaviour_Event
             if (!m_dicRow.ContainsKey(_name))
             {
                 // 로우 복사
-                var _item_row = Instantiate(m_item_rowObj) as GameObject;
+                var _item_row = Instantiate(m_item_rowObj);
 
                 // 정보 갱신
                 _item_row.name = _name;
