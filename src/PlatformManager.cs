@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
-using Mode;
 using SA.Common.Pattern;
-using UI;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 
