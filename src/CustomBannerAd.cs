@@ -154,7 +154,7 @@ public class CustomBannerAd
         }
         // Width in dp with a whole-number density scale of at least 1. For example, 1080 px at 480
         // dpi gives a scale of 3 and a width of 360; at 120 dpi the scale rounds to 1.
-        return (int)(Screen.width / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160)));
+        return Screen.width / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160));
     }
 
     int CalculateBannerHeight()
@@ -166,7 +166,7 @@ public class CustomBannerAd
 
         // Same dp conversion as the width. For example, 1920 px at 480 dpi is 640, which picks a
         // height of 50.
-        int height = (int)(Screen.height / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160)));
+        int height = Screen.height / Mathf.Max(1, Mathf.RoundToInt(Screen.dpi / 160));
         if (height <= 400)
         {
             // Mobile
