@@ -83,13 +83,13 @@ public class GoogleService : GameSupportBase, IPlatformService, IAuthBase
 
 	private void ActionAvailableDeviceAccountsLoaded(System.Collections.Generic.List<string> accountList)
 	{
-		string tmp = "Device contains following google accounts:\n";
+		string message = "Device contains following google accounts:\n";
 		foreach (var account in accountList)
 		{
-			tmp += account + "\n";
+			message += account + "\n";
 		}
 
-		Debug.Log(tmp);
+		Debug.Log(message);
 	}
 
 	private void GooglePlayManagerOnActionOAuthTokenLoaded(string token)
