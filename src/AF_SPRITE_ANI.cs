@@ -1095,33 +1095,33 @@ public class AF_SPRITE_ANI : MonoBehaviour
         }
         // TagFRAME packs three decimal fields: millions = playback mode, thousands = frame count,
         // units = frames per step. Example: 2004003 gives mode 2, 4 frames, 3 ticks per frame.
-        int botType = rateTick.TagFRAME / 1000000;
-        int urTwisted = (rateTick.TagFRAME / 1000) % 1000;
-        int urFrame = rateTick.TagFRAME % 1000;
+        int playMode = rateTick.TagFRAME / 1000000;
+        int frameCount = (rateTick.TagFRAME / 1000) % 1000;
+        int ticksPerFrame = rateTick.TagFRAME % 1000;
         int set_Index = 0;
 
         // All three fields must be positive; any zero leaves the module unchanged, which also
         // keeps the divisions below from hitting zero.
-        if (botType > 0 && urTwisted > 0 && urFrame > 0)
+        if (playMode > 0 && frameCount > 0 && ticksPerFrame > 0)
         {
-            switch (botType)
+            switch (playMode)
             {
                 // Mode 1 plays forward: with 4 frames and 3 ticks per frame, elapsed 7 gives
                 // (7/3)%4 = 2.
                 case 1:
-                    set_Index = (_overFrame / urFrame) % (urTwisted);
+                    set_Index = (_overFrame / ticksPerFrame) % (frameCount);
                     break;
                 // Mode 2 plays backward: the same elapsed 7 gives 4-1-2 = 1.
                 case 2:
-                    set_Index = urTwisted - 1 - ((_overFrame / urFrame) % (urTwisted));
+                    set_Index = frameCount - 1 - ((_overFrame / ticksPerFrame) % (frameCount));
                     break;
                 // Mode 3 ping-pongs over a period of 2n-2 steps. With n=4 the steps run
                 // 0,1,2,3,2,1. When n is 1 the period is 0, so the index stays 0.
                 case 3:
-                    set_Index = (urTwisted > 1) ? _overFrame / urFrame % (urTwisted * 2 - 2) : 0;
-                    if (set_Index >= urTwisted)
+                    set_Index = (frameCount > 1) ? _overFrame / ticksPerFrame % (frameCount * 2 - 2) : 0;
+                    if (set_Index >= frameCount)
                     {
-                        set_Index = urTwisted * 2 - set_Index - 2;
+                        set_Index = frameCount * 2 - set_Index - 2;
                     }
                     break;
             }
