@@ -717,7 +717,6 @@ public class AF_SPRITE_ANI : MonoBehaviour
         // Wraps the frame into 0..MAX_FRAME-1. For example, frame 25.5 in a 20-frame animation
         // becomes 5.5. A zero MAX_FRAME pins the frame to 0 instead of dividing by zero.
         KeyNum = (m_nowAnimation.MAX_FRAME == 0) ? 0 : (KeyNum % m_nowAnimation.MAX_FRAME);
-        float KeyNum_Float = (float)KeyNum;
 
         var colorTemp = new Color32(0xff, 0xff, 0xff, 0x00);
 
@@ -767,7 +766,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
 
                 // Ticks are assumed to be sorted by FRAME. Scanning stops at the first tick that
                 // is later than the current frame.
-                if (KeyNow.FRAME > KeyNum_Float)
+                if (KeyNow.FRAME > KeyNum)
                 {
                     break;
                 }
@@ -781,14 +780,14 @@ public class AF_SPRITE_ANI : MonoBehaviour
                 // A tick is only interpolated when it links to a later next tick that has not been
                 // reached yet. Otherwise the scan moves on and __rateTick stays empty for this
                 // layer.
-                if (could_link_chk > 0 && m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1].FRAME > KeyNum_Float)
+                if (could_link_chk > 0 && m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1].FRAME > KeyNum)
                 {
-                    __rateTick.MiddleTick(KeyNow, m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1], KeyNum_Float);
+                    __rateTick.MiddleTick(KeyNow, m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1], KeyNum);
 
                     // 프레임 동기값 확인
                     if (iType / 10000 == (int)AF_SPRITE_DATA.E_MODULE.MODULE)
                     {
-                        Check_FrameAni(ref _now_module, __rateTick, iType, (int)FLOAT(KeyNum_Float) - KeyNow.FRAME);
+                        Check_FrameAni(ref _now_module, __rateTick, iType, (int)FLOAT(KeyNum) - KeyNow.FRAME);
                     }
 
                     break;
