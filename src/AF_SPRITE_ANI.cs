@@ -795,15 +795,12 @@ public class AF_SPRITE_ANI : MonoBehaviour
             }
 
             // 모듈의 경우
-            Vector3 center_L = Vector3.zero;
-            Vector3 center_R = Vector3.zero;
-            Vector3 center_T = Vector3.zero;
-            Vector3 center_B = Vector3.zero;
+            Vector3 corner_LT = Vector3.zero;
+            Vector3 corner_RT = Vector3.zero;
+            Vector3 corner_LB = Vector3.zero;
+            Vector3 corner_RB = Vector3.zero;
 
-            Vector3 twist_LT = Vector3.zero;
-            Vector3 twist_RT = Vector3.zero;
-            Vector3 twist_LB = Vector3.zero;
-            Vector3 twist_RB = Vector3.zero;
+            Vector3 center = Vector3.zero;
 
             switch (iType / 10000)
             {
@@ -819,23 +816,23 @@ public class AF_SPRITE_ANI : MonoBehaviour
                             // module pivot (CX, CY) plus the tick's per-corner offset. Y is
                             // negated because module coordinates grow downward and mesh Y grows
                             // upward.
-                            center_L = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.LT.y), 0));
-                            center_R = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.RT.y), 0));
-                            center_T = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.LB.y), 0));
-                            center_B = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.RB.y), 0));
+                            corner_LT = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.LT.y), 0));
+                            corner_RT = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.RT.y), 0));
+                            corner_LB = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.LB.y), 0));
+                            corner_RB = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.RB.y), 0));
 
                             // The twist centre is the average of the four deformed corners, so the
                             // quad bends around its middle instead of along one diagonal.
-                            twist_LT = new Vector3((center_L.x + center_R.x + center_T.x + center_B.x) / 4.0f, (center_L.y + center_R.y + center_T.y + center_B.y) / 4.0f, 0);
+                            center = new Vector3((corner_LT.x + corner_RT.x + corner_LB.x + corner_RB.x) / 4.0f, (corner_LT.y + corner_RT.y + corner_LB.y + corner_RB.y) / 4.0f, 0);
 
-                            _vertices.Add(center_T);
-                            _vertices.Add(center_L);
-                            _vertices.Add(twist_LT);
-                            _vertices.Add(center_R);
-                            _vertices.Add(center_T);
-                            _vertices.Add(twist_LT);
-                            _vertices.Add(center_B);
-                            _vertices.Add(center_R);
+                            _vertices.Add(corner_LB);
+                            _vertices.Add(corner_LT);
+                            _vertices.Add(center);
+                            _vertices.Add(corner_RT);
+                            _vertices.Add(corner_LB);
+                            _vertices.Add(center);
+                            _vertices.Add(corner_RB);
+                            _vertices.Add(corner_RT);
                         }
                         else
                         {
@@ -927,16 +924,16 @@ public class AF_SPRITE_ANI : MonoBehaviour
 
                             // The twist centre's UV is the midpoint of the LT and RB corners,
                             // matching the averaged centre vertex.
-                            Vector2 uv_LT = (temp[0] + temp[3]) / 2;
+                            Vector2 uv_center = (temp[0] + temp[3]) / 2;
 
                             // The UV order must match the vertex order above, two triangles around
-                            // the centre per half: T,L,centre,R then T,centre,B,R.
+                            // the centre per half: LB,LT,centre,RT then LB,centre,RB,RT.
                             _uv.Add(temp[2]);
                             _uv.Add(temp[0]);
-                            _uv.Add(uv_LT);
+                            _uv.Add(uv_center);
                             _uv.Add(temp[1]);
                             _uv.Add(temp[2]);
-                            _uv.Add(uv_LT);
+                            _uv.Add(uv_center);
                             _uv.Add(temp[3]);
                             _uv.Add(temp[1]);
 
