@@ -1057,8 +1057,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
             return null;
         }
 
-        List<string> scriptList = new List<string>(m_ResData.script_name.Keys);
-        return scriptList;
+        return new List<string>(m_ResData.script_name.Keys);
     }
 
     /// <summary>
