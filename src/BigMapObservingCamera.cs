@@ -29,11 +29,11 @@ public class BigMapObservingCamera : MonoBehaviour {
         // Left and right pan bounds are the columns half the maze height in from each edge,
         // matching CharacterCamera's follow limits.
         int cut = current.Height / 2 ;
-        float isMazeLeft = mappedObject[cut][0].transform.localPosition.x;
-        float isMazeRight = mappedObject[current.Width - cut][0].transform.localPosition.x;
+        float mazeLeft = mappedObject[cut][0].transform.localPosition.x;
+        float mazeRight = mappedObject[current.Width - cut][0].transform.localPosition.x;
 
-        startPos = new Vector3(isMazeLeft, 0, 0);
-        rightPos = new Vector3(isMazeRight, 0, 0);
+        startPos = new Vector3(mazeLeft, 0, 0);
+        rightPos = new Vector3(mazeRight, 0, 0);
         endPos = characterCam.transform.localPosition;
 
         tween.from = startPos;

@@ -37,24 +37,24 @@ public class CharacterCamera : MonoBehaviour {
                 // Follow range uses the same column bounds as BigMapObservingCamera's pan.
                 int cut = current.Height / 2;
 
-                float isMazeLeft = mappedObject[cut][0].transform.localPosition.x;
-                float isMazeRight = mappedObject[current.Width - cut][0].transform.localPosition.x;
+                float mazeLeft = mappedObject[cut][0].transform.localPosition.x;
+                float mazeRight = mappedObject[current.Width - cut][0].transform.localPosition.x;
 
                 // With an even height the left bound moves half a column toward column cut-1.
                 if(current.Height % 2 == 0)
                 {
-                    float dif = mappedObject[cut-1][0].transform.localPosition.x - isMazeLeft;
-                    isMazeLeft += dif / 2.0f;
+                    float dif = mappedObject[cut-1][0].transform.localPosition.x - mazeLeft;
+                    mazeLeft += dif / 2.0f;
                 }
 
                 // Inside the bounds the camera tracks the player's x; past the left bound it snaps
                 // to x 0; past the right bound it stays where it was.
-                if(playerX >= isMazeLeft && playerX <= isMazeRight)
+                if(playerX >= mazeLeft && playerX <= mazeRight)
                 {
                     transform.localPosition = new Vector3(player.transform.localPosition.x,transform.localPosition.y,transform.localPosition.z);
                 }
 
-                if (playerX <= isMazeLeft)
+                if (playerX <= mazeLeft)
                     transform.localPosition = new Vector3(0, transform.localPosition.y, transform.localPosition.z);
               
             }
