@@ -6,7 +6,6 @@ public class ClearMove : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Read every frame, so the label always shows the current move count.
-        int move = Singleton<GameManager>.Instance.moveUsed;
-        label.text = move.ToString();
+        label.text = Singleton<GameManager>.Instance.moveUsed.ToString();
 	}
 }
