@@ -915,7 +915,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     {
                         if (m_nowAnimation.LAYER_ARRAY[iLayer].IS_TWIST == true)
                         {
-                            Vector2[] temp = new Vector2[4]{
+                            Vector2[] uv_corner = new Vector2[4]{
                                              new Vector2((_now_module.L) / m_ResData.img_Width, 1f - _now_module.T / m_ResData.img_Height),
                                              new Vector2((_now_module.R) / m_ResData.img_Width, 1f - _now_module.T / m_ResData.img_Height),
                                              new Vector2((_now_module.L) / m_ResData.img_Width, 1f - _now_module.B / m_ResData.img_Height),
@@ -924,18 +924,18 @@ public class AF_SPRITE_ANI : MonoBehaviour
 
                             // The twist centre's UV is the midpoint of the LT and RB corners,
                             // matching the averaged centre vertex.
-                            Vector2 uv_center = (temp[0] + temp[3]) / 2;
+                            Vector2 uv_center = (uv_corner[0] + uv_corner[3]) / 2;
 
                             // The UV order must match the vertex order above, two triangles around
                             // the centre per half: LB,LT,centre,RT then LB,centre,RB,RT.
-                            _uv.Add(temp[2]);
-                            _uv.Add(temp[0]);
+                            _uv.Add(uv_corner[2]);
+                            _uv.Add(uv_corner[0]);
                             _uv.Add(uv_center);
-                            _uv.Add(temp[1]);
-                            _uv.Add(temp[2]);
+                            _uv.Add(uv_corner[1]);
+                            _uv.Add(uv_corner[2]);
                             _uv.Add(uv_center);
-                            _uv.Add(temp[3]);
-                            _uv.Add(temp[1]);
+                            _uv.Add(uv_corner[3]);
+                            _uv.Add(uv_corner[1]);
 
                             #region Create Triangle
                             // Each earlier quad added 6 indices and 4 vertices, so Count/6*4 is
