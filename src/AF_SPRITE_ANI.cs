@@ -717,7 +717,6 @@ public class AF_SPRITE_ANI : MonoBehaviour
         // Wraps the frame into 0..MAX_FRAME-1. For example, frame 25.5 in a 20-frame animation
         // becomes 5.5. A zero MAX_FRAME pins the frame to 0 instead of dividing by zero.
         KeyNum = (m_nowAnimation.MAX_FRAME == 0) ? 0 : (KeyNum % m_nowAnimation.MAX_FRAME);
-        float KeyNum_Float = (float)KeyNum;
 
         var colorTemp = new Color32(0xff, 0xff, 0xff, 0x00);
 
@@ -767,7 +766,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
 
                 // Ticks are assumed to be sorted by FRAME. Scanning stops at the first tick that
                 // is later than the current frame.
-                if (KeyNow.FRAME > KeyNum_Float)
+                if (KeyNow.FRAME > KeyNum)
                 {
                     break;
                 }
@@ -781,14 +780,14 @@ public class AF_SPRITE_ANI : MonoBehaviour
                 // A tick is only interpolated when it links to a later next tick that has not been
                 // reached yet. Otherwise the scan moves on and __rateTick stays empty for this
                 // layer.
-                if (could_link_chk > 0 && m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1].FRAME > KeyNum_Float)
+                if (could_link_chk > 0 && m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1].FRAME > KeyNum)
                 {
-                    __rateTick.MiddleTick(KeyNow, m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1], KeyNum_Float);
+                    __rateTick.MiddleTick(KeyNow, m_nowAnimation.LAYER_ARRAY[iLayer].TICK_ARRAY[NowKey + 1], KeyNum);
 
                     // 프레임 동기값 확인
                     if (iType / 10000 == (int)AF_SPRITE_DATA.E_MODULE.MODULE)
                     {
-                        Check_FrameAni(ref _now_module, __rateTick, iType, (int)FLOAT(KeyNum_Float) - KeyNow.FRAME);
+                        Check_FrameAni(ref _now_module, __rateTick, iType, (int)FLOAT(KeyNum) - KeyNow.FRAME);
                     }
 
                     break;
@@ -796,15 +795,12 @@ public class AF_SPRITE_ANI : MonoBehaviour
             }
 
             // 모듈의 경우
-            Vector3 center_L = Vector3.zero;
-            Vector3 center_R = Vector3.zero;
-            Vector3 center_T = Vector3.zero;
-            Vector3 center_B = Vector3.zero;
+            Vector3 corner_LT = Vector3.zero;
+            Vector3 corner_RT = Vector3.zero;
+            Vector3 corner_LB = Vector3.zero;
+            Vector3 corner_RB = Vector3.zero;
 
-            Vector3 twist_LT = Vector3.zero;
-            Vector3 twist_RT = Vector3.zero;
-            Vector3 twist_LB = Vector3.zero;
-            Vector3 twist_RB = Vector3.zero;
+            Vector3 center = Vector3.zero;
 
             switch (iType / 10000)
             {
@@ -820,23 +816,23 @@ public class AF_SPRITE_ANI : MonoBehaviour
                             // module pivot (CX, CY) plus the tick's per-corner offset. Y is
                             // negated because module coordinates grow downward and mesh Y grows
                             // upward.
-                            center_L = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.LT.y), 0));
-                            center_R = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.RT.y), 0));
-                            center_T = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.LB.y), 0));
-                            center_B = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.RB.y), 0));
+                            corner_LT = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.LT.y), 0));
+                            corner_RT = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RT.x, -(_now_module.T - _now_module.T - _now_module.CY - __rateTick.RT.y), 0));
+                            corner_LB = __matrix.Translate(zero, new Vector3(_now_module.L - _now_module.L - _now_module.CX + __rateTick.LB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.LB.y), 0));
+                            corner_RB = __matrix.Translate(zero, new Vector3(_now_module.R - _now_module.L - _now_module.CX + __rateTick.RB.x, -(_now_module.B - _now_module.T - _now_module.CY - __rateTick.RB.y), 0));
 
                             // The twist centre is the average of the four deformed corners, so the
                             // quad bends around its middle instead of along one diagonal.
-                            twist_LT = new Vector3((center_L.x + center_R.x + center_T.x + center_B.x) / 4.0f, (center_L.y + center_R.y + center_T.y + center_B.y) / 4.0f, 0);
+                            center = new Vector3((corner_LT.x + corner_RT.x + corner_LB.x + corner_RB.x) / 4.0f, (corner_LT.y + corner_RT.y + corner_LB.y + corner_RB.y) / 4.0f, 0);
 
-                            _vertices.Add(center_T);
-                            _vertices.Add(center_L);
-                            _vertices.Add(twist_LT);
-                            _vertices.Add(center_R);
-                            _vertices.Add(center_T);
-                            _vertices.Add(twist_LT);
-                            _vertices.Add(center_B);
-                            _vertices.Add(center_R);
+                            _vertices.Add(corner_LB);
+                            _vertices.Add(corner_LT);
+                            _vertices.Add(center);
+                            _vertices.Add(corner_RT);
+                            _vertices.Add(corner_LB);
+                            _vertices.Add(center);
+                            _vertices.Add(corner_RB);
+                            _vertices.Add(corner_RT);
                         }
                         else
                         {
@@ -919,7 +915,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
                     {
                         if (m_nowAnimation.LAYER_ARRAY[iLayer].IS_TWIST == true)
                         {
-                            Vector2[] temp = new Vector2[4]{
+                            Vector2[] uv_corner = new Vector2[4]{
                                              new Vector2((_now_module.L) / m_ResData.img_Width, 1f - _now_module.T / m_ResData.img_Height),
                                              new Vector2((_now_module.R) / m_ResData.img_Width, 1f - _now_module.T / m_ResData.img_Height),
                                              new Vector2((_now_module.L) / m_ResData.img_Width, 1f - _now_module.B / m_ResData.img_Height),
@@ -928,18 +924,18 @@ public class AF_SPRITE_ANI : MonoBehaviour
 
                             // The twist centre's UV is the midpoint of the LT and RB corners,
                             // matching the averaged centre vertex.
-                            Vector2 uv_LT = (temp[0] + temp[3]) / 2;
+                            Vector2 uv_center = (uv_corner[0] + uv_corner[3]) / 2;
 
                             // The UV order must match the vertex order above, two triangles around
-                            // the centre per half: T,L,centre,R then T,centre,B,R.
-                            _uv.Add(temp[2]);
-                            _uv.Add(temp[0]);
-                            _uv.Add(uv_LT);
-                            _uv.Add(temp[1]);
-                            _uv.Add(temp[2]);
-                            _uv.Add(uv_LT);
-                            _uv.Add(temp[3]);
-                            _uv.Add(temp[1]);
+                            // the centre per half: LB,LT,centre,RT then LB,centre,RB,RT.
+                            _uv.Add(uv_corner[2]);
+                            _uv.Add(uv_corner[0]);
+                            _uv.Add(uv_center);
+                            _uv.Add(uv_corner[1]);
+                            _uv.Add(uv_corner[2]);
+                            _uv.Add(uv_center);
+                            _uv.Add(uv_corner[3]);
+                            _uv.Add(uv_corner[1]);
 
                             #region Create Triangle
                             // Each earlier quad added 6 indices and 4 vertices, so Count/6*4 is
@@ -1061,8 +1057,7 @@ public class AF_SPRITE_ANI : MonoBehaviour
             return null;
         }
 
-        List<string> scriptList = new List<string>(m_ResData.script_name.Keys);
-        return scriptList;
+        return new List<string>(m_ResData.script_name.Keys);
     }
 
     /// <summary>
@@ -1095,33 +1090,33 @@ public class AF_SPRITE_ANI : MonoBehaviour
         }
         // TagFRAME packs three decimal fields: millions = playback mode, thousands = frame count,
         // units = frames per step. Example: 2004003 gives mode 2, 4 frames, 3 ticks per frame.
-        int botType = rateTick.TagFRAME / 1000000;
-        int urTwisted = (rateTick.TagFRAME / 1000) % 1000;
-        int urFrame = rateTick.TagFRAME % 1000;
+        int playMode = rateTick.TagFRAME / 1000000;
+        int frameCount = (rateTick.TagFRAME / 1000) % 1000;
+        int ticksPerFrame = rateTick.TagFRAME % 1000;
         int set_Index = 0;
 
         // All three fields must be positive; any zero leaves the module unchanged, which also
         // keeps the divisions below from hitting zero.
-        if (botType > 0 && urTwisted > 0 && urFrame > 0)
+        if (playMode > 0 && frameCount > 0 && ticksPerFrame > 0)
         {
-            switch (botType)
+            switch (playMode)
             {
                 // Mode 1 plays forward: with 4 frames and 3 ticks per frame, elapsed 7 gives
                 // (7/3)%4 = 2.
                 case 1:
-                    set_Index = (_overFrame / urFrame) % (urTwisted);
+                    set_Index = (_overFrame / ticksPerFrame) % (frameCount);
                     break;
                 // Mode 2 plays backward: the same elapsed 7 gives 4-1-2 = 1.
                 case 2:
-                    set_Index = urTwisted - 1 - ((_overFrame / urFrame) % (urTwisted));
+                    set_Index = frameCount - 1 - ((_overFrame / ticksPerFrame) % (frameCount));
                     break;
                 // Mode 3 ping-pongs over a period of 2n-2 steps. With n=4 the steps run
                 // 0,1,2,3,2,1. When n is 1 the period is 0, so the index stays 0.
                 case 3:
-                    set_Index = (urTwisted > 1) ? _overFrame / urFrame % (urTwisted * 2 - 2) : 0;
-                    if (set_Index >= urTwisted)
+                    set_Index = (frameCount > 1) ? _overFrame / ticksPerFrame % (frameCount * 2 - 2) : 0;
+                    if (set_Index >= frameCount)
                     {
-                        set_Index = urTwisted * 2 - set_Index - 2;
+                        set_Index = frameCount * 2 - set_Index - 2;
                     }
                     break;
             }
